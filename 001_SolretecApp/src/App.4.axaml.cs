@@ -1,0 +1,8 @@
+namespace Solretec.App;
+
+using Avalonia;
+
+/// <summary>Avalonia UI application.</summary>
+public partial class App : Application
+{
+}

@@ -1,0 +1,7 @@
+using Avalonia.Controls;
+
+namespace Solretec.App.Views;
+
+public partial class GearView : UserControl
+{
+}

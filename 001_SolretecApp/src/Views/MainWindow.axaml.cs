@@ -1,0 +1,15 @@
+using Avalonia.Controls;
+using Avalonia.Input;
+using Avalonia.Media;
+using Avalonia.Layout;
+using Avalonia.Threading;
+using CommunityToolkit.Mvvm.Input;
+using Solretec.App.Shared;
+using Avalonia.Controls.Primitives;
+using Avalonia.Markup.Xaml;
+
+namespace Solretec.App.Views;
+
+public partial class MainWindow : Window
+{
+}

@@ -1,0 +1,83 @@
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Controls.Documents;
+using Avalonia.Data;
+using Avalonia.Data.Converters;
+using Avalonia.Input;
+using Avalonia.Layout;
+using Avalonia.Media;
+using Avalonia.Media.Imaging;
+using Avalonia.Media.Immutable;
+namespace Solretec.App.Views;
+public partial class WikiView : UserControl
+{
+    private partial class XamlClosure_46
+    {
+        public static object Build_38(global::System.IServiceProvider parent)
+        {
+            // Gives null when there is no application, the key is missing or the resource is not a
+            // brush. It is read once, so a later theme switch does not restyle this entry.
+            static IBrush? FindBrush(string key) =>
+                Application.Current is { } app && app.TryGetResource(key, app.ActualThemeVariant, out var value)
+                    ? value as IBrush
+                    : null;
+
+            var obj = new Button();
+            obj.Background = new ImmutableSolidColorBrush(16777215U);
+            obj.BorderThickness = new Thickness(0D, 0D, 0D, 0D);
+            obj.Padding = new Thickness(0D, 3D, 0D, 3D);
+            obj.HorizontalAlignment = HorizontalAlignment.Left;
+            obj.Cursor = new Cursor(StandardCursorType.Hand);
+            // The button's own DataContext is the page item, so the command is looked up on the
+            // element named WikiRoot, and the item itself is passed as the parameter.
+            obj.Bind(Button.CommandProperty, new Binding("DataContext.NavigateCommand") { ElementName = "WikiRoot" });
+            obj.Bind(Button.CommandParameterProperty, new Binding());
+
+            var obj1 = new StackPanel();
+            obj.Content = obj1;
+            obj1.Orientation = Orientation.Horizontal;
+            obj1.Spacing = 10D;
+
+            var icon = new Image();
+            obj1.Children.Add(icon);
+            icon.Bind(Image.SourceProperty, new Binding("Icon"));
+            icon.Width = 22D;
+            icon.Height = 22D;
+            icon.Stretch = Stretch.Uniform;
+            // Hiding the image when there is no icon keeps an empty 22-pixel slot from taking up
+            // room.
+            icon.Bind(Visual.IsVisibleProperty, new Binding("Icon") { Converter = ObjectConverters.IsNotNull });
+            RenderOptions.SetBitmapInterpolationMode(icon, BitmapInterpolationMode.HighQuality);
+
+            var title = new TextBlock();
+            obj1.Children.Add(title);
+            title.Bind(TextBlock.TextProperty, new Binding("Title"));
+            title.FontSize = 14D;
+            title.Foreground = FindBrush("SolretecAccentBrush");
+            title.VerticalAlignment = VerticalAlignment.Center;
+
+            var label = new TextBlock();
+            obj1.Children.Add(label);
+            label.FontSize = 13D;
+            label.VerticalAlignment = VerticalAlignment.Center;
+            label.Foreground = FindBrush("SolretecLabelBrush");
+            var inlines = label.Inlines!;
+
+            var breadcrumbRun = new Run();
+            breadcrumbRun.Bind(Run.TextProperty, new Binding("BreadcrumbLabel"));
+            inlines.Add(breadcrumbRun);
+            // For "Home" and "Article", these pieces render as "Home  ( Article )".
+            inlines.Add(" ");
+            inlines.Add(new Run { Text = " (" });
+            inlines.Add(" ");
+
+            var pageTypeRun = new Run();
+            pageTypeRun.Bind(Run.TextProperty, new Binding("PageTypeLabel"));
+            inlines.Add(pageTypeRun);
+            inlines.Add(" ");
+            inlines.Add(new Run { Text = ")" });
+
+            return obj;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Solretec.Core.Content.Models;
+
+/// <summary>
+/// A byte-backed enum; Show is the zero default.
+/// </summary>
+public enum CosmeticKind : byte { Show, HairColor, EyeColor, BodyStyle }
+
+public record CosmeticDef(
+    string ItemId,
+    CosmeticKind Kind,
+    string Value
+);
