@@ -1,7 +1,6 @@
 using System.Text.Json;
 using Solretec.Core.Activities;
 using Solretec.Core.Content.Models;
-using Solretec.Core.Crafting;
 using Solretec.Core.Skills;
 
 namespace Solretec.Core.Content;

@@ -1,3 +1,4 @@
+using Solretec.Core.Activities;
 using Solretec.Core.Content;
 using Solretec.Core.Content.Models;
 using Solretec.Core.PlayerModel;

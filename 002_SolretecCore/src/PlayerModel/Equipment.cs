@@ -10,8 +10,8 @@ public sealed class Equipment
     /// </summary>
     private const int SetCount = 3;
 
-    public List<Dictionary<EquipmentSlot, string>> Sets { get; set; } =
-        Enumerable.Range(0, SetCount).Select(_ => new Dictionary<EquipmentSlot, string>()).ToList();
+    public List<Dictionary<EquipmentSlot, string?>> Sets { get; set; } =
+        Enumerable.Range(0, SetCount).Select(_ => new Dictionary<EquipmentSlot, string?>()).ToList();
 
     public List<int> AmmoQuantities { get; set; } = Enumerable.Range(0, SetCount).Select(_ => 0).ToList();
     public List<int> PouchCharges { get; set; } = Enumerable.Range(0, SetCount).Select(_ => 0).ToList();
@@ -30,7 +30,7 @@ public sealed class Equipment
     public Dictionary<EquipmentSlot, Guid?> UniqueSlots => EquippedUniqueInstanceIds[ActiveSetIndex];
 
     [JsonIgnore]
-    public Dictionary<EquipmentSlot, string> Slots => Sets[ActiveSetIndex];
+    public Dictionary<EquipmentSlot, string?> Slots => Sets[ActiveSetIndex];
 
     [JsonIgnore]
     public int AmmoQuantity

@@ -28,8 +28,11 @@ public sealed class Player
     /// These lists are getter-only. Callers add and remove entries in place, because the list
     /// itself cannot be replaced.
     /// </summary>
+    [JsonObjectCreationHandling(JsonObjectCreationHandling.Populate)]
     public List<SkillSpeedBoost> SkillSpeedBoosts { get; } = new();
+    [JsonObjectCreationHandling(JsonObjectCreationHandling.Populate)]
     public List<FireCapBoost> FireCapBoosts { get; } = new();
+    [JsonObjectCreationHandling(JsonObjectCreationHandling.Populate)]
     public List<PlayerStatusEffect> StatusEffects { get; } = new();
     public PlayerState State { get; init; } = new();
     /// <summary>

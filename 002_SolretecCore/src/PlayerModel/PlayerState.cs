@@ -51,6 +51,11 @@ public sealed class PlayerState
     public DateTime HuntingClothBonusUntil { get; set; } = DateTime.MinValue;
 
     /// <summary>
+    /// The player cannot be poisoned until this time — UTC.
+    /// </summary>
+    public DateTime PoisonImmunityUntil { get; set; } = DateTime.MinValue;
+
+    /// <summary>
     /// Offline-storage extensions the player has purchased.
     /// </summary>
     public int OfflineExtensionHoursOwned { get; set; }

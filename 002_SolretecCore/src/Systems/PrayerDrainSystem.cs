@@ -29,7 +29,7 @@ public sealed class PrayerDrainSystem : IGameSystem
     {
         ArgumentNullException.ThrowIfNull(player);
 
-        StyleGroup styleGroup = player.Combat.SelectedStyle.ToGroup();
+        CombatStyleGroup styleGroup = player.Combat.SelectedStyle.ToGroup();
         // While fighting, the prayers stored in the loadout for the current style group are
         // re-activated if they are missing.
         if (player.Combat.IsInCombat &&

@@ -29,5 +29,5 @@ public sealed record AlchemyPotionDef(
     /// <summary>
     /// Each action always yields exactly one potion, whose item id is this definition's Id.
     /// </summary>
-    IReadOnlyList<ActivityOutput> IActivityDefinition.Outputs => new[] { new ActivityOutput(Id, 1) };
+    IReadOnlyList<ActivityOutput> IActivityDefinition.Outputs => new[] { new ActivityOutput(Id, 1, 1, 1.0) };
 }

@@ -30,5 +30,5 @@ public sealed record CraftingItemDef(
     /// Crafting always yields exactly one of the item itself, with certainty.
     /// </summary>
     IReadOnlyList<ActivityOutput> IActivityDefinition.Outputs =>
-        [new ActivityOutput(Id, Min: 1, Max: 1, Chance: 1.0)];
+        [new ActivityOutput(Id, MinAmount: 1, MaxAmount: 1, Chance: 1.0)];
 }

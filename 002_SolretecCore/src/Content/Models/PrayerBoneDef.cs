@@ -39,7 +39,7 @@ public sealed record PrayerBoneDef(
     /// offering's content id must also be its inventory item id.
     /// </summary>
     IReadOnlyList<ActivityInput> IActivityDefinition.Inputs
-        => [new ActivityInput(ItemId: Id, Quantity: 1)];
+        => [new ActivityInput(ItemId: Id, Amount: 1)];
 
     /// <summary>
     /// Burying yields nothing but XP.

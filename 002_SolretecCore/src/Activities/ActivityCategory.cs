@@ -1,0 +1,10 @@
+namespace Solretec.Core.Activities;
+
+/// <summary>
+/// Gathering activities yield resources; Crafting ones turn inputs into outputs.
+/// </summary>
+public enum ActivityCategory
+{
+    Gathering,
+    Crafting
+}

@@ -1,0 +1,6 @@
+namespace Solretec.Core.Activities;
+
+public interface IActivityDefinitionRepository
+{
+    IActivityDefinition? GetById(string activityId);
+}

@@ -1,0 +1,12 @@
+namespace Solretec.Core.Content.Models;
+
+/// <summary>
+/// Grouping of achievements for display.
+/// </summary>
+public enum AchievementCategory
+{
+    Combat,
+    Skills,
+    Quests,
+    General
+}

@@ -1,0 +1,6 @@
+namespace Solretec.Core.Events;
+
+/// <summary>
+/// The player killed an enemy.
+/// </summary>
+public sealed record MonsterKilledEvent(Guid PlayerId, string EnemyId) : IGameEvent;

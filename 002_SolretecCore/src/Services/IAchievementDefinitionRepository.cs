@@ -1,0 +1,9 @@
+using Solretec.Core.Content.Models;
+
+namespace Solretec.Core.Services;
+
+public interface IAchievementDefinitionRepository
+{
+    IReadOnlyList<AchievementDef> All { get; }
+    AchievementDef? GetById(string achievementId);
+}
