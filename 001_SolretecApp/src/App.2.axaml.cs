@@ -57,6 +57,7 @@ public partial class App : Application
         resources.AddDeferred("ActivityCraftingCardTemplate", BuildActivityCraftingCardTemplate);
         resources.AddDeferred("ActivityCraftingCardTemplatePhoto", BuildActivityCraftingCardTemplatePhoto);
         resources.AddDeferred("SidebarItemTemplate", BuildSidebarItemTemplate);
+        resources.AddDeferred("PrimaryButtonTheme", BuildPrimaryButtonTheme);
         // Resources must be assigned before the styles below are built, since their setters look
         // keys up on this application; an unknown key would leave a null setter value.
         Resources = resources;
@@ -177,13 +178,6 @@ public partial class App : Application
         // lifetime no window is opened here.
         if (ApplicationLifetime is IClassicDesktopStyleApplicationLifetime desktop)
         {
-            // Iterated from the end so RemoveAt does not shift entries that are still to be
-            // checked; every DataAnnotations validator is removed, not only the first.
-            var validators = BindingPlugins.DataValidators;
-            for (int i = validators.Count - 1; i >= 0; i--)
-                if (validators[i] is DataAnnotationsValidationPlugin)
-                    validators.RemoveAt(i);
-
             desktop.MainWindow = new MainWindow
             {
                 DataContext = new MainWindowViewModel(),

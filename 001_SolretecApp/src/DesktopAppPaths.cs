@@ -10,7 +10,7 @@ internal sealed class DesktopAppPaths : IAppPaths
     /// shares one root.
     /// </summary>
     private static readonly string Root = Path.Combine(
-        Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
+        Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create),
         "Solretec");
 
     /// <summary>

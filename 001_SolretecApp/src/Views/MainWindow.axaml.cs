@@ -4,7 +4,6 @@ using Avalonia.Media;
 using Avalonia.Layout;
 using Avalonia.Threading;
 using CommunityToolkit.Mvvm.Input;
-using Solretec.App.Shared;
 using Avalonia.Controls.Primitives;
 using Avalonia.Markup.Xaml;
 

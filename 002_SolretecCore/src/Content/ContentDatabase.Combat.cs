@@ -10,16 +10,16 @@ public static partial class ContentDatabase
         new()
         {
             Id = "field_rat", DisplayName = "Field Rat", ExamineText = "It nibbles at anything, including you.",
-            MaxHp = 3, AttackLevel = 1, StrengthLevel = 1, DefenceLevel = 1, AttackStyle = CombatStyle.Melee,
-            AttackSpeedSeconds = 3.0, RespawnSeconds = 5,
+            MaxHp = 3, StrengthLevel = 1, DefenceLevel = 1, AttackStyle = CombatStyle.Melee,
+            AttackSpeedSeconds = 4.0, RespawnSeconds = 5,
             AlwaysDrops = [new("bones", 1.0, 1, 1)],
             LootTable = [new("coins", 0.5, 1, 3)],
         },
         new()
         {
             Id = "meadow_ram", DisplayName = "Meadow Ram", ExamineText = "Thick wool, thicker skull.",
-            MaxHp = 8, AttackLevel = 2, StrengthLevel = 2, DefenceLevel = 2, AttackStyle = CombatStyle.Melee,
-            AttackSpeedSeconds = 3.0, RespawnSeconds = 10,
+            MaxHp = 6, AttackLevel = 1, StrengthLevel = 1, DefenceLevel = 2, AttackStyle = CombatStyle.Melee,
+            AttackSpeedSeconds = 3.6, RespawnSeconds = 10,
             AlwaysDrops = [new("bones", 1.0, 1, 1), new("wool", 1.0, 1, 2)],
             LootTable = [new("coins", 0.5, 2, 6)],
         },

@@ -1,0 +1,152 @@
+using System.Text.Json;
+using Avalonia.Threading;
+using Solretec.Core.Activities;
+using Solretec.Core.Engine;
+using Solretec.Core.PlayerModel;
+using Solretec.Core.Services;
+
+namespace Solretec.App;
+
+/// <summary>
+/// The running game: the engine ticking the current player once a second on the UI thread, the Core
+/// services the pages call (built once, sharing one InventoryService and WalletService), and the saves,
+/// one JSON file per player in <see cref="IAppPaths.PlayersDirectory"/>.
+/// </summary>
+public sealed class GameService
+{
+    private readonly string _directory;
+    private DispatcherTimer? _timer;
+    private Task _saving = Task.CompletedTask;
+
+    public GameService(IAppPaths paths)
+    {
+        _directory = paths.PlayersDirectory;
+        var xpTable = new XpTableRepository();
+        var equipment = new EquipmentDefinitionRepository();
+        var activities = new ActivityDefinitionRepository();
+        var consumables = new ConsumableDefinitionRepository();
+        Skills = new SkillService(xpTable);
+        Activities = new ActivityService(activities);
+        Quests = new QuestService(QuestDefinitions, Inventory, Wallet, Skills);
+        Economy = new EconomyService(ItemDefinitions, equipment, Inventory, Wallet);
+        Equipment = new EquipmentService(equipment, Inventory, new PouchDefinitionRepository());
+        Cosmetics = new CosmeticService(ItemDefinitions, CosmeticDefinitions, Wallet);
+        AccountUpgrades = new AccountUpgradeService(ItemDefinitions, new AccountUpgradeDefinitionRepository(), Wallet);
+        AutoEatTiers = new AutoEatTierService(new AutoEatTierDefinitionRepository(), Wallet);
+        OfflineExtensions = new OfflineExtensionService(Wallet);
+        Farming = new FarmingService(new FarmingDefinitionRepository());
+        Hunting = new HuntingService(Inventory);
+        Thieving = new ThievingService(new ThievingDefinitionRepository());
+        SkillTree = new SkillTreeService(activities);
+        Proficiency = new ProficiencyService(xpTable, equipment);
+        Companions = new CompanionService(xpTable);
+        Consumables = new ConsumableService(consumables, Inventory);
+        Potions = new PotionService(new PotionEffectRepository(), Inventory);
+        Prayer = new PrayerService(new PrayerDefinitionRepository(), consumables, Inventory);
+        Combat = new CombatService(EnemyDefinitions, Inventory, Wallet, new CombatStyleLoadoutService(Prayer));
+    }
+
+    /// <summary>The game the app runs; never null (tests put their own in).</summary>
+    public static GameService Current { get; internal set; } = new(new DesktopAppPaths());
+
+    public GameEngine Engine { get; } = new();
+
+    /// <summary>The player being played: a blank, unsaved one until a character is chosen.</summary>
+    public Player Player { get; private set; } = new();
+
+    public bool HasPlayer { get; private set; }
+
+    /// <summary>Raised after every tick and when the player changes.</summary>
+    public event Action? Updated;
+
+    public ItemDefinitionRepository ItemDefinitions { get; } = new();
+    public EnemyDefinitionRepository EnemyDefinitions { get; } = new();
+    public QuestDefinitionRepository QuestDefinitions { get; } = new();
+    public AchievementDefinitionRepository AchievementDefinitions { get; } = new();
+    public CosmeticDefinitionRepository CosmeticDefinitions { get; } = new();
+
+    public InventoryService Inventory { get; } = new();
+    public WalletService Wallet { get; } = new();
+    public PlayerActivityService PlayerActivities { get; } = new();
+    public SkillService Skills { get; }
+    public ActivityService Activities { get; }
+    public QuestService Quests { get; }
+    public EconomyService Economy { get; }
+    public EquipmentService Equipment { get; }
+    public CosmeticService Cosmetics { get; }
+    public AccountUpgradeService AccountUpgrades { get; }
+    public AutoEatTierService AutoEatTiers { get; }
+    public OfflineExtensionService OfflineExtensions { get; }
+    public FarmingService Farming { get; }
+    public HuntingService Hunting { get; }
+    public ThievingService Thieving { get; }
+    public SkillTreeService SkillTree { get; }
+    public ProficiencyService Proficiency { get; }
+    public CompanionService Companions { get; }
+    public ConsumableService Consumables { get; }
+    public PotionService Potions { get; }
+    public PrayerService Prayer { get; }
+    public CombatService Combat { get; }
+
+    public static int TotalLevel(Player player) => player.Skills.All.Values.Sum(s => s.Level);
+
+    /// <summary>Every saved player; the one being played is returned as it stands, not as last saved.</summary>
+    public IReadOnlyList<Player> LoadPlayers() => !Directory.Exists(_directory) ? [] :
+        Directory.GetFiles(_directory, "*.json")
+            .Select(f => JsonSerializer.Deserialize<Player>(File.ReadAllBytes(f))!)
+            .Select(p => HasPlayer && p.Id == Player.Id ? Player : p)
+            .ToList();
+
+    /// <summary>Creates, saves and selects a new player; its clocks start now, not at DateTime.MinValue.</summary>
+    public Player CreatePlayer(string name)
+    {
+        var now = DateTime.UtcNow;
+        var player = new Player { Id = Guid.NewGuid(), Name = name, CreatedAt = now, LastSeenAt = now };
+        player.State.LastTickAt = now;
+        Select(player);
+        _ = SaveAsync();
+        return player;
+    }
+
+    /// <summary>Plays <paramref name="player"/> from now on; the previous player is saved first.</summary>
+    public void Select(Player player)
+    {
+        if (HasPlayer && player != Player) _ = SaveAsync();
+        Player = player;
+        HasPlayer = true;
+        _timer ??= new DispatcherTimer(TimeSpan.FromSeconds(1), DispatcherPriority.Normal, (_, _) => Tick(DateTime.UtcNow));
+        _timer.Start();
+        Updated?.Invoke();
+    }
+
+    public void DeletePlayer(Player player)
+    {
+        File.Delete(PathOf(player));
+        if (player != Player) return;
+        _timer?.Stop();
+        Player = new();
+        HasPlayer = false;
+        Updated?.Invoke();
+    }
+
+    public void Tick(DateTime now)
+    {
+        Engine.Tick(Player, now);
+        Updated?.Invoke();
+    }
+
+    /// <summary>
+    /// Writes the current player as it is now. Writes run one after another on the thread pool, so blocking on
+    /// the result, even on the UI thread, is safe.
+    /// </summary>
+    public Task SaveAsync()
+    {
+        if (!HasPlayer) return Task.CompletedTask;
+        var bytes = JsonSerializer.SerializeToUtf8Bytes(Player);
+        var path = PathOf(Player);
+        Directory.CreateDirectory(_directory);
+        return _saving = _saving.ContinueWith(_ => File.WriteAllBytes(path, bytes), TaskScheduler.Default);
+    }
+
+    private string PathOf(Player player) => Path.Combine(_directory, player.Id + ".json");
+}

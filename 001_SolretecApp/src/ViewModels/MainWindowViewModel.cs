@@ -1,0 +1,183 @@
+using System.Collections.ObjectModel;
+using Avalonia;
+using Avalonia.Controls.ApplicationLifetimes;
+using Avalonia.Threading;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using Solretec.Core.Combat;
+using Solretec.Core.Content.Models;
+using Solretec.Core.Events;
+
+namespace Solretec.App.ViewModels;
+
+/// <summary>
+/// The main window: player box, active quest, the seven sidebar lists (one selection across all of them),
+/// the current page (null shows the home page), the achievement toast, the death overlay and the update banner.
+/// </summary>
+public sealed partial class MainWindowViewModel : ObservableObject
+{
+    private readonly GameService _game = GameService.Current;
+    private readonly SidebarItemViewModel _questsItem = new("📜", "Quests");
+    private readonly string? _downloadUrl;
+
+    public MainWindowViewModel()
+    {
+        CharacterItems = [new("🛡️", "Gear"), new("🎒", "Inventory"), new("🔧", "Tools"), new("🌳", "Skill tree"), new("🛒", "Shop"), _questsItem];
+        _game.Updated += Refresh;
+        _game.Engine.Register(new DelegateEventHandler<AchievementUnlockedEvent>((_, e) => ShowAchievement(e.AchievementId)));
+        _game.Engine.Register(new DelegateEventHandler<PlayerDiedEvent>((_, e) =>
+        {
+            DeathMessage = $"You were killed by {_game.EnemyDefinitions.GetById(e.EnemyId)?.DisplayName ?? e.EnemyId}.";
+            IsDeathOverlayVisible = true;
+        }));
+        if (Application.Current?.ApplicationLifetime is IClassicDesktopStyleApplicationLifetime desktop)
+            desktop.Exit += (_, _) => _game.SaveAsync().GetAwaiter().GetResult();
+
+        // The last player played is the one seen last; with no save, the first page is the character screen.
+        if (!_game.HasPlayer && _game.LoadPlayers().MaxBy(p => p.LastSeenAt) is { } last)
+            _game.Select(last);
+        else if (!_game.HasPlayer)
+            CurrentPage = new ProfileSelectViewModel(_game, NavigateHome);
+        Refresh();
+
+        if (UpdateFeed.ReadLatest() is { } latest && Version.Parse(latest.Version) > Version.Parse(AppVersion.Current))
+        {
+            LatestVersion = latest.Version;
+            _downloadUrl = latest.DownloadUrl;
+            IsUpdateAvailable = true;
+        }
+    }
+
+    [ObservableProperty] private string _playerName = "";
+    [ObservableProperty] [NotifyPropertyChangedFor(nameof(HasPlayerTitle))] private string? _playerTitle;
+    [ObservableProperty] private int _totalLevel;
+    [ObservableProperty] private int _combatLevel;
+    public bool HasPlayerTitle => PlayerTitle is not null;
+
+    [ObservableProperty] private bool _hasActiveQuest;
+    [ObservableProperty] [NotifyPropertyChangedFor(nameof(HasActiveQuestStepLabel))] private string? _activeQuestStepLabel;
+    [ObservableProperty] private string _activeQuestName = "";
+    [ObservableProperty] private double _activeQuestProgress;
+    [ObservableProperty] private string _activeQuestObjective = "";
+    public bool HasActiveQuestStepLabel => ActiveQuestStepLabel is not null;
+
+    public ObservableCollection<SidebarItemViewModel> ReferenceItems { get; } = [new("📖", "Wiki"), new("🐉", "Bestiary")];
+    public ObservableCollection<SidebarItemViewModel> CharacterItems { get; }
+    public ObservableCollection<SidebarItemViewModel> CombatItems { get; } = [new("⚔️", "Combat"), new("🏰", "Dungeons"), new("🏟️", "Arena")];
+    public ObservableCollection<SidebarItemViewModel> CombatTrainingItems { get; } = [new("🙏", "Prayer"), new("🏹", "Hunting")];
+    public ObservableCollection<SidebarItemViewModel> GatheringItems { get; } =
+        [new("🪓", "Woodcutting"), new("🎣", "Fishing"), new("🌱", "Farming"), new("🗝️", "Thieving")];
+    public ObservableCollection<SidebarItemViewModel> TradeItems { get; } =
+    [
+        new("🍳", "Cooking"), new("💍", "Crafting"), new("🔨", "Smithing"), new("🪶", "Fletching"),
+        new("🔥", "Firemaking"), new("🔮", "Runecrafting"), new("⚗️", "Alchemy"), new("🧵", "Tailoring"),
+    ];
+    public ObservableCollection<SidebarItemViewModel> StatsItems { get; } = [new("🏆", "Achievements")];
+
+    [ObservableProperty] private SidebarItemViewModel? _selectedReferenceItem;
+    [ObservableProperty] private SidebarItemViewModel? _selectedCharacterItem;
+    [ObservableProperty] private SidebarItemViewModel? _selectedCombatItem;
+    [ObservableProperty] private SidebarItemViewModel? _selectedCombatTrainingItem;
+    [ObservableProperty] private SidebarItemViewModel? _selectedGatheringItem;
+    [ObservableProperty] private SidebarItemViewModel? _selectedTradeItem;
+    [ObservableProperty] private SidebarItemViewModel? _selectedStatsItem;
+
+    partial void OnSelectedReferenceItemChanged(SidebarItemViewModel? value) => Open(value);
+    partial void OnSelectedCharacterItemChanged(SidebarItemViewModel? value) => Open(value);
+    partial void OnSelectedCombatItemChanged(SidebarItemViewModel? value) => Open(value);
+    partial void OnSelectedCombatTrainingItemChanged(SidebarItemViewModel? value) => Open(value);
+    partial void OnSelectedGatheringItemChanged(SidebarItemViewModel? value) => Open(value);
+    partial void OnSelectedTradeItemChanged(SidebarItemViewModel? value) => Open(value);
+    partial void OnSelectedStatsItemChanged(SidebarItemViewModel? value) => Open(value);
+
+    /// <summary>Null shows the home page.</summary>
+    [ObservableProperty] private ViewModelBase? _currentPage;
+
+    [ObservableProperty] private bool _isAchievementToastVisible;
+    [ObservableProperty] private string _achievementToastTitle = "";
+    [ObservableProperty] private string _achievementToastDescription = "";
+
+    [ObservableProperty] private bool _isUpdateAvailable;
+    [ObservableProperty] private string _latestVersion = "";
+
+    [ObservableProperty] private bool _isDeathOverlayVisible;
+    [ObservableProperty] private string _deathMessage = "";
+
+    [RelayCommand]
+    private void NavigateHome()
+    {
+        ClearSelection(null);
+        CurrentPage = null;
+    }
+
+    [RelayCommand]
+    private void OpenCharacterSelect()
+    {
+        ClearSelection(null);
+        CurrentPage = new ProfileSelectViewModel(_game, NavigateHome);
+    }
+
+    [RelayCommand]
+    private void OpenActiveQuest() => SelectedCharacterItem = _questsItem;
+
+    [RelayCommand]
+    private async Task DownloadUpdate()
+    {
+        if ((Application.Current?.ApplicationLifetime as IClassicDesktopStyleApplicationLifetime)?.MainWindow is { } window)
+            await window.Launcher.LaunchUriAsync(new Uri(_downloadUrl!));
+    }
+
+    [RelayCommand]
+    private void DismissUpdate() => IsUpdateAvailable = false;
+
+    [RelayCommand]
+    private void DismissDeath() => IsDeathOverlayVisible = false;
+
+    private void Open(SidebarItemViewModel? item)
+    {
+        if (item is null) return;
+        ClearSelection(item);
+        CurrentPage = item.CreatePage?.Invoke();
+    }
+
+    private void ClearSelection(SidebarItemViewModel? keep)
+    {
+        if (SelectedReferenceItem != keep) SelectedReferenceItem = null;
+        if (SelectedCharacterItem != keep) SelectedCharacterItem = null;
+        if (SelectedCombatItem != keep) SelectedCombatItem = null;
+        if (SelectedCombatTrainingItem != keep) SelectedCombatTrainingItem = null;
+        if (SelectedGatheringItem != keep) SelectedGatheringItem = null;
+        if (SelectedTradeItem != keep) SelectedTradeItem = null;
+        if (SelectedStatsItem != keep) SelectedStatsItem = null;
+    }
+
+    private void Refresh()
+    {
+        var player = _game.Player;
+        PlayerName = player.Name;
+        PlayerTitle = player.Cosmetics.EquippedTitleId is { } title ? _game.CosmeticDefinitions.GetById(title)?.Value : null;
+        TotalLevel = GameService.TotalLevel(player);
+        CombatLevel = CombatLevelCalculator.Calculate(player);
+
+        var (questId, progress) = player.Progress.Quests.FirstOrDefault(q => q.Value.State == QuestState.InProgress);
+        var quest = questId is null ? null : _game.QuestDefinitions.GetById(questId);
+        HasActiveQuest = quest is not null;
+        if (quest is null) return;
+        var now = DateTime.UtcNow;
+        var left = quest.Duration - (now - progress.StartedAt!.Value);
+        var ready = _game.Quests.IsReadyToTurnIn(player, quest.Id, now);
+        ActiveQuestName = quest.DisplayName;
+        ActiveQuestProgress = ready ? 1 : 1 - left / quest.Duration;
+        ActiveQuestStepLabel = ready ? null : $"{left:h\\:mm\\:ss} left";
+        ActiveQuestObjective = ready ? "Ready to turn in" : quest.Description;
+    }
+
+    private void ShowAchievement(string achievementId)
+    {
+        var achievement = _game.AchievementDefinitions.GetById(achievementId);
+        AchievementToastTitle = achievement?.DisplayName ?? achievementId;
+        AchievementToastDescription = achievement?.Description ?? "";
+        IsAchievementToastVisible = true;
+        DispatcherTimer.RunOnce(() => IsAchievementToastVisible = false, TimeSpan.FromSeconds(4));
+    }
+}

@@ -1,0 +1,45 @@
+using Solretec.App.ViewModels;
+
+namespace Solretec.App.Tests;
+
+public class MainWindowViewModelTests
+{
+    private sealed class TestPage : ViewModelBase;
+
+    [Fact]
+    public void SelectingSidebarItemOpensItsPageAndLogoReturnsHome()
+    {
+        GameService.Current = new GameService(new TempPaths());
+        var vm = new MainWindowViewModel();
+        var page = new TestPage();
+        var item = new SidebarItemViewModel("x", "Test", () => page);
+        vm.GatheringItems.Add(item);
+        vm.SelectedReferenceItem = vm.ReferenceItems[0];
+
+        vm.SelectedGatheringItem = item;
+
+        Assert.Same(page, vm.CurrentPage);
+        Assert.Null(vm.SelectedReferenceItem);
+
+        vm.NavigateHomeCommand.Execute(null);
+
+        Assert.Null(vm.CurrentPage);
+        Assert.Null(vm.SelectedGatheringItem);
+    }
+
+    [Fact]
+    public void UpdateBannerShowsOnlyForNewerVersion()
+    {
+        GameService.Current = new GameService(new TempPaths());
+        var feed = Path.GetTempFileName();
+        Environment.SetEnvironmentVariable(UpdateFeed.Setting, feed);
+
+        File.WriteAllLines(feed, ["99.0.0", "https://example.invalid/solretec"]);
+        Assert.True(new MainWindowViewModel().IsUpdateAvailable);
+
+        File.WriteAllLines(feed, [AppVersion.Current, "https://example.invalid/solretec"]);
+        Assert.False(new MainWindowViewModel().IsUpdateAvailable);
+
+        Environment.SetEnvironmentVariable(UpdateFeed.Setting, null);
+    }
+}
