@@ -22,7 +22,53 @@ public sealed partial class MainWindowViewModel : ObservableObject
 
     public MainWindowViewModel()
     {
-        CharacterItems = [new("🛡️", "Gear"), new("🎒", "Inventory"), new("🔧", "Tools"), new("🌳", "Skill tree"), new("🛒", "Shop"), _questsItem];
+        CharacterItems =
+        [
+            new("🛡️", "Gear"),
+            new("🎒", "Inventory"),
+            new("🔧", "Tools"),
+            new("🌳", "Skill tree"),
+            new("🛒", "Shop"),
+            _questsItem,
+        ];
+        ReferenceItems =
+        [
+            new("📖", "Wiki"),
+            new("🐉", "Bestiary"),
+        ];
+        CombatItems =
+        [
+            new("⚔️", "Combat"),
+            new("🏰", "Dungeons"),
+            new("🏟️", "Arena"),
+        ];
+        CombatTrainingItems =
+        [
+            new("🙏", "Prayer"),
+            new("🏹", "Hunting"),
+        ];
+        GatheringItems =
+        [
+            new("🪓", "Woodcutting"),
+            new("🎣", "Fishing"),
+            new("🌱", "Farming"),
+            new("🗝️", "Thieving"),
+        ];
+        TradeItems =
+        [
+            new("🍳", "Cooking"),
+            new("💍", "Crafting"),
+            new("🔨", "Smithing"),
+            new("🪶", "Fletching"),
+            new("🔥", "Firemaking"),
+            new("🔮", "Runecrafting"),
+            new("⚗️", "Alchemy"),
+            new("🧵", "Tailoring"),
+        ];
+        StatsItems =
+        [
+            new("🏆", "Achievements"),
+        ];
         _game.Updated += Refresh;
         _game.Engine.Register(new DelegateEventHandler<AchievementUnlockedEvent>((_, e) => ShowAchievement(e.AchievementId)));
         _game.Engine.Register(new DelegateEventHandler<PlayerDiedEvent>((_, e) =>
@@ -61,18 +107,13 @@ public sealed partial class MainWindowViewModel : ObservableObject
     [ObservableProperty] private string _activeQuestObjective = "";
     public bool HasActiveQuestStepLabel => ActiveQuestStepLabel is not null;
 
-    public ObservableCollection<SidebarItemViewModel> ReferenceItems { get; } = [new("📖", "Wiki"), new("🐉", "Bestiary")];
+    public ObservableCollection<SidebarItemViewModel> ReferenceItems { get; }
     public ObservableCollection<SidebarItemViewModel> CharacterItems { get; }
-    public ObservableCollection<SidebarItemViewModel> CombatItems { get; } = [new("⚔️", "Combat"), new("🏰", "Dungeons"), new("🏟️", "Arena")];
-    public ObservableCollection<SidebarItemViewModel> CombatTrainingItems { get; } = [new("🙏", "Prayer"), new("🏹", "Hunting")];
-    public ObservableCollection<SidebarItemViewModel> GatheringItems { get; } =
-        [new("🪓", "Woodcutting"), new("🎣", "Fishing"), new("🌱", "Farming"), new("🗝️", "Thieving")];
-    public ObservableCollection<SidebarItemViewModel> TradeItems { get; } =
-    [
-        new("🍳", "Cooking"), new("💍", "Crafting"), new("🔨", "Smithing"), new("🪶", "Fletching"),
-        new("🔥", "Firemaking"), new("🔮", "Runecrafting"), new("⚗️", "Alchemy"), new("🧵", "Tailoring"),
-    ];
-    public ObservableCollection<SidebarItemViewModel> StatsItems { get; } = [new("🏆", "Achievements")];
+    public ObservableCollection<SidebarItemViewModel> CombatItems { get; }
+    public ObservableCollection<SidebarItemViewModel> CombatTrainingItems { get; }
+    public ObservableCollection<SidebarItemViewModel> GatheringItems { get; }
+    public ObservableCollection<SidebarItemViewModel> TradeItems { get; }
+    public ObservableCollection<SidebarItemViewModel> StatsItems { get; }
 
     [ObservableProperty] private SidebarItemViewModel? _selectedReferenceItem;
     [ObservableProperty] private SidebarItemViewModel? _selectedCharacterItem;
@@ -132,6 +173,11 @@ public sealed partial class MainWindowViewModel : ObservableObject
 
     [RelayCommand]
     private void DismissDeath() => IsDeathOverlayVisible = false;
+
+    /// <summary>A skill page's tree button: the Skill tree page for <paramref name="skillId"/>. Opens nothing until that page exists.</summary>
+    private void OpenSkillTree(string skillId)
+    {
+    }
 
     private void Open(SidebarItemViewModel? item)
     {
