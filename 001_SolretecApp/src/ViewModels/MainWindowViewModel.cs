@@ -28,13 +28,13 @@ public sealed partial class MainWindowViewModel : ObservableObject
             new("🎒", "Inventory"),
             new("🔧", "Tools"),
             new("🌳", "Skill tree"),
-            new("🛒", "Shop"),
+            new("🛒", "Shop", () => new ShopViewModel(_game)),
             _questsItem,
         ];
         ReferenceItems =
         [
             new("📖", "Wiki"),
-            new("🐉", "Bestiary"),
+            new("🐉", "Bestiary", () => new BestiaryViewModel(_game)),
         ];
         CombatItems =
         [
@@ -67,7 +67,7 @@ public sealed partial class MainWindowViewModel : ObservableObject
         ];
         StatsItems =
         [
-            new("🏆", "Achievements"),
+            new("🏆", "Achievements", () => new AchievementsViewModel(_game)),
         ];
         _game.Updated += Refresh;
         _game.Engine.Register(new DelegateEventHandler<AchievementUnlockedEvent>((_, e) => ShowAchievement(e.AchievementId)));

@@ -122,4 +122,26 @@ public sealed class AchievementHandler :
         // Raised while another event is being handled, so it lands in the same per-tick buffer.
         player.Events.Add(new AchievementUnlockedEvent(player.Id, achievementId));
     }
+
+    /// <summary>
+    /// The player's current count for <paramref name="def"/>'s metric, the value its threshold is checked
+    /// against (a turned-in quest counts 1).
+    /// </summary>
+    public static long GetProgress(Player player, AchievementDef def)
+    {
+        ArgumentNullException.ThrowIfNull(player);
+        ArgumentNullException.ThrowIfNull(def);
+
+        return def.Metric switch
+        {
+            AchievementMetric.MonstersKilled => player.Statistics.Combat.TotalMonstersKilled,
+            AchievementMetric.PlayerDeaths => player.Statistics.Combat.PlayerDeaths,
+            AchievementMetric.TotalDamageDealt => player.Statistics.Combat.TotalDamageDealt,
+            AchievementMetric.SkillActionsPerformed => player.Statistics.SkillActionsById.GetValueOrDefault(def.Target!),
+            AchievementMetric.SkillLevel => player.Skills.All.GetValueOrDefault(def.Target!)?.Level ?? 1,
+            AchievementMetric.QuestTurnedIn =>
+                player.Progress.Quests.GetValueOrDefault(def.Target!)?.State == QuestState.TurnedIn ? 1 : 0,
+            _ => 0
+        };
+    }
 }

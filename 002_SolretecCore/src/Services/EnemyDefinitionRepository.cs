@@ -14,6 +14,8 @@ public sealed class EnemyDefinitionRepository : IEnemyDefinitionRepository
     private readonly Dictionary<string, EnemyDef> _index =
         ContentDatabase.Enemies.ToDictionary(e => e.Id);
 
+    public IReadOnlyList<EnemyDef> All => ContentDatabase.Enemies;
+
     /// <summary>
     /// Returns null for an unknown enemy id instead of throwing.
     /// </summary>

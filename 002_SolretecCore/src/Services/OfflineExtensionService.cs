@@ -8,6 +8,8 @@ public sealed class OfflineExtensionService(
     WalletService wallet
     )
 {
+    /// <summary>The shop catalogue id of one offline hour (<c>ContentDatabase.ShopItems</c>).</summary>
+    public const string ItemId = "offline_extension";
     public const int MaxPurchases = 36;
     private const long BasePrice = 100000;
     private const double CostGrowthPerPurchase = 1.09;

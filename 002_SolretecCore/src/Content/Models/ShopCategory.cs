@@ -8,5 +8,7 @@ public enum ShopCategory
     Materials,
     Tools,
     Consumables,
-    Equipment
+    Equipment,
+    Upgrades,
+    Cosmetics
 }
