@@ -95,7 +95,7 @@ public sealed partial class ShopItemCardViewModel : ObservableObject
     {
         var cost = Cost(amount);
         _refusal = TryBuy(amount) ? null
-            : !HasBagSpace ? "Bag is full"
+            : !IsSingleItem && !_game.Inventory.HasSpaceFor(_game.Player, _def.Id) ? "Bag is full"
             : _game.Player.Wallet.Gold < cost ? "Not enough gold"
             : "Can't buy";
         _changed();
