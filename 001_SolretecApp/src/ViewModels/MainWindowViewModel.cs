@@ -17,17 +17,18 @@ namespace Solretec.App.ViewModels;
 public sealed partial class MainWindowViewModel : ObservableObject
 {
     private readonly GameService _game = GameService.Current;
-    private readonly SidebarItemViewModel _questsItem = new("📜", "Quests");
+    private readonly SidebarItemViewModel _questsItem;
     private readonly string? _downloadUrl;
 
     public MainWindowViewModel()
     {
+        _questsItem = new("📜", "Quests", () => new QuestViewModel(_game));
         CharacterItems =
         [
             new("🛡️", "Gear"),
             new("🎒", "Inventory"),
             new("🔧", "Tools"),
-            new("🌳", "Skill tree"),
+            new("🌳", "Skill tree", () => new SkillTreeViewModel(_game, SkillTreeViewModel.FirstSkillId)),
             new("🛒", "Shop"),
             _questsItem,
         ];
@@ -174,9 +175,11 @@ public sealed partial class MainWindowViewModel : ObservableObject
     [RelayCommand]
     private void DismissDeath() => IsDeathOverlayVisible = false;
 
-    /// <summary>A skill page's tree button: the Skill tree page for <paramref name="skillId"/>. Opens nothing until that page exists.</summary>
-    private void OpenSkillTree(string skillId)
+    /// <summary>A skill page's tree button: the Skill tree page for <paramref name="skillId"/>; its Back returns to the page open now.</summary>
+    internal void OpenSkillTree(string skillId)
     {
+        var previous = CurrentPage;
+        CurrentPage = new SkillTreeViewModel(_game, skillId, () => CurrentPage = previous);
     }
 
     private void Open(SidebarItemViewModel? item)
