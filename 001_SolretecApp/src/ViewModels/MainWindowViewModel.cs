@@ -33,7 +33,7 @@ public sealed partial class MainWindowViewModel : ObservableObject
         ];
         ReferenceItems =
         [
-            new("📖", "Wiki"),
+            new("📖", "Wiki", () => new WikiViewModel(_game)),
             new("🐉", "Bestiary"),
         ];
         CombatItems =

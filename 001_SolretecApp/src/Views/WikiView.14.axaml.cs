@@ -10,11 +10,6 @@ namespace Solretec.App.Views;
 
 public partial class WikiView : UserControl
 {
-    public WikiView()
-    {
-        InitializeComponent();
-    }
-
     /// <summary>
     /// Every binding here uses a relative path, so the page only shows content once its DataContext
     /// exposes Title, Paragraphs, TierRows and CompanionRows.

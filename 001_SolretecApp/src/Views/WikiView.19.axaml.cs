@@ -26,7 +26,7 @@ public partial class WikiView : UserControl {
             // The command lives on the view model of the element named "WikiRoot", not on the
             // card's own data context (which is the entry), so the binding climbs to that element;
             // renaming it silently leaves the card with no command.
-            button.Bind(Button.CommandProperty, new Binding("DataContext.OpenEntryCommand") { ElementName = "WikiRoot" });
+            button.Bind(Button.CommandProperty, new Binding("DataContext.OpenEntryCommand") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } });
             // An empty binding passes the card's own data context, the entry itself, as the
             // command parameter.
             button.Bind(Button.CommandParameterProperty, new Binding());

@@ -29,7 +29,7 @@ public partial class WikiView : UserControl
         button.Bind(ToolTip.TipProperty, new Binding("Description"));
         // The template's DataContext is the entry, so the command is reached through the element
         // named WikiRoot. Renaming that element breaks clicking without any error.
-        button.Bind(Button.CommandProperty, new Binding("DataContext.OpenEntryCommand") { ElementName = "WikiRoot" });
+        button.Bind(Button.CommandProperty, new Binding("DataContext.OpenEntryCommand") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } });
         button.Bind(Button.CommandParameterProperty, new Binding("EntryId"));
         root.Children.Add(button);
 

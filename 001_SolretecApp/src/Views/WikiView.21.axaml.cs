@@ -37,7 +37,7 @@ public partial class WikiView : UserControl
         // Bound through the element named WikiRoot rather than the inherited DataContext, so the
         // back command comes from that root's view model even when this panel's DataContext is the
         // selected monster's detail data.
-        backButton.Bind(Button.CommandProperty, new Binding("DataContext.BackCommand") { ElementName = "WikiRoot" });
+        backButton.Bind(Button.CommandProperty, new Binding("DataContext.BackCommand") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } });
         var backLabel = new TextBlock
         {
             FontSize = 13,
@@ -45,7 +45,7 @@ public partial class WikiView : UserControl
         };
         // The label text comes from the same WikiRoot DataContext as the command, so the button's
         // caption and action always come from one source.
-        backLabel.Bind(TextBlock.TextProperty, new Binding("DataContext.BackLabel") { ElementName = "WikiRoot" });
+        backLabel.Bind(TextBlock.TextProperty, new Binding("DataContext.BackLabel") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } });
         backButton.Content = backLabel;
         root.Children.Add(backButton);
 

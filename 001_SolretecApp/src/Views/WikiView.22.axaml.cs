@@ -30,7 +30,7 @@ public partial class WikiView : UserControl
             obj.Cursor = new Cursor(StandardCursorType.Hand);
             // The button's own DataContext is the page item, so the command is looked up on the
             // element named WikiRoot, and the item itself is passed as the parameter.
-            obj.Bind(Button.CommandProperty, new Binding("DataContext.NavigateCommand") { ElementName = "WikiRoot" });
+            obj.Bind(Button.CommandProperty, new Binding("DataContext.NavigateCommand") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } });
             obj.Bind(Button.CommandParameterProperty, new Binding());
 
             var obj1 = new StackPanel();

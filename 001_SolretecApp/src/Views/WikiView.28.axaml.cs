@@ -36,9 +36,9 @@ public partial class WikiView : UserControl
             // The breadcrumb and back commands live on the view model of the element named
             // "WikiRoot", not on the item, so these bindings go through ElementName. The path only
             // resolves if an element with that name is in the same name scope.
-            breadcrumbButton.Bind(Button.CommandProperty, new Binding("DataContext.BreadcrumbCommand") { ElementName = "WikiRoot" });
+            breadcrumbButton.Bind(Button.CommandProperty, new Binding("DataContext.BreadcrumbCommand") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } });
             var breadcrumbText = new TextBlock { FontSize = 13 };
-            breadcrumbText.Bind(TextBlock.TextProperty, new Binding("DataContext.BreadcrumbText") { ElementName = "WikiRoot" });
+            breadcrumbText.Bind(TextBlock.TextProperty, new Binding("DataContext.BreadcrumbText") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } });
             BindResource(breadcrumbText, TextBlock.ForegroundProperty, "SolretecLabelBrush");
             breadcrumbButton.Content = breadcrumbText;
             navigation.Children.Add(breadcrumbButton);
@@ -47,8 +47,8 @@ public partial class WikiView : UserControl
             Grid.SetColumn(backButton, 1);
             // The back button is hidden, not just disabled, when there is no history, so the
             // breadcrumb keeps the row to itself.
-            backButton.Bind(Visual.IsVisibleProperty, new Binding("DataContext.CanGoBack") { ElementName = "WikiRoot" });
-            backButton.Bind(Button.CommandProperty, new Binding("DataContext.GoBackCommand") { ElementName = "WikiRoot" });
+            backButton.Bind(Visual.IsVisibleProperty, new Binding("DataContext.CanGoBack") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } });
+            backButton.Bind(Button.CommandProperty, new Binding("DataContext.GoBackCommand") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } });
             var backText = new TextBlock { Text = "← Back", FontSize = 13 };
             BindResource(backText, TextBlock.ForegroundProperty, "SolretecLabelBrush");
             backButton.Content = backText;

@@ -50,7 +50,7 @@ namespace Solretec.App.Views
                 button.Bind(ToolTip.TipProperty, new Binding("Tip"));
                 // The item itself has no command, so this borrows NavigateCommand from the element
                 // named WikiRoot. Without that element in scope, clicks do nothing.
-                button.Bind(Button.CommandProperty, new Binding("DataContext.NavigateCommand") { ElementName = "WikiRoot" });
+                button.Bind(Button.CommandProperty, new Binding("DataContext.NavigateCommand") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } });
                 // The item's Path is passed to NavigateCommand as the target page.
                 button.Bind(Button.CommandParameterProperty, new Binding("Path"));
 

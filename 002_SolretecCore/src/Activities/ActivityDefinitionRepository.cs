@@ -67,6 +67,9 @@ public sealed class ActivityDefinitionRepository : IActivityDefinitionRepository
     public IActivityDefinition? GetById(string activityId)
         => _index.GetValueOrDefault(activityId);
 
+    /// <summary>Every definition, in registration order.</summary>
+    public IReadOnlyCollection<IActivityDefinition> All => _index.Values;
+
     private void AddRange<T>(IEnumerable<T> items) where T : IActivityDefinition
     {
         foreach (var item in items)
