@@ -197,7 +197,7 @@ public sealed partial class WikiViewModel : ViewModelBase
             case WikiItemViewModel tile: Open(tile.Target); break;
             case WikiLinkViewModel link: Open(link.Target); break;
             case string id: Open(_allEntries.FirstOrDefault(e => e.Target is ItemDef d && d.Id == id)); break;
-            case ItemDef def: Open(_allEntries.FirstOrDefault(e => e.Target == def)); break;
+            case ItemDef def: Open(def.Id); break;
             case EnemyDef def: Show(WikiPane.Enemy, new WikiEnemyViewModel(def)); break;
             case WikiEnemyViewModel enemy: Show(WikiPane.Enemy, enemy); break;
             case AreaDef def: Show(WikiPane.Area, Area(def)); break;
