@@ -21,6 +21,6 @@ public partial class WikiSpellViewModel
     public string DamageMultiplier => $"×{Def.DamageMultiplier:0.##}";
     public IReadOnlyList<IngredientViewModel> Ingredients { get; }
     public string Cost => string.Join(", ", Ingredients.Select(i => i.Name));
-    public string Category => "";
-    public string Tier => "";
+    public string Category => $"Magic {MagicLevel}";
+    public string Tier => DamageMultiplier;
 }

@@ -278,8 +278,8 @@ public partial class WikiView : UserControl
 
         root.Children.Add(BuildTitle("Name"));
         var facts = new StackPanel { Spacing = 6, Margin = new Thickness(0, 6, 0, 12) };
-        facts.Children.Add(CreateStatRow("Recommended Combat Level:", "RecommendedCombatLevel", out _));
-        var slayer = CreateStatRow("Slayer required:", "SlayerLevelRequired", out _);
+        facts.Children.Add(BuildAreaFact("Recommended Combat Level:", "RecommendedCombatLevel"));
+        var slayer = BuildAreaFact("Slayer required:", "SlayerLevelRequired");
         slayer.Bind(Visual.IsVisibleProperty, new Binding("IsSlayerRequired"));
         facts.Children.Add(slayer);
         root.Children.Add(facts);
@@ -300,6 +300,17 @@ public partial class WikiView : UserControl
         root.Children.Add(enemies);
         return root;
     }
+
+    private StackPanel BuildAreaFact(string label, string valuePath) => new()
+    {
+        Orientation = Orientation.Horizontal,
+        Spacing = 8,
+        Children =
+        {
+            new TextBlock { Text = label, FontSize = 14, Foreground = FindBrush("SolretecLabelBrush") },
+            new TextBlock { FontSize = 14, Foreground = FindBrush("SolretecTextBrush"), [!TextBlock.TextProperty] = new Binding(valuePath) },
+        },
+    };
 
     private Control BuildAreaEnemyRow()
     {
