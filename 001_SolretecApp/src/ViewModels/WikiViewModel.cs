@@ -113,7 +113,6 @@ public sealed partial class WikiViewModel : ViewModelBase
 
     // ---- Panes -----------------------------------------------------------------------------------------------
 
-    public WikiPane Pane => _pane;
     public bool ShowGallery => _pane == WikiPane.Gallery;
     public bool IsGalleryIridiaContent => ShowGallery;
     public bool ShowDetail => _pane is WikiPane.Item or WikiPane.Slayer or WikiPane.CombatMechanics or WikiPane.AutoEat or WikiPane.XpCurve
@@ -158,7 +157,6 @@ public sealed partial class WikiViewModel : ViewModelBase
     private void SelectGroup(WikiNavGroupViewModel? group)
     {
         if (group is null) return;
-        foreach (var g in NavigationGroups) g.IsSelected = g == group;
         SelectedGroup = group;
         SelectedSubcategory = group.Subcategories[0];
     }
@@ -260,7 +258,6 @@ public sealed partial class WikiViewModel : ViewModelBase
         if (push) _history.Push((_pane, _content));
         _pane = pane;
         _content = content;
-        OnPropertyChanged(nameof(Pane));
         foreach (var name in PaneProperties) OnPropertyChanged(name);
     }
 
