@@ -34,7 +34,7 @@ public sealed partial class MainWindowViewModel : ObservableObject
         ];
         ReferenceItems =
         [
-            new("📖", "Wiki"),
+            new("📖", "Wiki", () => new WikiViewModel(_game)),
             new("🐉", "Bestiary", () => new BestiaryViewModel(_game)),
         ];
         CombatItems =
