@@ -32,10 +32,7 @@ public partial class App
 
     private static object? BuildSidebarItemTemplate(IServiceProvider? sp) => XamlClosure_1.BuildSidebarItemTemplate(sp);
 
-    // The card templates come with the skill pages; until then their keys hold nothing.
-    private static object? BuildActivityNodeCardTemplate(IServiceProvider? sp) => null;
-    private static object? BuildActivityCraftingCardTemplate(IServiceProvider? sp) => null;
-    private static object? BuildActivityCraftingCardTemplatePhoto(IServiceProvider? sp) => null;
+    // The three card templates are in App.Cards.cs.
 
     private static object? BuildCardButtonTheme(IServiceProvider? sp) => CreateFlatButtonTheme();
 

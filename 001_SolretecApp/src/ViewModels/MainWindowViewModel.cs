@@ -49,7 +49,7 @@ public sealed partial class MainWindowViewModel : ObservableObject
         ];
         GatheringItems =
         [
-            new("🪓", "Woodcutting"),
+            new("🪓", "Woodcutting", () => new WoodcuttingViewModel(_game, OpenSkillTree)),
             new("🎣", "Fishing"),
             new("🌱", "Farming"),
             new("🗝️", "Thieving"),

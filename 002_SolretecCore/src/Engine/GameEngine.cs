@@ -110,6 +110,12 @@ public sealed class GameEngine
     public TimeSpan GetActivityEffectiveDuration(PlayerModel.Player player, string activityId, DateTime now)
         => _activitySystem.GetEffectiveDuration(player, activityId, now);
 
+    /// <summary>
+    /// The skill cape worn for <paramref name="skillId"/>, as the retained ActivitySystem sees it; null when none.
+    /// </summary>
+    public Content.Models.SkillCapeDef? GetEquippedCape(PlayerModel.Player player, string skillId)
+        => _activitySystem.GetEquippedCape(player, skillId);
+
     private readonly ThievingSystem _thievingSystem;
 
     /// <summary>

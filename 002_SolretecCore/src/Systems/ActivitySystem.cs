@@ -84,7 +84,7 @@ public sealed class ActivitySystem : IGameSystem
         return FishingTideService.ApplyTide(area.Bonus, now);
     }
 
-    private SkillCapeDef? GetEquippedCape(Player player, string skillId)
+    public SkillCapeDef? GetEquippedCape(Player player, string skillId)
     {
         var cloakItemId = player.Equipment.Slots.GetValueOrDefault(EquipmentSlot.Cloak);
 
@@ -503,7 +503,7 @@ public sealed class ActivitySystem : IGameSystem
     /// Fletching recipes with tiered ingredients swap in the player's selected tier item; other
     /// activities use their static inputs.
     /// </summary>
-    private static IReadOnlyList<ActivityInput> ResolveEffectiveInputs(IActivityDefinition def, Player player)
+    public static IReadOnlyList<ActivityInput> ResolveEffectiveInputs(IActivityDefinition def, Player player)
     {
         if (def is not FletchingItemDef fl || fl.Ingredients is null)
         {
@@ -524,7 +524,7 @@ public sealed class ActivitySystem : IGameSystem
     /// With a tiered ingredient, the output is always the fletched item, with a fixed quantity from
     /// the selected tier and a chance of 1.
     /// </summary>
-    private static IReadOnlyList<ActivityOutput> ResolveEffectiveOutputs(IActivityDefinition def, Player player)
+    public static IReadOnlyList<ActivityOutput> ResolveEffectiveOutputs(IActivityDefinition def, Player player)
     {
         if (def is not FletchingItemDef fl || fl.Ingredients is null)
         {
