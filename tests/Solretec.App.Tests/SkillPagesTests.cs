@@ -39,4 +39,60 @@ public class SkillPagesTests
         Assert.Null(_game.Player.State.CurrentActivityId);
         Assert.NotNull(page.StopReason);
     }
+
+    [Fact]
+    public void FishingAreaTabFishesItsFirstSpot()
+    {
+        var page = new FishingViewModel(_game);
+
+        page.SelectedArea!.Nodes[0].SelectCommand.Execute(null);
+        TickAfter(10);
+
+        Assert.Equal("minnow", _game.Player.State.CurrentActivityId);
+        Assert.True(_game.Inventory.GetQuantity(_game.Player, "raw_minnow") > 0);
+        Assert.StartsWith("🌊", page.Tide.StatusText);
+    }
+
+    [Fact]
+    public void BurningLogsLightsTheFireAndRunningOutSaysWhy()
+    {
+        var page = new FiremakingViewModel(_game);
+        _game.Inventory.AddItem(_game.Player, "pine_logs", 2);
+
+        page.Logs[0].BurnCommand.Execute(null);
+        TickAfter(10);
+
+        Assert.True(page.Fire.Progress > 0);
+        Assert.Equal(0, _game.Inventory.GetQuantity(_game.Player, "pine_logs"));
+        Assert.Null(_game.Player.State.CurrentActivityId);
+        Assert.Equal("Stopped: out of materials.", page.Logs[0].RequirementText);
+    }
+
+    [Fact]
+    public void CookingWithoutFireStopsAndThePageSaysWhy()
+    {
+        var page = new CookingViewModel(_game);
+        _game.Inventory.AddItem(_game.Player, "raw_minnow", 3);
+
+        page.Tabs[0].Recipes[0].SelectCommand.Execute(null);
+        TickAfter(5);
+
+        Assert.Null(_game.Player.State.CurrentActivityId);
+        Assert.Equal("Stopped: the fire is out.", page.StopReason);
+        Assert.True(page.Queue.IsVisible);
+        Assert.Equal(3, _game.Inventory.GetQuantity(_game.Player, "raw_minnow"));
+    }
+
+    [Fact]
+    public void SmeltingTabTurnsOreIntoBars()
+    {
+        var page = new SmithingViewModel(_game);
+        _game.Inventory.AddItem(_game.Player, "copper_ore", 4);
+
+        page.Tabs[0].Recipes[0].SelectCommand.Execute(null);
+        TickAfter(7);
+
+        Assert.Equal(2, _game.Inventory.GetQuantity(_game.Player, "copper_bar"));
+        Assert.True(page.LevelProgress > 0);
+    }
 }

@@ -50,17 +50,17 @@ public sealed partial class MainWindowViewModel : ObservableObject
         GatheringItems =
         [
             new("🪓", "Woodcutting", () => new WoodcuttingViewModel(_game, OpenSkillTree)),
-            new("🎣", "Fishing"),
+            new("🎣", "Fishing", () => new FishingViewModel(_game, OpenSkillTree)),
             new("🌱", "Farming"),
             new("🗝️", "Thieving"),
         ];
         TradeItems =
         [
-            new("🍳", "Cooking"),
+            new("🍳", "Cooking", () => new CookingViewModel(_game, OpenSkillTree)),
             new("💍", "Crafting"),
-            new("🔨", "Smithing"),
+            new("🔨", "Smithing", () => new SmithingViewModel(_game, OpenSkillTree)),
             new("🪶", "Fletching"),
-            new("🔥", "Firemaking"),
+            new("🔥", "Firemaking", () => new FiremakingViewModel(_game, OpenSkillTree)),
             new("🔮", "Runecrafting"),
             new("⚗️", "Alchemy"),
             new("🧵", "Tailoring"),
