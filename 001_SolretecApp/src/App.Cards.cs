@@ -2,6 +2,7 @@ using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Templates;
 using Avalonia.Data;
+using Avalonia.Input;
 using Avalonia.Layout;
 using Avalonia.Media;
 using Avalonia.Media.Imaging;
@@ -374,25 +375,32 @@ public partial class App
             Stretch = Stretch.Uniform,
         };
         RenderOptions.SetBitmapInterpolationMode(icon, BitmapInterpolationMode.HighQuality);
-        return new Border
+        // A tiered ingredient's chip picks the next tier when clicked; other chips let the click reach the card.
+        return new Button
         {
-            Background = FindBrush("SolretecIconBgBrush"),
-            CornerRadius = new CornerRadius(10),
-            Padding = new Thickness(4, 2),
-            [!ToolTip.TipProperty] = new Binding(nameof(IngredientViewModel.Description)),
-            Child = new StackPanel
+            Theme = this.FindResource("InlineLinkButtonTheme") as ControlTheme,
+            [!Button.CommandProperty] = new Binding(nameof(IngredientViewModel.NextTierCommand)),
+            [!InputElement.IsHitTestVisibleProperty] = new Binding(nameof(IngredientViewModel.HasTiers)),
+            Content = new Border
             {
-                Orientation = Orientation.Horizontal,
-                Spacing = 3,
-                Children =
+                Background = FindBrush("SolretecIconBgBrush"),
+                CornerRadius = new CornerRadius(10),
+                Padding = new Thickness(4, 2),
+                [!ToolTip.TipProperty] = new Binding(nameof(IngredientViewModel.Description)),
+                Child = new StackPanel
                 {
-                    icon,
-                    new TextBlock
+                    Orientation = Orientation.Horizontal,
+                    Spacing = 3,
+                    Children =
                     {
-                        [!TextBlock.TextProperty] = new Binding(nameof(IngredientViewModel.Name)),
-                        FontSize = 10,
-                        FontWeight = FontWeight.SemiBold,
-                        Foreground = FindBrush("SolretecAccentBrush"),
+                        icon,
+                        new TextBlock
+                        {
+                            [!TextBlock.TextProperty] = new Binding(nameof(IngredientViewModel.Name)),
+                            FontSize = 10,
+                            FontWeight = FontWeight.SemiBold,
+                            Foreground = FindBrush("SolretecAccentBrush"),
+                        },
                     },
                 },
             },

@@ -95,4 +95,73 @@ public class SkillPagesTests
         Assert.Equal(2, _game.Inventory.GetQuantity(_game.Player, "copper_bar"));
         Assert.True(page.LevelProgress > 0);
     }
+
+    [Fact]
+    public void FletchingTierChoiceChangesWhatTheRecipeTakes()
+    {
+        var page = new Solretec.App.ViewModels.Activities.FletchingViewModel(_game);
+        _game.Skills.AddExperience(_game.Player, "fletching", 1000, DateTime.UtcNow);
+        _game.Inventory.AddItem(_game.Player, "pine_logs", 1);
+        _game.Inventory.AddItem(_game.Player, "iron_bar", 1);
+        var arrow = page.Tabs.SelectMany(t => t.AvailableActivityViewModels).Single(c => c.Id == "pine_arrow");
+
+        arrow.Ingredients[1].NextTierCommand!.Execute(null);
+        arrow.SelectCommand.Execute(null);
+        TickAfter(4);
+
+        Assert.StartsWith("Iron Bar", arrow.Ingredients[1].Name);
+        Assert.Equal(0, _game.Inventory.GetQuantity(_game.Player, "iron_bar"));
+        Assert.Equal(25, _game.Inventory.GetQuantity(_game.Player, "pine_arrow"));
+    }
+
+    [Fact]
+    public void CraftingGroupRecipeCraftsItsOutput()
+    {
+        var page = new CraftingViewModel(_game);
+        _game.Inventory.AddItem(_game.Player, "copper_bar", 1);
+
+        page.Tabs[0].Groups[0].Recipes[0].SelectCommand.Execute(null);
+        TickAfter(4);
+
+        Assert.Equal(1, _game.Inventory.GetQuantity(_game.Player, "copper_ring"));
+        Assert.True(page.CurrentLevelProgress > 0);
+    }
+
+    [Fact]
+    public void TailoringRecipeWithoutInputsStopsAndSaysWhy()
+    {
+        var page = new TailoringViewModel(_game);
+
+        page.Tabs[0].Groups[0].Activities[0].SelectCommand.Execute(null);
+        TickAfter(4);
+
+        Assert.Null(_game.Player.State.CurrentActivityId);
+        Assert.Equal("Stopped: out of materials.", page.CosmeticBonus.Line);
+    }
+
+    [Fact]
+    public void RunecraftingRuneCardCraftsRunes()
+    {
+        var page = new RunecraftingViewModel(_game);
+        _game.Inventory.AddItem(_game.Player, "rune_essence", 5);
+
+        page.Tabs[0].RuneGroups[0].SelectCommand.Execute(null);
+        TickAfter(5);
+
+        Assert.Equal(2, _game.Inventory.GetQuantity(_game.Player, "wind_rune"));
+        Assert.True(page.XpGain.IsVisible);
+    }
+
+    [Fact]
+    public void AlchemyEntryBrewsPotion()
+    {
+        var page = new AlchemyViewModel(_game);
+        _game.Inventory.AddItem(_game.Player, "sunleaf_herb", 2);
+
+        page.Tabs[0].Entries[0].SelectCommand.Execute(null);
+        TickAfter(4);
+
+        Assert.Equal(1, _game.Inventory.GetQuantity(_game.Player, "vigor_potion"));
+        Assert.True(page.LevelProgressFraction > 0);
+    }
 }

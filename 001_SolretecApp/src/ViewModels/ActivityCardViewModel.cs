@@ -4,6 +4,7 @@ using Avalonia.Media.Immutable;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Solretec.Core.Activities;
+using Solretec.Core.Content.Models;
 using Solretec.Core.Skills;
 using Solretec.Core.Systems;
 
@@ -82,15 +83,22 @@ public partial class ActivityCardViewModel : ObservableObject
         IsActive = player.State.CurrentActivityId == Id;
 
         var inputs = ActivitySystem.ResolveEffectiveInputs(Definition, player);
-        Ingredients = new(inputs.Select(i =>
+        var tiered = (Definition as FletchingItemDef)?.Ingredients;
+        Ingredients = new(inputs.Select((i, index) =>
         {
             var name = ItemName(i.ItemId);
-            return new IngredientViewModel($"{Owned(i.ItemId)}/{i.Amount} {name}", $"{name}: {i.Amount} per action, {Owned(i.ItemId)} owned");
+            var tiers = tiered?[index].Tiers;
+            return tiers is null
+                ? new IngredientViewModel($"{name} {Owned(i.ItemId)}/{i.Amount}", $"{name}: {i.Amount} per action, {Owned(i.ItemId)} owned")
+                : new IngredientViewModel($"{name} {Owned(i.ItemId)}/{i.Amount} ▾", $"{name}: {i.Amount} per action, {Owned(i.ItemId)} owned. Click for the next tier.",
+                    new RelayCommand(() => SelectTier(tiers[(tiers.ToList().FindIndex(t => t.ItemId == i.ItemId) + 1) % tiers.Count].ItemId)));
         }));
 
         var output = ActivitySystem.ResolveEffectiveOutputs(Definition, player).FirstOrDefault();
         OutputDisplay = output is null ? "" :
-            (output.MinAmount == output.MaxAmount ? $"{output.MinAmount}" : $"{output.MinAmount}-{output.MaxAmount}") + $"× {ItemName(output.ItemId)}";
+            "×" + (output.MinAmount == output.MaxAmount ? $"{output.MinAmount}" : $"{output.MinAmount}-{output.MaxAmount}")
+            // A card with inputs is named after its output already; a gathering card names what it yields.
+            + (inputs.Count == 0 ? $" {ItemName(output.ItemId)}" : "");
         OwnedDisplay = output is null ? "" : Owned(output.ItemId).ToString("N0");
 
         var duration = _game.Engine.GetActivityEffectiveDuration(player, Id, now);
@@ -99,6 +107,13 @@ public partial class ActivityCardViewModel : ObservableObject
         // Actions left on the scarcest input, times the time per action; gathering has no end.
         var actions = inputs.Count == 0 ? (int?)null : inputs.Min(i => Owned(i.ItemId) / i.Amount);
         TimeLeftDisplay = actions is { } n ? FormatTime(duration * n) : "∞";
+    }
+
+    /// <summary>Makes a tiered recipe take <paramref name="tierItemId"/> from now on.</summary>
+    public void SelectTier(string tierItemId)
+    {
+        _game.Activities.SetIngredientTier(_game.Player, Id, tierItemId);
+        Refresh(_game.Player.LastSeenAt);
     }
 
     protected int Owned(string itemId) => _game.Inventory.GetQuantity(_game.Player, itemId);

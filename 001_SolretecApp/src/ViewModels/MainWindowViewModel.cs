@@ -57,13 +57,13 @@ public sealed partial class MainWindowViewModel : ObservableObject
         TradeItems =
         [
             new("🍳", "Cooking", () => new CookingViewModel(_game, OpenSkillTree)),
-            new("💍", "Crafting"),
+            new("💍", "Crafting", () => new CraftingViewModel(_game, OpenSkillTree)),
             new("🔨", "Smithing", () => new SmithingViewModel(_game, OpenSkillTree)),
-            new("🪶", "Fletching"),
+            new("🪶", "Fletching", () => new Activities.FletchingViewModel(_game, OpenSkillTree)),
             new("🔥", "Firemaking", () => new FiremakingViewModel(_game, OpenSkillTree)),
-            new("🔮", "Runecrafting"),
-            new("⚗️", "Alchemy"),
-            new("🧵", "Tailoring"),
+            new("🔮", "Runecrafting", () => new RunecraftingViewModel(_game, OpenSkillTree)),
+            new("⚗️", "Alchemy", () => new AlchemyViewModel(_game, OpenSkillTree)),
+            new("🧵", "Tailoring", () => new TailoringViewModel(_game, OpenSkillTree)),
         ];
         StatsItems =
         [

@@ -1,3 +1,6 @@
+using Avalonia.Media;
+using Avalonia.Media.Immutable;
+
 namespace Solretec.App.ViewModels;
 
 /// <summary>
@@ -30,3 +33,35 @@ public abstract class SmithingTabViewModelBase(string title, IReadOnlyList<Activ
 public sealed class SmeltingTabViewModel(string title, IReadOnlyList<ActivityCardViewModel> cards) : SmithingTabViewModelBase(title, cards);
 
 public sealed class SmithingMetalTabViewModel(string title, IReadOnlyList<ActivityCardViewModel> cards) : SmithingTabViewModelBase(title, cards);
+
+public abstract class FletchingTabViewModelBase(string title, IReadOnlyList<ActivityCardViewModel> cards) : RecipeTabViewModel(title, cards);
+
+public sealed class FletchingTabViewModel(string title, IReadOnlyList<ActivityCardViewModel> cards) : FletchingTabViewModelBase(title, cards);
+
+public sealed class RunecraftingTabViewModel(string title, IReadOnlyList<ActivityCardViewModel> cards) : RecipeTabViewModel(title, cards);
+
+public sealed class AlchemyTabViewModel(string title, IReadOnlyList<ActivityCardViewModel> cards) : RecipeTabViewModel(title, cards);
+
+/// <summary>A Crafting or Tailoring tab: its cards in titled groups.</summary>
+public sealed class CraftingTabViewModel(string title, IReadOnlyList<CraftingGroupViewModel> groups)
+    : RecipeTabViewModel(title, [.. groups.SelectMany(g => g.Recipes)])
+{
+    public IReadOnlyList<CraftingGroupViewModel> Groups { get; } = groups;
+}
+
+/// <summary>A titled group of cards; CraftingView and TailoringView name its members differently.</summary>
+public sealed class CraftingGroupViewModel(string title, IReadOnlyList<ActivityCardViewModel> recipes)
+{
+    private static readonly IBrush Region = new ImmutableSolidColorBrush(0xFF221E26);
+    private static readonly IBrush Accent = new ImmutableSolidColorBrush(0xFFED93B1);
+
+    public string Title { get; } = title;
+    public string Name => Title;
+    public bool HasTitle => Title.Length > 0;
+    public bool IsFilterable => HasTitle;
+    public IBrush RegionBrush => Region;
+    public IBrush HeaderBackground => Region;
+    public IBrush AccentBrush => Accent;
+    public IReadOnlyList<ActivityCardViewModel> Recipes { get; } = recipes;
+    public IReadOnlyList<ActivityCardViewModel> Activities => Recipes;
+}

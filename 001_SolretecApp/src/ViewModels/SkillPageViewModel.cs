@@ -113,6 +113,12 @@ public abstract partial class SkillPageViewModel : ViewModelBase
     {
     }
 
+    /// <summary>A line for the activity of this page that runs, or why the last one stopped.</summary>
+    protected StatusLineViewModel ActivityLine() =>
+        StopReason is { } reason ? new(reason, true)
+        : Cards.FirstOrDefault(c => c.IsActive) is { } running ? new($"Working on {running.DisplayName}", true)
+        : StatusLineViewModel.None;
+
     /// <summary>Raises <paramref name="alias"/> whenever <paramref name="canonical"/> changes.</summary>
     protected void Alias(string canonical, params string[] alias) =>
         _aliases[canonical] = [.. _aliases.GetValueOrDefault(canonical, []), .. alias];

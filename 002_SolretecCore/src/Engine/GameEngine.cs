@@ -116,6 +116,12 @@ public sealed class GameEngine
     public Content.Models.SkillCapeDef? GetEquippedCape(PlayerModel.Player player, string skillId)
         => _activitySystem.GetEquippedCape(player, skillId);
 
+    /// <summary>
+    /// The pouch in the ammo slot when it is bound to <paramref name="skillId"/>; null otherwise.
+    /// </summary>
+    public Content.Models.PouchDef? GetEquippedPouch(PlayerModel.Player player, string skillId)
+        => _activitySystem.GetEquippedPouch(player, skillId);
+
     private readonly ThievingSystem _thievingSystem;
 
     /// <summary>

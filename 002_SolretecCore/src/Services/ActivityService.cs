@@ -37,6 +37,14 @@ public sealed class ActivityService
         return true;
     }
 
+    /// <summary>
+    /// Chooses which tier of a tiered ingredient <paramref name="activityId"/> takes (Fletching); ActivitySystem reads it.
+    /// </summary>
+    public void SetIngredientTier(Player player, string activityId, string tierItemId)
+    {
+        player.IngredientTierSelections[activityId] = tierItemId;
+    }
+
     public void StopActivity(Player player)
     {
         ArgumentNullException.ThrowIfNull(player);

@@ -136,7 +136,7 @@ public sealed class ActivitySystem : IGameSystem
         _ => false,
     };
 
-    private PouchDef? GetEquippedPouch(Player player, string skillId)
+    public PouchDef? GetEquippedPouch(Player player, string skillId)
     {
         var ammoItemId = player.Equipment.Slots.GetValueOrDefault(EquipmentSlot.Ammo);
 
