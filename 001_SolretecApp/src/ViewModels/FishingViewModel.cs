@@ -1,4 +1,3 @@
-using System.Windows.Input;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Solretec.Core.Content;
 using Solretec.Core.Content.Models;
