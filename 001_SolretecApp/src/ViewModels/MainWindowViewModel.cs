@@ -50,21 +50,21 @@ public sealed partial class MainWindowViewModel : ObservableObject
         ];
         GatheringItems =
         [
-            new("🪓", "Woodcutting"),
-            new("🎣", "Fishing"),
+            new("🪓", "Woodcutting", () => new WoodcuttingViewModel(_game, OpenSkillTree)),
+            new("🎣", "Fishing", () => new FishingViewModel(_game, OpenSkillTree)),
             new("🌱", "Farming"),
             new("🗝️", "Thieving"),
         ];
         TradeItems =
         [
-            new("🍳", "Cooking"),
-            new("💍", "Crafting"),
-            new("🔨", "Smithing"),
-            new("🪶", "Fletching"),
-            new("🔥", "Firemaking"),
-            new("🔮", "Runecrafting"),
-            new("⚗️", "Alchemy"),
-            new("🧵", "Tailoring"),
+            new("🍳", "Cooking", () => new CookingViewModel(_game, OpenSkillTree)),
+            new("💍", "Crafting", () => new CraftingViewModel(_game, OpenSkillTree)),
+            new("🔨", "Smithing", () => new SmithingViewModel(_game, OpenSkillTree)),
+            new("🪶", "Fletching", () => new Activities.FletchingViewModel(_game, OpenSkillTree)),
+            new("🔥", "Firemaking", () => new FiremakingViewModel(_game, OpenSkillTree)),
+            new("🔮", "Runecrafting", () => new RunecraftingViewModel(_game, OpenSkillTree)),
+            new("⚗️", "Alchemy", () => new AlchemyViewModel(_game, OpenSkillTree)),
+            new("🧵", "Tailoring", () => new TailoringViewModel(_game, OpenSkillTree)),
         ];
         StatsItems =
         [
