@@ -45,14 +45,14 @@ public sealed partial class MainWindowViewModel : ObservableObject
         CombatTrainingItems =
         [
             new("🙏", "Prayer"),
-            new("🏹", "Hunting"),
+            new("🏹", "Hunting", () => new HuntingViewModel(_game)),
         ];
         GatheringItems =
         [
             new("🪓", "Woodcutting"),
             new("🎣", "Fishing"),
             new("🌱", "Farming"),
-            new("🗝️", "Thieving"),
+            new("🗝️", "Thieving", () => new ThievingViewModel(_game, OpenSkillTree)),
         ];
         TradeItems =
         [

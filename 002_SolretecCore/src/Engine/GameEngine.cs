@@ -119,6 +119,12 @@ public sealed class GameEngine
         => _thievingSystem.GetEffectiveDuration(player, targetId, now);
 
     /// <summary>
+    /// This forwards to the retained ThievingSystem instance, the same one ticked in _systems.
+    /// </summary>
+    public double GetThievingCatchChance(PlayerModel.Player player, string targetId, DateTime now)
+        => _thievingSystem.GetCatchChance(player, targetId, now);
+
+    /// <summary>
     /// Handlers added here join the built-in handlers on the same dispatcher.
     /// </summary>
     public void Register<TEvent>(IGameEventHandler<TEvent> handler) where TEvent : IGameEvent

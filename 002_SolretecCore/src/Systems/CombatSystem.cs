@@ -18,7 +18,7 @@ public sealed class CombatSystem : IGameSystem
     private const string CoinsItemId = "coins";
 
     /// <summary>Kills of the target monster that complete a hunting contract (the Hunting page).</summary>
-    private const int HuntingContractKills = 50;
+    public const int HuntingContractKills = 50;
 
     // Poison, burn, bleed and coatings: nothing in the content sizes them, so all share these.
     private const int StatusEffectDamagePerTick = 2;

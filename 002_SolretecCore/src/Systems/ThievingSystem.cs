@@ -101,6 +101,38 @@ public sealed class ThievingSystem : IGameSystem
         return def is null ? TimeSpan.Zero : ComputeActionDuration(player, def, now);
     }
 
+    /// <summary>
+    /// The chance an attempt on the given target is caught now, as the action loop rolls it; an
+    /// unknown target yields zero.
+    /// </summary>
+    public double GetCatchChance(Player player, string targetId, DateTime now)
+    {
+        ArgumentNullException.ThrowIfNull(player);
+        ThievingTargetDef? def = _definitions.GetById(targetId);
+        if (def is null) return 0.0;
+        int level = player.Skills.All.TryGetValue(def.SkillId, out SkillProgress? p) ? p.Level : 1;
+        return ComputeCatchChance(player, def, level, now);
+    }
+
+    private double ComputeCatchChance(Player player, ThievingTargetDef def, int level, DateTime now)
+    {
+        int levelOver = level - def.RequiredLevel;
+
+        // Heat from an ongoing pickpocket buff lowers the base catch chance.
+        double heatReduction = player.State.ThievingCatchChanceReductionUntil > now
+            ? player.State.ThievingCatchChanceReductionBonus
+            : 0.0;
+        double silentStepReduction = _skillTree.HasSignatureAbility(
+                player, def.SkillId, SkillTreeSignatureAbility.SilentStep)
+            ? SilentStepCatchChanceReduction
+            : 0.0;
+        // A target whose base catch chance is zero or less can never catch; otherwise the result
+        // never drops below MinCatchChance, whatever the reductions.
+        return def.CatchChance <= 0
+            ? 0.0
+            : Math.Max(MinCatchChance, def.CatchChance - (levelOver * CatchChanceReductionPerLevel) - heatReduction - silentStepReduction);
+    }
+
     public void Tick(Player player, DateTime now)
     {
         ArgumentNullException.ThrowIfNull(player);
@@ -130,22 +162,8 @@ public sealed class ThievingSystem : IGameSystem
         // ticks.
         if (elapsed < duration) return;
 
-        int levelOver = level - def.RequiredLevel;
-
-        // Heat from an ongoing pickpocket buff lowers the base catch chance.
-        double heatReduction = player.State.ThievingCatchChanceReductionUntil > now
-            ? player.State.ThievingCatchChanceReductionBonus
-            : 0.0;
         SkillTreeProductionBonus treeBonus = _skillTree.GetProductionBonus(player, def.SkillId);
-        double silentStepReduction = _skillTree.HasSignatureAbility(
-                player, def.SkillId, SkillTreeSignatureAbility.SilentStep)
-            ? SilentStepCatchChanceReduction
-            : 0.0;
-        // A target whose base catch chance is zero or less can never catch; otherwise the result
-        // never drops below MinCatchChance, whatever the reductions.
-        double effectiveCatchChance = def.CatchChance <= 0
-            ? 0.0
-            : Math.Max(MinCatchChance, def.CatchChance - (levelOver * CatchChanceReductionPerLevel) - heatReduction - silentStepReduction);
+        double effectiveCatchChance = ComputeCatchChance(player, def, level, now);
 
         // Cape-based stun reduction and stun-skip are resolved per-roll below.
         SkillCapeDef? cape = GetEquippedCape(player, def.SkillId);
