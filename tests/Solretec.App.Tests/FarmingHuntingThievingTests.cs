@@ -1,0 +1,65 @@
+using Solretec.App.ViewModels;
+using Solretec.Core.Combat;
+
+namespace Solretec.App.Tests;
+
+public class FarmingHuntingThievingTests
+{
+    [Fact]
+    public void StartingContractTakesBaitAndKillShowsProgress()
+    {
+        var game = new GameService(new TempPaths());
+        var p = game.CreatePlayer("Ann");
+        game.Inventory.AddItem(p, "emberroost_chicken", 3);
+        var vm = new HuntingViewModel(game);
+        var hills = vm.Areas.Single(a => a.AreaName == "Ember Hills");
+
+        hills.StartCommand.Execute(null);
+
+        Assert.True(hills.IsActive);
+        Assert.Equal(0, game.Inventory.GetQuantity(p, "emberroost_chicken"));
+        var now = DateTime.UtcNow;
+        game.Combat.StartCombat(p, "ember_wolf", PlayerCombatStyle.OffensiveMelee, now, "ember_hills");
+        p.Combat.CurrentEnemyHp = 0;
+        game.Tick(now.AddSeconds(3));
+        Assert.Equal("1 / 50 kills", hills.ProgressText);
+        Assert.Equal(1.0 / 50, hills.ProgressFraction);
+    }
+
+    [Fact]
+    public void ContractWithoutBaitDoesNotStartAndActiveCardStopsIt()
+    {
+        var game = new GameService(new TempPaths());
+        game.CreatePlayer("Ann");
+        var vm = new HuntingViewModel(game);
+        var hills = vm.Areas.Single(a => a.AreaName == "Ember Hills");
+        var meadow = vm.Areas.Single(a => a.AreaName == "Green Meadow");
+
+        hills.StartCommand.Execute(null);
+        Assert.False(hills.IsActive);
+        Assert.False(hills.CanAffordCost);
+
+        meadow.StartCommand.Execute(null);
+        Assert.True(meadow.IsActive);
+        meadow.StartCommand.Execute(null);
+        Assert.False(meadow.IsActive);
+    }
+
+    [Fact]
+    public void PickpocketingGivesGoldAndXpAndCatchShowsBanner()
+    {
+        var game = new GameService(new TempPaths());
+        var p = game.CreatePlayer("Ann");
+        var vm = new ThievingViewModel(game);
+
+        vm.SelectTargetCommand.Execute("market_stall");
+        Assert.True(vm.Targets.Single(t => t.Target == "market_stall").IsActive);
+        // 100 attempts at a 20% catch chance: some succeed and some are caught.
+        game.Tick(DateTime.UtcNow.AddSeconds(300));
+
+        Assert.True(p.Wallet.Gold > 0);
+        Assert.True(p.Skills.All["thieving"].Experience > 0);
+        Assert.NotEmpty(vm.DropFeed);
+        Assert.True(vm.Caught.IsActive);
+    }
+}
