@@ -44,7 +44,7 @@ public sealed partial class MainWindowViewModel : ObservableObject
         ];
         CombatTrainingItems =
         [
-            new("🙏", "Prayer"),
+            new("🙏", "Prayer", () => new PrayerViewModel(_game)),
             new("🏹", "Hunting", () => new HuntingViewModel(_game)),
         ];
         GatheringItems =

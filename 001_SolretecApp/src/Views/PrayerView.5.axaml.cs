@@ -21,11 +21,6 @@ public partial class PrayerView : UserControl
     /// </summary>
     private static readonly IBrush WarningBrush = new ImmutableSolidColorBrush(0xFFFF8A80);
 
-    public PrayerView()
-    {
-        AvaloniaXamlLoader.Load(this);
-    }
-
     private static Button BuildPrayerCard()
     {
         var card = new Button();

@@ -63,6 +63,16 @@ public sealed class PrayerService
         return true;
     }
 
+    /// <summary>
+    /// Turns one prayer off and removes the stat modifiers it applied; an inactive prayer is left as is.
+    /// </summary>
+    public void DeactivatePrayer(Player player, string prayerId)
+    {
+        ArgumentNullException.ThrowIfNull(player);
+        player.CombatStats.Modifiers.RemoveAll(m => m.SourceType == StatModifierSource.Prayer && m.SourceId == prayerId);
+        player.Prayer.ActivePrayerIds.Remove(prayerId);
+    }
+
     public void DeactivateAll(Player player)
     {
         ArgumentNullException.ThrowIfNull(player);
