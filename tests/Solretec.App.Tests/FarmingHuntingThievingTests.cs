@@ -6,6 +6,44 @@ namespace Solretec.App.Tests;
 public class FarmingHuntingThievingTests
 {
     [Fact]
+    public void PlantedHerbIsHarvestedIntoInventoryAfterGrowTime()
+    {
+        var game = new GameService(new TempPaths());
+        var p = game.CreatePlayer("Ann");
+        var vm = new FarmingViewModel(game);
+        var sunleaf = Assert.Single(vm.HerbCards);
+
+        sunleaf.Toggle.Execute(null);
+        Assert.True(sunleaf.IsGrowing);
+        game.Tick(DateTime.UtcNow.AddSeconds(121));
+
+        Assert.True(game.Inventory.GetQuantity(p, "sunleaf_herb") >= 2);
+        Assert.Equal(game.Inventory.GetQuantity(p, "sunleaf_herb"), sunleaf.Stock);
+        Assert.Equal(20, p.Skills.All["farming"].Experience);
+        Assert.True(sunleaf.IsGrowing);
+    }
+
+    [Fact]
+    public void CompostWithoutOffalIsStarvedAndSecondPatchNeedsUnlock()
+    {
+        var game = new GameService(new TempPaths());
+        var p = game.CreatePlayer("Ann");
+        game.Skills.AddExperience(p, "farming", 10_000, DateTime.UtcNow);
+        var vm = new FarmingViewModel(game);
+        var sunleaf = vm.HerbCards.Single(c => c.Definition.Id == "sunleaf");
+        var duskroot = vm.HerbCards.Single(c => c.Definition.Id == "duskroot");
+
+        sunleaf.Toggle.Execute(null);
+        sunleaf.ToggleCompost.Execute(null);
+        Assert.True(sunleaf.IsCompostStarved);
+        duskroot.Toggle.Execute(null);
+        Assert.False(duskroot.IsGrowing);
+
+        sunleaf.Toggle.Execute(null);
+        Assert.Empty(p.Farming.Patches);
+    }
+
+    [Fact]
     public void StartingContractTakesBaitAndKillShowsProgress()
     {
         var game = new GameService(new TempPaths());

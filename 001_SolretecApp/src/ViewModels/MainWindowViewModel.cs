@@ -51,7 +51,7 @@ public sealed partial class MainWindowViewModel : ObservableObject
         [
             new("🪓", "Woodcutting", () => new WoodcuttingViewModel(_game, OpenSkillTree)),
             new("🎣", "Fishing"),
-            new("🌱", "Farming"),
+            new("🌱", "Farming", () => new FarmingViewModel(_game, OpenSkillTree)),
             new("🗝️", "Thieving", () => new ThievingViewModel(_game, OpenSkillTree)),
         ];
         TradeItems =
