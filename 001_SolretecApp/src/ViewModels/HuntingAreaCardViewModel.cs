@@ -31,7 +31,7 @@ public sealed partial class HuntingAreaCardViewModel : ObservableObject
         Reward = $"{HuntingService.GoldPerAreaLevel * area.RecommendedCombatLevel:N0} gold";
         GuaranteedCloth = HuntingService.GetGuaranteedClothReward(area) is { } cloth ? new(ItemName(cloth.itemId), cloth.qty) : null;
         DropPool = HuntingService.GetRewardPreview(area, game.EnemyDefinitions)
-            .Select(d => new DropEntryViewModel(ItemName(d.ItemId), $"{d.Chance:P1}"))
+            .Select(d => new DropEntryViewModel(ItemName(d.ItemId), $"{d.Chance * 100:0.#}%"))
             .ToList();
     }
 
