@@ -89,6 +89,7 @@ public class FarmingHuntingThievingTests
         var game = new GameService(new TempPaths());
         var p = game.CreatePlayer("Ann");
         var vm = new ThievingViewModel(game);
+        Assert.Equal(20, vm.Targets.Single(t => t.Target == "market_stall").CatchChancePercent);
 
         vm.SelectTargetCommand.Execute("market_stall");
         Assert.True(vm.Targets.Single(t => t.Target == "market_stall").IsActive);
