@@ -45,15 +45,15 @@ public sealed partial class MainWindowViewModel : ObservableObject
         ];
         CombatTrainingItems =
         [
-            new("🙏", "Prayer"),
-            new("🏹", "Hunting"),
+            new("🙏", "Prayer", () => new PrayerViewModel(_game)),
+            new("🏹", "Hunting", () => new HuntingViewModel(_game)),
         ];
         GatheringItems =
         [
             new("🪓", "Woodcutting", () => new WoodcuttingViewModel(_game, OpenSkillTree)),
             new("🎣", "Fishing", () => new FishingViewModel(_game, OpenSkillTree)),
-            new("🌱", "Farming"),
-            new("🗝️", "Thieving"),
+            new("🌱", "Farming", () => new FarmingViewModel(_game, OpenSkillTree)),
+            new("🗝️", "Thieving", () => new ThievingViewModel(_game, OpenSkillTree)),
         ];
         TradeItems =
         [
