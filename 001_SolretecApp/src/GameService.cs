@@ -44,6 +44,7 @@ public sealed class GameService
         Potions = new PotionService(new PotionEffectRepository(), Inventory);
         Prayer = new PrayerService(new PrayerDefinitionRepository(), consumables, Inventory);
         Combat = new CombatService(EnemyDefinitions, Inventory, Wallet, new CombatStyleLoadoutService(Prayer));
+        Tools = new ToolLoadoutService(new GatheringToolDefinitionRepository(), Inventory);
     }
 
     /// <summary>The game the app runs; never null (tests put their own in).</summary>
@@ -87,6 +88,7 @@ public sealed class GameService
     public PotionService Potions { get; }
     public PrayerService Prayer { get; }
     public CombatService Combat { get; }
+    public ToolLoadoutService Tools { get; }
 
     public static int TotalLevel(Player player) => player.Skills.All.Values.Sum(s => s.Level);
 

@@ -24,9 +24,9 @@ public sealed partial class MainWindowViewModel : ObservableObject
     {
         CharacterItems =
         [
-            new("🛡️", "Gear"),
-            new("🎒", "Inventory"),
-            new("🔧", "Tools"),
+            new("🛡️", "Gear", () => new GearViewModel(_game)),
+            new("🎒", "Inventory", () => new InventoryViewModel(_game)),
+            new("🔧", "Tools", () => new ToolsViewModel(_game)),
             new("🌳", "Skill tree"),
             new("🛒", "Shop"),
             _questsItem,

@@ -16,6 +16,7 @@ public partial class GearView : UserControl
     public GearView()
     {
         InitializeComponent();
+        BuildLayout();
     }
 
     private void OnSlotPointerEntered(object? sender, PointerEventArgs e)

@@ -13,11 +13,6 @@ namespace Solretec.App.Views;
 
 public partial class InventoryView : UserControl
 {
-    public InventoryView()
-    {
-        InitializeComponent();
-    }
-
     /// <summary>
     /// Template for the filter tab buttons: a clipped border carrying the button's brushes,
     /// thickness and corner radius, with the content centred inside.

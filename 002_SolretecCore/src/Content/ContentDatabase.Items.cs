@@ -74,6 +74,7 @@ public static partial class ContentDatabase
         new("inventory_tab", "Inventory Tab", Rarity.Uncommon, ItemCategory.Shop, "", "One more inventory tab.", BasePrice: 800),
         new("title_woodsman", "Title: the Woodsman", Rarity.Uncommon, ItemCategory.Cosmetic, "", "A title for your name.", BasePrice: 300),
         new("border_gilded", "Gilded Border", Rarity.Rare, ItemCategory.Cosmetic, "", "A golden frame for your portrait.", BasePrice: 600),
+        new("iron_axe", "Iron Axe", Rarity.Uncommon, ItemCategory.Tool, "", "Cuts trees faster.", BasePrice: 70),
     ];
 
     public static IReadOnlyList<EquipmentDef> EquipmentDefs { get; } =
@@ -119,6 +120,7 @@ public static partial class ContentDatabase
         new("pine_fishing_rod", "fishing", 1, 0.10),
         new("copper_trowel", "farming", 1, 0.10),
         new("copper_lockpick", "thieving", 1, 0.10),
+        new("iron_axe", "woodcutting", 15, 0.20),
     ];
 
     public static IReadOnlyList<SkillCapeDef> SkillCapes { get; } =
