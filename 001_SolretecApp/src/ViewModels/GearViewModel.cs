@@ -115,6 +115,8 @@ public sealed partial class GearViewModel : ViewModelBase
         for (var i = 0; i < equipment.Sets.Count; i++)
             GearSets.Add(new GearSetOptionViewModel(i, i == equipment.ActiveSetIndex, this));
 
+        // The slot under the pointer is replaced, so its hover card closes.
+        IsHoverOpen = false;
         Slots.Clear();
         foreach (var slot in Enum.GetValues<EquipmentSlot>())
             Slots.Add(new GearSlotViewModel(slot, HoverItemOf(player, slot), this));

@@ -166,6 +166,8 @@ public sealed partial class InventoryViewModel : ViewModelBase
                          "|" + _activeTab + "|" + SearchText;
         if (shownSlots == _shownSlots) return;
         _shownSlots = shownSlots;
+        // The slot under the pointer is replaced, so its hover card closes.
+        IsHoverOpen = false;
         Slots.Clear();
         SelectedSlot = null;
         foreach (var stack in inventory.Items)

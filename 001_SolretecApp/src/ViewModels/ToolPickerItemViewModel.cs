@@ -12,7 +12,7 @@ public sealed partial class ToolPickerItemViewModel(GatheringToolDef tool, ItemD
     public bool IsUnlocked { get; } = isUnlocked;
     public string LockTooltip { get; } = $"Requires {ToolSlotViewModel.SkillName(tool.SkillId)} {tool.RequiredLevel}";
     public string LockLabel { get; } = $"Lv {tool.RequiredLevel}";
-    public string TierLabel { get; } = $"+{tool.SpeedBonus:P0} speed";
+    public string TierLabel { get; } = $"+{tool.SpeedBonus * 100:0}% speed";
     public IBrush? AccentBrush { get; } = item is null ? null : GearViewModel.RarityBrush(item.Rarity);
     public IImage? Icon => null;
     public bool HasIcon => false;
