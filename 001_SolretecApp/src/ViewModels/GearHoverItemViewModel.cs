@@ -15,7 +15,12 @@ public sealed class GearHoverItemViewModel(string itemId, ItemDef? item, Equipme
     public IBrush? RarityBrush { get; } = item is null ? null : GearViewModel.RarityBrush(item.Rarity);
     public string RarityLabel { get; } = item?.Rarity.ToString() ?? "";
     public bool HasUniqueRoll => unique is not null;
-    public IReadOnlyList<WikiStatBonusViewModel> Bonuses { get; } = (def?.StatBonuses ?? []).Select(WikiStatBonusViewModel.From).ToList();
-    public IReadOnlyList<WikiStatBonusViewModel> UniqueBonuses { get; } = (unique?.Bonuses ?? []).Select(WikiStatBonusViewModel.From).ToList();
+    public IReadOnlyList<WikiStatBonusViewModel> Bonuses { get; } = (def?.StatBonuses ?? []).Select(Bonus).ToList();
+    public IReadOnlyList<WikiStatBonusViewModel> UniqueBonuses { get; } = (unique?.Bonuses ?? []).Select(Bonus).ToList();
     public bool HasBonuses => Bonuses.Count > 0;
+
+    // "AttackPower" reads "Attack Power"; percentages (and crit chance, a fraction) read "+5%".
+    private static WikiStatBonusViewModel Bonus(EquipmentStatBonus bonus) => new(
+        string.Concat(bonus.Stat.ToString().Select((c, i) => i > 0 && char.IsUpper(c) ? " " + c : c.ToString())),
+        bonus.Operation == ModifierOperation.PercentAdditive || bonus.Stat == StatType.CritChance ? $"{bonus.Value:+0.#%;-0.#%}" : $"{bonus.Value:+0.##;-0.##}");
 }

@@ -1,3 +1,4 @@
+using System.Windows.Input;
 using Avalonia.Media;
 using CommunityToolkit.Mvvm.Input;
 using Solretec.Core.Content.Models;
@@ -11,6 +12,7 @@ public sealed partial class GearPickerItemViewModel(ItemStack stack, ItemDef? it
 {
     public ItemStack Stack => stack;
     public bool IsUnlocked { get; } = isUnlocked;
+    public ICommand Command => EquipCommand;
     public string LockReason { get; } = $"Requires {EquipmentService.RequiredSkillLabel(def)} {def.RequiredLevel}";
     public IBrush? AccentBrush { get; } = item is null ? null : GearViewModel.RarityBrush(item.Rarity);
     public IImage? Icon => null;
@@ -21,6 +23,4 @@ public sealed partial class GearPickerItemViewModel(ItemStack stack, ItemDef? it
 
     [RelayCommand]
     private void Equip() => page.Equip(this);
-
-    public System.Windows.Input.ICommand Command => EquipCommand;
 }

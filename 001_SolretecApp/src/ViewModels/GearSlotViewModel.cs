@@ -1,3 +1,4 @@
+using System.Windows.Input;
 using Avalonia.Media;
 using CommunityToolkit.Mvvm.Input;
 using Solretec.Core.PlayerModel;
@@ -5,10 +6,11 @@ using Solretec.Core.PlayerModel;
 namespace Solretec.App.ViewModels;
 
 /// <summary>One equipment slot of the active gear set; clicking unequips its item, or opens the picker when empty.</summary>
-public sealed partial class GearSlotViewModel(EquipmentSlot slot, GearHoverItemViewModel? item, GearViewModel page)
+public sealed class GearSlotViewModel(EquipmentSlot slot, GearHoverItemViewModel? item, GearViewModel page)
 {
     public EquipmentSlot Slot => slot;
     public GearHoverItemViewModel? Item => item;
+    public ICommand Command { get; } = new RelayCommand(() => page.ClickSlot(slot));
     public string Caption { get; } = SlotName(slot);
     public object Tooltip => item?.Name ?? $"{Caption}: empty";
     public IBrush? BorderBrush => item?.RarityBrush;
@@ -28,9 +30,4 @@ public sealed partial class GearSlotViewModel(EquipmentSlot slot, GearHoverItemV
         EquipmentSlot.Ring2 => "Ring 2",
         _ => slot.ToString(),
     };
-
-    [RelayCommand]
-    private void Click() => page.ClickSlot(slot);
-
-    public System.Windows.Input.ICommand Command => ClickCommand;
 }

@@ -19,6 +19,7 @@ public sealed partial class InventoryViewModel : ViewModelBase
          ("Consumables", TabCategoryFilter.Consumables), ("Tools", TabCategoryFilter.Tools)];
 
     private readonly GameService _game;
+    private readonly EquipmentDefinitionRepository _equipment = new();
     private int _activeTab;
     private int? _filterTab;
     private ItemStack? _selected;
@@ -55,14 +56,13 @@ public sealed partial class InventoryViewModel : ViewModelBase
     public void BeginHover(InventorySlotViewModel slot)
     {
         HoveredItem = slot;
-        IsHoverOpen = slot.Stack is not null;
+        IsHoverOpen = true;
     }
 
     public void EndHover() => IsHoverOpen = false;
 
     public void MoveSlotToTab(InventorySlotViewModel slot, int tabIndex)
     {
-        if (slot.Stack is null) return;
         _game.Inventory.MoveToTab(_game.Player, slot.Stack, tabIndex);
         Refresh();
     }
@@ -188,7 +188,7 @@ public sealed partial class InventoryViewModel : ViewModelBase
         if (_game.ItemDefinitions.GetById(stack.ItemId) is not { } def || stack.IsUniqueCatch) return null;
         if (stack.UniqueInstanceId is not { } id) return EconomyService.SellPrice(def);
         var instance = _game.Player.UniqueItems.FirstOrDefault(u => u.Id == id);
-        var equipment = new EquipmentDefinitionRepository().GetById(stack.ItemId);
+        var equipment = _equipment.GetById(stack.ItemId);
         return instance is null || equipment is null ? null : EconomyService.UniqueSellPrice(def, equipment, instance);
     }
 }
