@@ -103,7 +103,7 @@ public sealed partial class GearViewModel : ViewModelBase
         var player = _game.Player;
         var lines = StatLinesOf(player);
         var equipment = player.Equipment;
-        var shown = string.Join(",", lines.Select(l => l.Total)) + "|" + equipment.ActiveSetIndex + "|" + _pickerSlot + "|" +
+        var shown = string.Join(",", lines.Select(l => l.Base + l.Gear + l.Prayer + l.Total)) + "|" + equipment.ActiveSetIndex + "|" + _pickerSlot + "|" +
                     string.Join(",", equipment.Slots.Select(s => $"{s.Key}{s.Value}{equipment.UniqueSlots.GetValueOrDefault(s.Key)}")) + "|" +
                     string.Join(",", player.Inventory.Items.Select(s => $"{s.ItemId}{s.Amount}{s.UniqueInstanceId}")) + "|" +
                     string.Join(",", player.Skills.All.Select(s => s.Key + s.Value.Level));
