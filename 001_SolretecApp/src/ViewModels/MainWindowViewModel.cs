@@ -25,9 +25,9 @@ public sealed partial class MainWindowViewModel : ObservableObject
         _questsItem = new("📜", "Quests", () => new QuestViewModel(_game));
         CharacterItems =
         [
-            new("🛡️", "Gear"),
-            new("🎒", "Inventory"),
-            new("🔧", "Tools"),
+            new("🛡️", "Gear", () => new GearViewModel(_game)),
+            new("🎒", "Inventory", () => new InventoryViewModel(_game)),
+            new("🔧", "Tools", () => new ToolsViewModel(_game)),
             new("🌳", "Skill tree", () => new SkillTreeViewModel(_game, SkillTreeViewModel.FirstSkillId)),
             new("🛒", "Shop", () => new ShopViewModel(_game)),
             _questsItem,
