@@ -2,6 +2,7 @@ using System.Text.Json;
 using Avalonia.Threading;
 using Solretec.Core.Activities;
 using Solretec.Core.Engine;
+using Solretec.Core.Events;
 using Solretec.Core.PlayerModel;
 using Solretec.Core.Services;
 
@@ -108,15 +109,20 @@ public sealed class GameService
         return player;
     }
 
-    /// <summary>Plays <paramref name="player"/> from now on; the previous player is saved first.</summary>
-    public void Select(Player player)
+    /// <summary>
+    /// Plays <paramref name="player"/> from now on; the previous player is saved first. A player other than the one
+    /// being played is first caught up on the time since it was last seen, and what that gained is returned.
+    /// </summary>
+    public OfflineCatchUp? Select(Player player)
     {
+        var caughtUp = HasPlayer && player == Player ? null : CatchUp(player, DateTime.UtcNow);
         if (HasPlayer && player != Player) _ = SaveAsync();
         Player = player;
         HasPlayer = true;
         _timer ??= new DispatcherTimer(TimeSpan.FromSeconds(1), DispatcherPriority.Normal, (_, _) => Tick(DateTime.UtcNow));
         _timer.Start();
         Updated?.Invoke();
+        return caughtUp;
     }
 
     public void DeletePlayer(Player player)
@@ -146,6 +152,28 @@ public sealed class GameService
         var path = PathOf(Player);
         Directory.CreateDirectory(_directory);
         return _saving = _saving.ContinueWith(_ => File.WriteAllBytes(path, bytes), TaskScheduler.Default);
+    }
+
+    /// <summary>One engine tick replays the whole gap (capped by the Core), with the offline collector listening.</summary>
+    private OfflineCatchUp CatchUp(Player player, DateTime now)
+    {
+        var collector = new OfflineSummaryCollector();
+        var capped = false;
+        var cappedHandler = new DelegateEventHandler<OfflineProgressCappedEvent>((_, _) => capped = true);
+        Engine.Register<ItemGainedEvent>(collector);
+        Engine.Register<GoldGainedEvent>(collector);
+        Engine.Register<HuntingContractCompletedEvent>(collector);
+        Engine.Register<FarmingHarvestBlockedEvent>(collector);
+        Engine.Register(cappedHandler);
+        var before = player.Skills.All.ToDictionary(s => s.Key, s => (s.Value.Level, s.Value.Experience));
+        var away = now - player.LastSeenAt;
+        Engine.Tick(player, now);
+        Engine.Unregister<ItemGainedEvent>(collector);
+        Engine.Unregister<GoldGainedEvent>(collector);
+        Engine.Unregister<HuntingContractCompletedEvent>(collector);
+        Engine.Unregister<FarmingHarvestBlockedEvent>(collector);
+        Engine.Unregister(cappedHandler);
+        return new(away, capped, before, collector);
     }
 
     private string PathOf(Player player) => Path.Combine(_directory, player.Id + ".json");

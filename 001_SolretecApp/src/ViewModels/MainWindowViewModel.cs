@@ -81,9 +81,9 @@ public sealed partial class MainWindowViewModel : ObservableObject
 
         // The last player played is the one seen last; with no save, the first page is the character screen.
         if (!_game.HasPlayer && _game.LoadPlayers().MaxBy(p => p.LastSeenAt) is { } last)
-            _game.Select(last);
+            ShowOfflineProgress(_game.Select(last));
         else if (!_game.HasPlayer)
-            CurrentPage = new ProfileSelectViewModel(_game, NavigateHome);
+            CurrentPage = new ProfileSelectViewModel(_game, NavigateHome, ShowOfflineProgress);
         Refresh();
 
         if (UpdateFeed.ReadLatest() is { } latest && Version.Parse(latest.Version) > Version.Parse(AppVersion.Current))
@@ -155,7 +155,7 @@ public sealed partial class MainWindowViewModel : ObservableObject
     private void OpenCharacterSelect()
     {
         ClearSelection(null);
-        CurrentPage = new ProfileSelectViewModel(_game, NavigateHome);
+        CurrentPage = new ProfileSelectViewModel(_game, NavigateHome, ShowOfflineProgress);
     }
 
     [RelayCommand]
@@ -177,6 +177,14 @@ public sealed partial class MainWindowViewModel : ObservableObject
     /// <summary>A skill page's tree button: the Skill tree page for <paramref name="skillId"/>. Opens nothing until that page exists.</summary>
     private void OpenSkillTree(string skillId)
     {
+    }
+
+    /// <summary>The welcome-back summary of a character just loaded; Continue shows the home page.</summary>
+    private void ShowOfflineProgress(OfflineCatchUp? caughtUp)
+    {
+        if (caughtUp is null) return;
+        ClearSelection(null);
+        CurrentPage = new OfflineProgressViewModel(_game, caughtUp, NavigateHome);
     }
 
     private void Open(SidebarItemViewModel? item)

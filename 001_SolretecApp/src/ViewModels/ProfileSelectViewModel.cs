@@ -16,11 +16,13 @@ public sealed partial class ProfileSelectViewModel : ViewModelBase
 
     private readonly GameService _game;
     private readonly Action _chosen;
+    private readonly Action<OfflineCatchUp?> _caughtUp;
 
-    public ProfileSelectViewModel(GameService game, Action chosen)
+    public ProfileSelectViewModel(GameService game, Action chosen, Action<OfflineCatchUp?> caughtUp)
     {
         _game = game;
         _chosen = chosen;
+        _caughtUp = caughtUp;
         Profiles = new(game.LoadPlayers().Select(p => new ProfileSummaryViewModel(p, this)));
     }
 
@@ -43,8 +45,9 @@ public sealed partial class ProfileSelectViewModel : ViewModelBase
 
     internal void Select(Player player)
     {
-        _game.Select(player);
+        var caughtUp = _game.Select(player);
         _chosen();
+        _caughtUp(caughtUp);
     }
 
     internal void Delete(ProfileSummaryViewModel profile)
