@@ -1,4 +1,5 @@
 using System.Text.Json;
+using System.Text.Json.Nodes;
 using Avalonia.Threading;
 using Solretec.Core.Activities;
 using Solretec.Core.Engine;
@@ -15,13 +16,17 @@ namespace Solretec.App;
 /// </summary>
 public sealed class GameService
 {
-    private readonly string _directory;
+    private readonly string _localDirectory;
+    private readonly string _neverMigratePath;
+    private string _directory;
     private DispatcherTimer? _timer;
     private Task _saving = Task.CompletedTask;
 
     public GameService(IAppPaths paths)
     {
-        _directory = paths.PlayersDirectory;
+        _localDirectory = paths.PlayersDirectory;
+        _neverMigratePath = paths.MigrationPreferencesFilePath;
+        _directory = SignInServer.AccountName is null ? _localDirectory : SignInServer.CharactersDirectory;
         var xpTable = new XpTableRepository();
         var equipment = new EquipmentDefinitionRepository();
         var activities = new ActivityDefinitionRepository();
@@ -92,9 +97,7 @@ public sealed class GameService
     public static int TotalLevel(Player player) => player.Skills.All.Values.Sum(s => s.Level);
 
     /// <summary>Every saved player; the one being played is returned as it stands, not as last saved.</summary>
-    public IReadOnlyList<Player> LoadPlayers() => !Directory.Exists(_directory) ? [] :
-        Directory.GetFiles(_directory, "*.json")
-            .Select(f => JsonSerializer.Deserialize<Player>(File.ReadAllBytes(f))!)
+    public IReadOnlyList<Player> LoadPlayers() => Load(_directory)
             .Select(p => HasPlayer && p.Id == Player.Id ? Player : p)
             .ToList();
 
@@ -145,11 +148,13 @@ public sealed class GameService
     /// Writes the current player as it is now. Writes run one after another on the thread pool, so blocking on
     /// the result, even on the UI thread, is safe.
     /// </summary>
-    public Task SaveAsync()
+    public Task SaveAsync() => HasPlayer ? SaveAsync(Player) : Task.CompletedTask;
+
+    /// <summary>Writes <paramref name="player"/> as it is now, in the same queue as <see cref="SaveAsync()"/>.</summary>
+    public Task SaveAsync(Player player)
     {
-        if (!HasPlayer) return Task.CompletedTask;
-        var bytes = JsonSerializer.SerializeToUtf8Bytes(Player);
-        var path = PathOf(Player);
+        var bytes = JsonSerializer.SerializeToUtf8Bytes(player);
+        var path = PathOf(player);
         Directory.CreateDirectory(_directory);
         return _saving = _saving.ContinueWith(_ => File.WriteAllBytes(path, bytes), TaskScheduler.Default);
     }
@@ -175,6 +180,51 @@ public sealed class GameService
         Engine.Unregister(cappedHandler);
         return new(away, capped, before, collector);
     }
+
+    /// <summary>Writes <paramref name="player"/> as it is now to a file of the player's choosing.</summary>
+    public void Export(Player player, string path) => File.WriteAllBytes(path, JsonSerializer.SerializeToUtf8Bytes(player));
+
+    /// <summary>Saves the character in an exported file as a new one: a new id, under <paramref name="name"/>.</summary>
+    public Player Import(string path, string name)
+    {
+        var json = JsonNode.Parse(File.ReadAllBytes(path))!;
+        json["Id"] = Guid.NewGuid();
+        json["Name"] = name;
+        var player = json.Deserialize<Player>()!;
+        _ = SaveAsync(player);
+        return player;
+    }
+
+    /// <summary>True while the saves are those of the account signed in to the sign-in server.</summary>
+    public bool IsOnline => _directory != _localDirectory;
+
+    /// <summary>Saves go to the signed-in account's characters, or back to the local ones; the current player is put down.</summary>
+    public void UseOnlineSaves(bool online)
+    {
+        _ = SaveAsync();
+        _timer?.Stop();
+        Player = new();
+        HasPlayer = false;
+        _directory = online ? SignInServer.CharactersDirectory : _localDirectory;
+        Updated?.Invoke();
+    }
+
+    /// <summary>The characters saved on this machine, whichever saves are in use.</summary>
+    public IReadOnlyList<Player> LoadLocalPlayers() => Load(_localDirectory);
+
+    /// <summary>Local characters never to offer for import into an online account.</summary>
+    public IReadOnlyList<Guid> NeverMigrateIds() =>
+        File.Exists(_neverMigratePath) ? JsonSerializer.Deserialize<List<Guid>>(File.ReadAllBytes(_neverMigratePath))! : [];
+
+    public void NeverMigrate(Player player)
+    {
+        var ids = NeverMigrateIds().Append(player.Id).ToList();
+        Directory.CreateDirectory(Path.GetDirectoryName(_neverMigratePath)!);
+        File.WriteAllBytes(_neverMigratePath, JsonSerializer.SerializeToUtf8Bytes(ids));
+    }
+
+    private static List<Player> Load(string directory) => !Directory.Exists(directory) ? [] :
+        Directory.GetFiles(directory, "*.json").Select(f => JsonSerializer.Deserialize<Player>(File.ReadAllBytes(f))!).ToList();
 
     private string PathOf(Player player) => Path.Combine(_directory, player.Id + ".json");
 }

@@ -6,4 +6,5 @@ namespace Solretec.App.Tests;
 internal sealed class TempPaths : IAppPaths
 {
     public string PlayersDirectory { get; } = Path.Combine(Path.GetTempPath(), "solretec-tests", Guid.NewGuid().ToString());
+    public string MigrationPreferencesFilePath => PlayersDirectory + "-migration-preferences.json";
 }

@@ -1,13 +1,20 @@
-using System.Windows.Input;
 using Avalonia.Media;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using Solretec.Core.Content.Models;
 
 namespace Solretec.App.ViewModels;
 
-/// <summary>A portrait to choose; portraits are a later issue, so no list holds one yet.</summary>
-public sealed class AvatarOptionViewModel
+/// <summary>A portrait to choose. The content has no portrait art, so the image is null and the button stays blank.</summary>
+public sealed partial class AvatarOptionViewModel(PlayerAvatarDef avatar, bool isSelected, Action<AvatarOptionViewModel> select)
+    : ObservableObject
 {
-    public string Name => "";
+    public string Id => avatar.Id;
+    public string Name => avatar.DisplayName;
     public IImage? Image => null;
-    public bool IsSelected => false;
-    public ICommand SelectCommand => ProfileSelectViewModel.Later;
+
+    [ObservableProperty] private bool _isSelected = isSelected;
+
+    [RelayCommand]
+    private void Select() => select(this);
 }

@@ -1,15 +1,37 @@
-using System.Windows.Input;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using Solretec.Core.PlayerModel;
 
 namespace Solretec.App.ViewModels;
 
-/// <summary>A local character to import into an online account; online accounts are a later issue, so none is listed yet.</summary>
-public sealed class MigratableCharacterViewModel
+/// <summary>A local character offered for import into the online account signed in.</summary>
+public sealed partial class MigratableCharacterViewModel(Player player, ProfileSelectViewModel owner) : ObservableObject
 {
-    public string Name => "";
-    public int TotalLevel => 0;
-    public string? Error => null;
-    public bool IsBusy => false;
-    public ICommand ImportCommand => ProfileSelectViewModel.Later;
-    public ICommand DismissCommand => ProfileSelectViewModel.Later;
-    public ICommand NeverAskCommand => ProfileSelectViewModel.Later;
+    public Player Player { get; } = player;
+    public string Name => Player.Name;
+    public int TotalLevel => GameService.TotalLevel(Player);
+
+    [ObservableProperty] private string? _error;
+    [ObservableProperty] private bool _isBusy;
+
+    [RelayCommand]
+    private async Task Import()
+    {
+        IsBusy = true;
+        try
+        {
+            await owner.Migrate(this);
+        }
+        catch (IOException e)
+        {
+            Error = e.Message;
+        }
+        IsBusy = false;
+    }
+
+    [RelayCommand]
+    private void Dismiss() => owner.Dismiss(this);
+
+    [RelayCommand]
+    private void NeverAsk() => owner.NeverAsk(this);
 }
