@@ -82,9 +82,9 @@ public sealed partial class MainWindowViewModel : ObservableObject
 
         // The last player played is the one seen last; with no save, the first page is the character screen.
         if (!_game.HasPlayer && _game.LoadPlayers().MaxBy(p => p.LastSeenAt) is { } last)
-            _game.Select(last);
+            ShowOfflineProgress(_game.Select(last));
         else if (!_game.HasPlayer)
-            CurrentPage = new ProfileSelectViewModel(_game, NavigateHome);
+            CurrentPage = new ProfileSelectViewModel(_game, NavigateHome, ShowOfflineProgress);
         Refresh();
 
         if (UpdateFeed.ReadLatest() is { } latest && Version.Parse(latest.Version) > Version.Parse(AppVersion.Current))
@@ -156,7 +156,7 @@ public sealed partial class MainWindowViewModel : ObservableObject
     private void OpenCharacterSelect()
     {
         ClearSelection(null);
-        CurrentPage = new ProfileSelectViewModel(_game, NavigateHome);
+        CurrentPage = new ProfileSelectViewModel(_game, NavigateHome, ShowOfflineProgress);
     }
 
     [RelayCommand]
@@ -180,6 +180,14 @@ public sealed partial class MainWindowViewModel : ObservableObject
     {
         var previous = CurrentPage;
         CurrentPage = new SkillTreeViewModel(_game, skillId, () => CurrentPage = previous);
+    }
+
+    /// <summary>The welcome-back summary of a character just loaded; Continue shows the home page.</summary>
+    private void ShowOfflineProgress(OfflineCatchUp? caughtUp)
+    {
+        if (caughtUp is null) return;
+        ClearSelection(null);
+        CurrentPage = new OfflineProgressViewModel(_game, caughtUp, NavigateHome);
     }
 
     private void Open(SidebarItemViewModel? item)
