@@ -40,7 +40,7 @@ public sealed partial class FarmingHerbCardViewModel : ObservableObject
 
     /// <summary>No item page exists to open: the name is plain text.</summary>
     public bool HasItemLink => false;
-    public ICommand OpenItem => ProfileSelectViewModel.Later;
+    public ICommand OpenItem { get; } = new RelayCommand(() => { }, () => false);
 
     public ICommand Toggle { get; }
     public ICommand ToggleCompost { get; }
