@@ -38,9 +38,9 @@ public sealed partial class MainWindowViewModel : ObservableObject
         ];
         CombatItems =
         [
-            new("⚔️", "Combat"),
-            new("🏰", "Dungeons"),
-            new("🏟️", "Arena"),
+            new("⚔️", "Combat", () => new CombatViewModel(_game)),
+            new("🏰", "Dungeons", () => new DungeonsViewModel(_game, ShowPage)),
+            new("🏟️", "Arena", () => new CombatArenaViewModel()),
         ];
         CombatTrainingItems =
         [
@@ -226,4 +226,7 @@ public sealed partial class MainWindowViewModel : ObservableObject
         IsAchievementToastVisible = true;
         DispatcherTimer.RunOnce(() => IsAchievementToastVisible = false, TimeSpan.FromSeconds(4));
     }
+
+    /// <summary>A page opened by another page: the dungeon-complete page from Dungeons, and Dungeons again after it.</summary>
+    private void ShowPage(ViewModelBase page) => CurrentPage = page;
 }

@@ -7,7 +7,6 @@ using Avalonia.Input;
 using Avalonia.Layout;
 using Avalonia.Media;
 using Avalonia.Media.Immutable;
-using Solretec.App.Models;
 using Solretec.App.ViewModels;
 
 namespace Solretec.App.Views;
@@ -21,6 +20,8 @@ public partial class CombatArenaView : UserControl
     readonly Button[] _actionButtons = new Button[6];
     readonly Button[] _targetButtons = new Button[3];
     readonly Button[] _reactionButtons = new Button[3];
+
+    CombatArenaViewModel Vm => (CombatArenaViewModel)DataContext!;
 
     public CombatArenaView()
     {
@@ -85,7 +86,7 @@ public partial class CombatArenaView : UserControl
             Height = 20,
             Padding = new Thickness(0),
             Cursor = new Cursor(StandardCursorType.Hand),
-            Foreground = (IBrush?)this.FindResource("SolretecTextMutedBrush"),
+            Foreground = this.FindResource("SolretecTextMutedBrush") as IBrush,
             Template = new FuncControlTemplate<Button>((_, __) =>
             {
                 // The template function is called for each templated button, so every button gets
@@ -94,7 +95,7 @@ public partial class CombatArenaView : UserControl
                 {
                     Name = "PART_Border",
                     Background = Brushes.White,
-                    BorderBrush = (IBrush?)this.FindResource("SolretecBorderBrush"),
+                    BorderBrush = this.FindResource("SolretecBorderBrush") as IBrush,
                     BorderThickness = new Thickness(1),
                     CornerRadius = new CornerRadius(10),
                     Child = new ContentPresenter
@@ -123,14 +124,14 @@ public partial class CombatArenaView : UserControl
             Height = 20,
             Padding = new Thickness(0),
             Cursor = new Cursor(StandardCursorType.Hand),
-            Foreground = (IBrush?)this.FindResource("SolretecTextMutedBrush"),
+            Foreground = this.FindResource("SolretecTextMutedBrush") as IBrush,
             Template = new FuncControlTemplate<Button>((_, __) =>
             {
                 Border border = new()
                 {
                     Name = "PART_Border",
                     Background = Brushes.White,
-                    BorderBrush = (IBrush?)this.FindResource("SolretecBorderBrush"),
+                    BorderBrush = this.FindResource("SolretecBorderBrush") as IBrush,
                     BorderThickness = new Thickness(1),
                     CornerRadius = new CornerRadius(10),
                     Child = new ContentPresenter

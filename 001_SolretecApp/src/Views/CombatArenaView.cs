@@ -13,11 +13,6 @@ namespace Solretec.App.Views
 {
     public partial class CombatArenaView : UserControl
     {
-        public CombatArenaView()
-        {
-            AvaloniaXamlLoader.Load(this);
-        }
-
         /// <summary>
         /// Builds one card with no DataContext of its own. Every binding resolves against the
         /// item's view model set from outside, so the property names below must exist on that type.

@@ -6,7 +6,6 @@ using Avalonia.Markup.Xaml;
 using Avalonia.Media;
 using Avalonia.Styling;
 using Avalonia.Threading;
-using Solretec.App.Shared;
 using Solretec.App.ViewModels;
 
 namespace Solretec.App.Views;

@@ -187,7 +187,7 @@ public sealed class CombatService
         return true;
     }
 
-    private static bool MeetsSlayerRequirement(Player player, Content.Models.EnemyDef enemy)
+    public static bool MeetsSlayerRequirement(Player player, Content.Models.EnemyDef enemy)
     {
         // A requirement of zero or less means no slayer check.
         if (enemy.SlayerLevelRequired <= 0)

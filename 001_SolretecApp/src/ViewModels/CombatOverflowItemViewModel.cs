@@ -1,0 +1,21 @@
+using Avalonia.Media;
+using CommunityToolkit.Mvvm.Input;
+
+namespace Solretec.App.ViewModels;
+
+/// <summary>A loot stack waiting in the combat overflow (Player.CombatOverflow); Claim moves it into the bag if it fits.</summary>
+public sealed partial class CombatOverflowItemViewModel(GameService game, string itemId, int amount, Action claimed)
+{
+    public string Name { get; } = game.ItemDefinitions.GetById(itemId)?.DisplayName ?? itemId;
+    public string CountText { get; } = $"{amount:N0}×";
+    public IImage? ImageIcon => null;
+    public bool HasImage => ImageIcon is not null;
+    public bool HasNoImage => !HasImage;
+
+    [RelayCommand]
+    private void Claim()
+    {
+        game.Inventory.ClaimOverflowItem(game.Player, itemId);
+        claimed();
+    }
+}
