@@ -13,7 +13,7 @@ public class CombatPagesTests
         var page = new CombatViewModel(game);
         var now = DateTime.UtcNow;
 
-        page.EnemyCards.First(c => c.EnemyId == "field_rat").FightCommand.Execute(null);
+        page.EnemyCards.First(c => c.Name == "Field Rat").FightCommand.Execute(null);
 
         Assert.True(player.Combat.IsInCombat);
         Assert.Equal("field_rat", player.Combat.CurrentEnemyId);
@@ -28,7 +28,7 @@ public class CombatPagesTests
     {
         var game = new GameService(new TempPaths());
         var player = game.CreatePlayer("Ann");
-        var lurker = new CombatViewModel(game).EnemyCards.First(c => c.EnemyId == "abyss_lurker");
+        var lurker = new CombatViewModel(game).EnemyCards.First(c => c.Name == "Abyss Lurker");
         var boss = new DungeonsViewModel(game, _ => { }).Dungeons.Single().Boss;
 
         Assert.True(lurker.IsLocked);

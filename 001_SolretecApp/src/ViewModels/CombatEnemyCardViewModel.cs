@@ -30,7 +30,6 @@ public sealed partial class CombatEnemyCardViewModel : ObservableObject
         Refresh();
     }
 
-    public string EnemyId => _enemy.Id;
     public string Name => _enemy.DisplayName;
     public IImage? Icon => null;
     public bool HasIcon => Icon is not null;
