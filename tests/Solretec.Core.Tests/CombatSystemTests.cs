@@ -42,6 +42,21 @@ public class CombatSystemTests
     }
 
     [Fact]
+    public void AFightStartedWhileTheLastEnemyRespawnsBeginsAtOnce()
+    {
+        var player = Fight("field_rat", PlayerCombatStyle.StrengthMelee);
+        var restart = Start + TimeSpan.FromSeconds(31);
+        // As after a boss kill: the next one would come two minutes later.
+        player.Combat.EnemyRespawnAt = restart + TimeSpan.FromSeconds(120);
+        long kills = player.Statistics.Combat.TotalMonstersKilled;
+
+        Assert.True(_combat.StartCombat(player, "field_rat", PlayerCombatStyle.StrengthMelee, restart));
+        _engine.Tick(player, restart + TimeSpan.FromSeconds(20));
+
+        Assert.True(player.Statistics.Combat.TotalMonstersKilled > kills);
+    }
+
+    [Fact]
     public void FarTooStrongAnEnemyKillsThePlayerAndEndsTheFight()
     {
         var died = new List<PlayerDiedEvent>();

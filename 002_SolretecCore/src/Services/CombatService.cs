@@ -56,6 +56,7 @@ public sealed class CombatService
         player.Combat.CurrentAreaId = areaId;
         player.Combat.CurrentEnemyHp = enemy.MaxHp;
         player.Combat.EnemyStatusEffects.Clear();
+        player.Combat.EnemyRespawnAt = null;
         player.Combat.SelectedStyle = style;
         player.Combat.CombatStartedAt = now;
         // Both sides get their first attack scheduled one interval after the start, so neither

@@ -88,12 +88,8 @@ public sealed class CombatSystem : IGameSystem
             {
                 if (respawnAt > now) return;
                 combat.EnemyRespawnAt = null;
-                // A fight started after the kill has already set its own timers.
-                if (respawnAt > combat.CombatStartedAt)
-                {
-                    combat.PlayerNextAttackAt = respawnAt + playerInterval;
-                    combat.EnemyNextAttackAt = respawnAt + TimeSpan.FromSeconds(enemy.AttackSpeedSeconds);
-                }
+                combat.PlayerNextAttackAt = respawnAt + playerInterval;
+                combat.EnemyNextAttackAt = respawnAt + TimeSpan.FromSeconds(enemy.AttackSpeedSeconds);
                 continue;
             }
 
