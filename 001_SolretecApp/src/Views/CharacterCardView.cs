@@ -12,7 +12,8 @@ namespace Solretec.App.Views;
 
 /// <summary>
 /// An enemy card of the Combat page, its DataContext a <see cref="CombatEnemyCardViewModel"/>. Built in code:
-/// the body is CombatView.12's BuildEnemyCard (that file stays out of the build), with its drops panel and entry.
+/// the body is BuildEnemyCard, moved here from CombatView.12 (which stays out of the build), with its drops
+/// panel and entry.
 /// </summary>
 public sealed class CharacterCardView : UserControl
 {
