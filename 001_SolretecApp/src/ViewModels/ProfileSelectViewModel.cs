@@ -108,6 +108,7 @@ public sealed partial class ProfileSelectViewModel : ViewModelBase
             return;
         }
         Profiles.Add(new(_game.Import(_importPath!, ImportName.Trim()), this));
+        ErrorMessage = null;
         CancelImport();
     }
 
