@@ -28,6 +28,25 @@ public class MainWindowViewModelTests
     }
 
     [Fact]
+    public void APageLeftStopsRefreshingAndCatchesUpWhenBackReturnsToIt()
+    {
+        var game = GameService.Current = new GameService(new TempPaths());
+        game.CreatePlayer("Ann");
+        var vm = new MainWindowViewModel();
+        vm.SelectedCharacterItem = vm.CharacterItems.Single(i => i.Label == "Shop");
+        var shop = Assert.IsType<ShopViewModel>(vm.CurrentPage);
+        vm.OpenSkillTree("woodcutting");
+
+        game.Wallet.AddGold(game.Player, 500);
+        game.Tick(DateTime.UtcNow);
+        Assert.Equal("0", shop.ZotainBalanceText);
+
+        Assert.IsType<SkillTreeViewModel>(vm.CurrentPage).BackCommand.Execute(null);
+        Assert.Same(shop, vm.CurrentPage);
+        Assert.Equal("500", shop.ZotainBalanceText);
+    }
+
+    [Fact]
     public void UpdateBannerShowsOnlyForNewerVersion()
     {
         GameService.Current = new GameService(new TempPaths());

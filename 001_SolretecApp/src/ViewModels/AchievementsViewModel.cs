@@ -13,7 +13,7 @@ public sealed partial class AchievementsViewModel : ViewModelBase
         Groups = game.AchievementDefinitions.All.GroupBy(a => a.Category)
             .Select(g => new AchievementGroupViewModel(g.Key.ToString(), g.Select(a => new AchievementCardViewModel(a)).ToList()))
             .ToList();
-        game.Updated += Refresh;
+        RefreshOnUpdates(game, Refresh);
         Refresh();
     }
 

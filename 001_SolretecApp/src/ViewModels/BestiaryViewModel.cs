@@ -11,7 +11,7 @@ public sealed partial class BestiaryViewModel : ViewModelBase
     {
         _game = game;
         Entries = game.EnemyDefinitions.All.Select(e => new BestiaryEntryViewModel(e)).ToList();
-        game.Updated += Refresh;
+        RefreshOnUpdates(game, Refresh);
         Refresh();
     }
 

@@ -22,7 +22,7 @@ public sealed partial class CombatViewModel : ViewModelBase
             .Select(id => game.EnemyDefinitions.GetById(id))
             .OfType<EnemyDef>()
             .Select(enemy => new CombatEnemyCardViewModel(game, area, enemy))));
-        game.Updated += Refresh;
+        RefreshOnUpdates(game, Refresh);
         Refresh();
     }
 

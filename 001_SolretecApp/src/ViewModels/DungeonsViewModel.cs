@@ -13,8 +13,11 @@ namespace Solretec.App.ViewModels;
 /// </summary>
 public sealed partial class DungeonsViewModel : ViewModelBase
 {
+    private static DungeonsViewModel? _endingRuns;
+
     private readonly GameService _game;
     private readonly Action<ViewModelBase> _navigate;
+    private readonly DelegateEventHandler<MonsterKilledEvent> _runEnd;
     private string _overflowShown = "";
 
     public DungeonsViewModel(GameService game, Action<ViewModelBase> navigate)
@@ -27,8 +30,12 @@ public sealed partial class DungeonsViewModel : ViewModelBase
                 .Where(e => e.IsDungeonBoss)
                 .Select(boss => new DungeonEntryViewModel(area, new DungeonBossViewModel(game, area, boss))))
             .ToList();
-        game.Engine.Register(new DelegateEventHandler<MonsterKilledEvent>(OnMonsterKilled));
-        game.Updated += Refresh;
+        // The page opened last ends the runs, also while another page is shown.
+        _runEnd = new(OnMonsterKilled);
+        _endingRuns?._game.Engine.Unregister(_endingRuns._runEnd);
+        _endingRuns = this;
+        game.Engine.Register(_runEnd);
+        RefreshOnUpdates(game, Refresh);
         Refresh();
     }
 
@@ -40,7 +47,7 @@ public sealed partial class DungeonsViewModel : ViewModelBase
     {
         var combat = player.Combat;
         var dungeon = Dungeons.FirstOrDefault(d => d.Boss.Enemy.Id == e.EnemyId && d.Area.Id == combat.CurrentAreaId);
-        // A run is a held-loot fight; once one page has ended it, combat is over for the others.
+        // A run is a held-loot fight.
         if (dungeon is null || !combat.IsInCombat || !combat.IsHoldingLoot) return;
         var elapsed = DateTime.UtcNow - combat.CombatStartedAt;
         _game.Combat.StopCombat(player);

@@ -27,7 +27,7 @@ public sealed partial class GearViewModel : ViewModelBase
     public GearViewModel(GameService game)
     {
         _game = game;
-        _game.Updated += Refresh;
+        RefreshOnUpdates(_game, Refresh);
         Refresh();
     }
 

@@ -30,7 +30,7 @@ public sealed partial class InventoryViewModel : ViewModelBase
     public InventoryViewModel(GameService game)
     {
         _game = game;
-        _game.Updated += Refresh;
+        RefreshOnUpdates(_game, Refresh);
         Refresh();
     }
 

@@ -135,6 +135,12 @@ public sealed partial class MainWindowViewModel : ObservableObject
     /// <summary>Null shows the home page.</summary>
     [ObservableProperty] private ViewModelBase? _currentPage;
 
+    partial void OnCurrentPageChanged(ViewModelBase? oldValue, ViewModelBase? newValue)
+    {
+        oldValue?.Left();
+        newValue?.Shown();
+    }
+
     [ObservableProperty] private bool _isAchievementToastVisible;
     [ObservableProperty] private string _achievementToastTitle = "";
     [ObservableProperty] private string _achievementToastDescription = "";

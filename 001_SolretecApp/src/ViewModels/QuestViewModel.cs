@@ -15,7 +15,7 @@ public sealed partial class QuestViewModel : ViewModelBase
     {
         _game = game;
         _cards = game.QuestDefinitions.All.Select(q => new QuestCardViewModel(game, q, this)).ToList();
-        game.Updated += Refresh;
+        RefreshOnUpdates(game, Refresh);
         Refresh();
     }
 

@@ -15,7 +15,7 @@ public sealed partial class ShopViewModel : ViewModelBase
             .Select(g => new ShopTabViewModel(g.Key.ToString(), g.Select(i => new ShopItemCardViewModel(game, i, Refresh)).ToList()))
             .ToList();
         _selectedTab = Tabs[0];
-        game.Updated += Refresh;
+        RefreshOnUpdates(game, Refresh);
         Refresh();
     }
 

@@ -28,7 +28,7 @@ public sealed partial class SkillTreeViewModel : ViewModelBase
         YieldNodes = cards.Except(SignatureNodes).Where(c => c.Def.Branch == SkillTreeBranch.Yield).ToList();
         EfficiencyNodes = cards.Except(SignatureNodes).Except(YieldNodes).ToList();
         if (cards.Count == 0) StatusMessage = "This skill's tree has no nodes yet.";
-        game.Updated += Refresh;
+        RefreshOnUpdates(game, Refresh);
         Refresh();
     }
 

@@ -20,7 +20,7 @@ public sealed partial class ToolsViewModel : ViewModelBase
     public ToolsViewModel(GameService game)
     {
         _game = game;
-        _game.Updated += Refresh;
+        RefreshOnUpdates(_game, Refresh);
         Refresh();
     }
 
