@@ -52,62 +52,6 @@ public partial class App : Application
         Resources["FlatButtonTheme"] = CreateFlatButtonTheme();
     }
 
-    private static ControlTheme CreateFlatButtonTheme()
-    {
-        var theme = new ControlTheme(typeof(Button));
-        theme.Setters.Add(new Setter(TemplatedControl.PaddingProperty, new Thickness(0)));
-        theme.Setters.Add(new Setter(Layoutable.MarginProperty, new Thickness(8)));
-        theme.Setters.Add(new Setter(InputElement.CursorProperty, new Cursor(StandardCursorType.Hand)));
-        // Same colour as PanelBrush, but hard-coded, so changing one does not change the other.
-        theme.Setters.Add(new Setter(TemplatedControl.BackgroundProperty, new ImmutableSolidColorBrush(0xFF1C171F)));
-        // Fully transparent, yet the 1-pixel border thickness still takes up layout space.
-        theme.Setters.Add(new Setter(TemplatedControl.BorderBrushProperty, new ImmutableSolidColorBrush(0x00FFFFFF)));
-        theme.Setters.Add(new Setter(TemplatedControl.BorderThicknessProperty, new Thickness(1)));
-        theme.Setters.Add(new Setter(TemplatedControl.CornerRadiusProperty, new CornerRadius(6)));
-        theme.Setters.Add(new Setter(Layoutable.HorizontalAlignmentProperty, HorizontalAlignment.Stretch));
-        theme.Setters.Add(new Setter(ContentControl.HorizontalContentAlignmentProperty, HorizontalAlignment.Stretch));
-        theme.Setters.Add(new Setter(ContentControl.VerticalContentAlignmentProperty, VerticalAlignment.Stretch));
-        theme.Setters.Add(new Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<Button>(CreateFlatButtonTemplate)));
-
-        // These states reach into the template by the name PART_Border, so renaming the border in
-        // the template silently disables hover and pressed feedback.
-        var pointerOver = new Style(x => x.Nesting().Class(":pointerover").Template().OfType<Border>().Name("PART_Border"));
-        pointerOver.Setters.Add(new Setter(Border.BackgroundProperty, new ImmutableSolidColorBrush(0xFF201D24)));
-        theme.Children.Add(pointerOver);
-
-        var pressed = new Style(x => x.Nesting().Class(":pressed").Template().OfType<Border>().Name("PART_Border"));
-        pressed.Setters.Add(new Setter(Border.BackgroundProperty, new ImmutableSolidColorBrush(0xFF252028)));
-        theme.Children.Add(pressed);
-
-        var disabled = new Style(x => x.Nesting().Class(":disabled"));
-        disabled.Setters.Add(new Setter(Visual.OpacityProperty, 0.5));
-        theme.Children.Add(disabled);
-
-        return theme;
-    }
-
-    private static Control CreateFlatButtonTemplate(Button button, INameScope scope)
-    {
-        var border = new Border
-        {
-            Name = "PART_Border",
-            ClipToBounds = true,
-            [!Border.BackgroundProperty] = new TemplateBinding(TemplatedControl.BackgroundProperty),
-            [!Border.BorderBrushProperty] = new TemplateBinding(TemplatedControl.BorderBrushProperty),
-            [!Border.BorderThicknessProperty] = new TemplateBinding(TemplatedControl.BorderThicknessProperty),
-            [!Border.CornerRadiusProperty] = new TemplateBinding(TemplatedControl.CornerRadiusProperty),
-            Child = new ContentPresenter
-            {
-                [!ContentPresenter.ContentProperty] = new TemplateBinding(ContentControl.ContentProperty),
-                [!ContentPresenter.ContentTemplateProperty] = new TemplateBinding(ContentControl.ContentTemplateProperty),
-                [!ContentPresenter.HorizontalContentAlignmentProperty] = new TemplateBinding(ContentControl.HorizontalContentAlignmentProperty),
-                [!ContentPresenter.VerticalContentAlignmentProperty] = new TemplateBinding(ContentControl.VerticalContentAlignmentProperty)
-            }
-        };
-        // Registration lets the PART_Border selectors find the border.
-        return border.RegisterInNameScope(scope);
-    }
-
     public override void OnFrameworkInitializationCompleted()
     {
         if (ApplicationLifetime is IClassicDesktopStyleApplicationLifetime desktop)

@@ -203,7 +203,7 @@ public partial class App
         [!ContentPresenter.ContentTemplateProperty] = new TemplateBinding(ContentControl.ContentTemplateProperty),
     }.RegisterInNameScope(scope);
 
-    // Moved from App.3.axaml.cs (left out of the build): the body of CardButtonTheme.
+    // Moved from App.3.axaml.cs (left out of the build), with the Padding binding added: the body of CardButtonTheme.
     private static ControlTheme CreateFlatButtonTheme()
     {
         var theme = new ControlTheme(typeof(Button));
