@@ -49,7 +49,8 @@ public sealed class GameService
         Consumables = new ConsumableService(consumables, Inventory);
         Potions = new PotionService(new PotionEffectRepository(), Inventory);
         Prayer = new PrayerService(new PrayerDefinitionRepository(), consumables, Inventory);
-        Combat = new CombatService(EnemyDefinitions, Inventory, Wallet, new CombatStyleLoadoutService(Prayer));
+        Loadouts = new CombatStyleLoadoutService(Prayer);
+        Combat = new CombatService(EnemyDefinitions, Inventory, Wallet, Loadouts);
         Tools = new ToolLoadoutService(new GatheringToolDefinitionRepository(), Inventory);
     }
 
@@ -93,6 +94,7 @@ public sealed class GameService
     public ConsumableService Consumables { get; }
     public PotionService Potions { get; }
     public PrayerService Prayer { get; }
+    public CombatStyleLoadoutService Loadouts { get; }
     public CombatService Combat { get; }
     public ToolLoadoutService Tools { get; }
 

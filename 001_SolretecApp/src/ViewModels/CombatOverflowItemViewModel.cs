@@ -12,6 +12,13 @@ public sealed partial class CombatOverflowItemViewModel(GameService game, string
     public bool HasImage => ImageIcon is not null;
     public bool HasNoImage => !HasImage;
 
+    // The Combat page's loot chip (CombatView.BuildLootChip) reads the same stack under these names.
+    public IImage? Icon => ImageIcon;
+    public bool HasIcon => HasImage;
+    public bool HasNoIcon => HasNoImage;
+    public string QuantityText => CountText;
+    public IRelayCommand MoveToInventoryCommand => ClaimCommand;
+
     [RelayCommand]
     private void Claim()
     {

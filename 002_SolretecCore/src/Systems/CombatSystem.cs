@@ -267,6 +267,8 @@ public sealed class CombatSystem : IGameSystem
         var combat = player.Combat;
         player.Events.Add(new MonsterKilledEvent(player.Id, enemy.Id));
         _skills.AddExperience(player, StyleSkillId(combat.SelectedStyle), enemy.EffectiveXpReward, at);
+        // Whatever the style, Hitpoints gets a third of the kill's XP on top of the style skill's.
+        _skills.AddExperience(player, "hitpoints", enemy.EffectiveXpReward / 3, at);
 
         foreach (DropEntry drop in enemy.AlwaysDrops)
             Deliver(player, drop.ItemId, RollQty(drop), "combat");
