@@ -43,7 +43,7 @@ public sealed class GameService
         Farming = new FarmingService(new FarmingDefinitionRepository());
         Hunting = new HuntingService(Inventory);
         Thieving = new ThievingService(new ThievingDefinitionRepository());
-        SkillTree = new SkillTreeService(activities);
+        SkillTree = new SkillTreeService(activities, null, Inventory);
         Proficiency = new ProficiencyService(xpTable, equipment);
         Companions = new CompanionService(xpTable);
         Consumables = new ConsumableService(consumables, Inventory);

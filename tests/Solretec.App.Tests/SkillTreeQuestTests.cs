@@ -13,6 +13,7 @@ public class SkillTreeQuestTests
         var game = new GameService(new TempPaths());
         var p = game.CreatePlayer("Ann");
         p.Skills.All["woodcutting"] = new SkillProgress { Level = 50 };
+        game.Inventory.AddItem(p, "tree_reset_scroll", 1);
         var page = new SkillTreeViewModel(game, "woodcutting");
         var swing = page.EfficiencyNodes.Single(n => n.Def.Id == "woodcutting_swift_swing");
         var windfall = page.SignatureNodes.Single(n => n.Def.Id == "woodcutting_windfall");
@@ -29,6 +30,30 @@ public class SkillTreeQuestTests
         page.ResetTreeCommand.Execute(null);
         Assert.False(swing.IsUnlocked);
         Assert.Equal(3, page.AvailablePoints);
+    }
+
+    [Fact]
+    public void ResetTakesAScrollBoughtInTheShopAndWithoutOneRefundsNothing()
+    {
+        var game = new GameService(new TempPaths());
+        var p = game.CreatePlayer("Ann");
+        p.Skills.All["woodcutting"] = new SkillProgress { Level = 50 };
+        game.Wallet.AddGold(p, 10_000);
+        new ShopViewModel(game).Tabs.SelectMany(t => t.Items).Single(c => c.Item.DisplayName == "Tree Reset Scroll").BuyCommand.Execute(null);
+        game.Tick(DateTime.UtcNow);
+        var page = new SkillTreeViewModel(game, "woodcutting");
+        var swing = page.EfficiencyNodes.Single(n => n.Def.Id == "woodcutting_swift_swing");
+        Assert.Equal((1, 1), (p.Statistics.Economy.TreeResetScrollsPurchased, page.ResetScrollCount));
+
+        swing.UnlockCommand.Execute(null);
+        page.ResetTreeCommand.Execute(null);
+        Assert.False(swing.IsUnlocked);
+        Assert.Equal(0, page.ResetScrollCount);
+
+        swing.UnlockCommand.Execute(null);
+        page.ResetTreeCommand.Execute(null);
+        Assert.True(swing.IsUnlocked);
+        Assert.Equal("Reset Tree needs a Tree Reset Scroll: buy one in the Shop.", page.StatusMessage);
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Solretec.Core.Content;
 using Solretec.Core.Content.Models;
+using Solretec.Core.Services;
 
 namespace Solretec.App.ViewModels;
 
@@ -41,15 +42,16 @@ public sealed partial class SkillTreeViewModel : ViewModelBase
     public IReadOnlyList<SkillTreeNodeCardViewModel> YieldNodes { get; }
     public IReadOnlyList<SkillTreeNodeCardViewModel> SignatureNodes { get; }
 
-    /// <summary>The Core defines no yield subtitle and no reset scroll (a reset is free): left empty.</summary>
+    /// <summary>The Core defines no yield subtitle: left empty.</summary>
     public string YieldSubtitle => "";
-    public int ResetScrollCount => 0;
 
     [ObservableProperty] private int _level;
     [ObservableProperty] private int _earnedPoints;
     [ObservableProperty] private int _spentPoints;
     [ObservableProperty] private int _bonusPoints;
     [ObservableProperty] private int _availablePoints;
+    /// <summary>The Tree Reset Scrolls in the bag; a reset takes one.</summary>
+    [ObservableProperty] private int _resetScrollCount;
     [ObservableProperty] [NotifyPropertyChangedFor(nameof(HasStatusMessage))] private string? _statusMessage;
     public bool HasStatusMessage => StatusMessage is not null;
 
@@ -59,8 +61,10 @@ public sealed partial class SkillTreeViewModel : ViewModelBase
     [RelayCommand]
     private void ResetTree()
     {
-        StatusMessage = $"Tree reset: {SpentPoints} point(s) refunded.";
-        _game.SkillTree.ResetTree(_game.Player, _skillId);
+        var spent = SpentPoints;
+        StatusMessage = _game.SkillTree.ResetTree(_game.Player, _skillId)
+            ? $"Tree reset: {spent} point(s) refunded."
+            : "Reset Tree needs a Tree Reset Scroll: buy one in the Shop.";
         Refresh();
     }
 
@@ -78,6 +82,7 @@ public sealed partial class SkillTreeViewModel : ViewModelBase
         SpentPoints = _game.SkillTree.GetSpentPoints(player, _skillId);
         BonusPoints = _game.SkillTree.GetMasteryBonusPoints(player, _skillId);
         AvailablePoints = EarnedPoints - SpentPoints;
+        ResetScrollCount = _game.Inventory.GetQuantity(player, SkillTreeService.ResetScrollItemId);
         foreach (var card in EfficiencyNodes.Concat(YieldNodes).Concat(SignatureNodes))
         {
             card.IsUnlocked = _game.SkillTree.IsUnlocked(player, _skillId, card.Def.Id);

@@ -75,6 +75,7 @@ public static partial class ContentDatabase
         new("title_woodsman", "Title: the Woodsman", Rarity.Uncommon, ItemCategory.Cosmetic, "", "A title for your name.", BasePrice: 300),
         new("border_gilded", "Gilded Border", Rarity.Rare, ItemCategory.Cosmetic, "", "A golden frame for your portrait.", BasePrice: 600),
         new("iron_axe", "Iron Axe", Rarity.Uncommon, ItemCategory.Tool, "", "Cuts trees faster.", BasePrice: 70),
+        new("tree_reset_scroll", "Tree Reset Scroll", Rarity.Rare, ItemCategory.Shop, "", "Resets one skill tree, refunding its points.", BasePrice: 250),
     ];
 
     public static IReadOnlyList<EquipmentDef> EquipmentDefs { get; } =

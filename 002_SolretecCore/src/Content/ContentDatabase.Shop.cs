@@ -38,6 +38,7 @@ public static partial class ContentDatabase
         new("pine_fishing_rod", "Pine Fishing Rod", Rarity.Common, "", "Catches fish a little faster.", ShopCategory.Tools),
         new("cooked_minnow", "Cooked Minnow", Rarity.Common, "", "Heals a little.", ShopCategory.Consumables),
         new("vigor_potion", "Vigor Potion", Rarity.Common, "", "Raises attack power for a while.", ShopCategory.Consumables),
+        new("tree_reset_scroll", "Tree Reset Scroll", Rarity.Rare, "", "Resets one skill tree, refunding its points.", ShopCategory.Consumables),
         new("copper_sword", "Copper Sword", Rarity.Common, "", "A short copper blade.", ShopCategory.Equipment),
         new("pine_bow", "Pine Bow", Rarity.Common, "", "A light two-handed bow.", ShopCategory.Equipment),
         new("inventory_expansion", "Inventory Expansion", Rarity.Uncommon, "", "Ten more inventory slots.", ShopCategory.Upgrades),

@@ -2,6 +2,7 @@ using Solretec.Core.Activities;
 using Solretec.Core.Content;
 using Solretec.Core.Content.Models;
 using Solretec.Core.PlayerModel;
+using Solretec.Core.Services;
 
 namespace Solretec.Core.Events;
 
@@ -50,6 +51,8 @@ public sealed class StatisticsHandler :
         ArgumentNullException.ThrowIfNull(player);
         ArgumentNullException.ThrowIfNull(e);
         player.Statistics.Economy.ItemsBoughtFromMarket += e.Amount;
+        if (e.ItemId == SkillTreeService.ResetScrollItemId)
+            player.Statistics.Economy.TreeResetScrollsPurchased += e.Amount;
     }
 
     public void Handle(Player player, ItemSoldEvent e)

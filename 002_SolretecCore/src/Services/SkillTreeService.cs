@@ -10,8 +10,8 @@ namespace Solretec.Core.Services;
 /// skill points. Points come from the skill's level milestones (25/50/75/99/120/150/200 grant
 /// 1/2/2/3/3/4/5 points) plus activity mastery: each of the skill's activities grants 1 point at
 /// proficiency level 99 and 1 more at 120, capped at <see cref="MaxMasteryBonusPoints"/>.
-/// Resetting the tree refunds all points by clearing unlocks. Earned points are recomputed from
-/// current levels on every read.
+/// Resetting the tree takes one <see cref="ResetScrollItemId"/> from the bag and refunds all points
+/// by clearing unlocks. Earned points are recomputed from current levels on every read.
 /// </summary>
 public sealed class SkillTreeService
 {
@@ -38,14 +38,19 @@ public sealed class SkillTreeService
     public const int MasteryBonusTierOne = 99;
     public const int MasteryBonusTierTwo = 120;
 
+    /// <summary>The item a tree reset takes, one per reset (sold in the shop).</summary>
+    public const string ResetScrollItemId = "tree_reset_scroll";
+
     private readonly Activities.IActivityDefinitionRepository _activities;
     private readonly IReadOnlyList<SkillTreeNodeDef> _nodes;
+    private readonly InventoryService _inventory;
 
     public SkillTreeService(Activities.IActivityDefinitionRepository activities,
-        IReadOnlyList<SkillTreeNodeDef>? nodes = null)
+        IReadOnlyList<SkillTreeNodeDef>? nodes = null, InventoryService? inventory = null)
     {
         _activities = activities;
         _nodes = nodes ?? ContentDatabase.SkillTreeNodes;
+        _inventory = inventory ?? new InventoryService();
     }
 
     /// <summary>Skill points the current level alone grants (independent of mastery).</summary>
@@ -140,13 +145,16 @@ public sealed class SkillTreeService
         return true;
     }
 
-    /// <summary>Refunds all of the skill's node unlocks back to spendable points.</summary>
-    public void ResetTree(Player player, string skillId)
+    /// <summary>Takes one Tree Reset Scroll and refunds all of the skill's node unlocks back to
+    /// spendable points; without a scroll nothing changes and false is returned.</summary>
+    public bool ResetTree(Player player, string skillId)
     {
         ArgumentNullException.ThrowIfNull(player);
+        if (!_inventory.RemoveItem(player, ResetScrollItemId, 1)) return false;
         // A skill with no tree entry is left untouched.
         if (player.SkillTrees.TryGetValue(skillId, out SkillTreeProgress? progress))
             progress.UnlockedNodeIds.Clear();
+        return true;
     }
 
     /// <summary>True when the player has unlocked a node on <paramref name="skillId"/>'s tree whose
