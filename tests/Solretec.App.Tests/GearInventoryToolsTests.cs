@@ -52,6 +52,27 @@ public class GearInventoryToolsTests
     }
 
     [Fact]
+    public void BoughtToolGoesToTheTabFilteredToToolsAndOreToTheFirstTab()
+    {
+        var game = new GameService(new TempPaths());
+        var player = game.CreatePlayer("Ann");
+        game.Wallet.AddGold(player, 10_000);
+        var shop = new ShopViewModel(game);
+        ShopCard(shop, "Inventory Tab").BuyCommand.Execute(null);
+        var page = new InventoryViewModel(game);
+        page.Tabs[1].ConfigureFilterCommand.Execute(null);
+        page.FilterChips.Single(c => c.Label == "Tools").SelectCommand.Execute(null);
+
+        ShopCard(shop, "Copper Pickaxe").BuyCommand.Execute(null);
+        ShopCard(shop, "Copper Ore").BuyCommand.Execute(null);
+
+        page.Tabs[1].SelectCommand.Execute(null);
+        Assert.Equal(["Copper Pickaxe"], page.Slots.Select(s => s.Name));
+        page.Tabs[0].SelectCommand.Execute(null);
+        Assert.Equal(["Copper Ore"], page.Slots.Select(s => s.Name));
+    }
+
+    [Fact]
     public void ChoosingToolSetsLoadoutAndLockedToolIsRefused()
     {
         var game = new GameService(new TempPaths());
@@ -91,4 +112,7 @@ public class GearInventoryToolsTests
         Assert.Equal("copper_axe", player.ToolLoadout["woodcutting"]);
         Assert.Equal(2, game.Inventory.GetQuantity(player, "iron_axe"));
     }
+
+    private static ShopItemCardViewModel ShopCard(ShopViewModel shop, string name) =>
+        shop.Tabs.SelectMany(t => t.Items).Single(c => c.Item.DisplayName == name);
 }

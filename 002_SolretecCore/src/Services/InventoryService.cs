@@ -3,14 +3,19 @@ using Solretec.Core.PlayerModel;
 namespace Solretec.Core.Services;
 
 using Solretec.Core.Content.Models;
+using Solretec.Core.Skills;
 
 /// <summary>
 /// Keeps a player's bag: plain stacks, unique-catch stacks and unique gear stacks share one
-/// capacity counted in stacks, not items.
+/// capacity counted in stacks, not items. A new stack goes to the first tab whose auto-filter
+/// matches its item, else to the first tab.
 /// </summary>
 public sealed class InventoryService
 {
     public const int MaxOverflowSlots = 20;
+
+    private readonly ItemDefinitionRepository _items = new();
+    private readonly EquipmentDefinitionRepository _equipment = new();
 
     public bool AddItem(Player player, string itemId, int amount)
     {
@@ -30,7 +35,7 @@ public sealed class InventoryService
         if (player.Inventory.Items.Count >= player.Inventory.Capacity)
             return false;
 
-        player.Inventory.Items.Add(new ItemStack { ItemId = itemId, Amount = amount });
+        player.Inventory.Items.Add(new ItemStack { ItemId = itemId, Amount = amount, TabIndex = TabFor(player, itemId) });
         return true;
     }
 
@@ -45,7 +50,7 @@ public sealed class InventoryService
         }
         if (player.Inventory.Items.Count >= player.Inventory.Capacity)
             return false;
-        player.Inventory.Items.Add(new ItemStack { ItemId = itemId, Amount = amount, IsUniqueCatch = true });
+        player.Inventory.Items.Add(new ItemStack { ItemId = itemId, Amount = amount, IsUniqueCatch = true, TabIndex = TabFor(player, itemId) });
         return true;
     }
 
@@ -76,7 +81,7 @@ public sealed class InventoryService
         // the stored instance.
         var instance = new UniqueItemInstance { BaseItemId = baseItemId, Bonuses = bonuses.ToList() };
         player.UniqueItems.Add(instance);
-        player.Inventory.Items.Add(new ItemStack { ItemId = baseItemId, Amount = 1, UniqueInstanceId = instance.Id });
+        player.Inventory.Items.Add(new ItemStack { ItemId = baseItemId, Amount = 1, UniqueInstanceId = instance.Id, TabIndex = TabFor(player, baseItemId) });
         return instance;
     }
 
@@ -238,7 +243,8 @@ public sealed class InventoryService
             {
                 ItemId = instance.BaseItemId,
                 Amount = 1,
-                UniqueInstanceId = uniqueInstanceId
+                UniqueInstanceId = uniqueInstanceId,
+                TabIndex = TabFor(player, instance.BaseItemId)
             });
         }
     }
@@ -417,6 +423,26 @@ public sealed class InventoryService
 
         stack.TabIndex = targetTabIndex;
         return true;
+    }
+
+    /// <summary>
+    /// The tab a new stack of <paramref name="itemId"/> goes to: the first whose filter matches the
+    /// item's category (and its slot and minimum rarity, where set), else the first tab. Gear counts
+    /// as Equipment, tools as Tools, food and potions as Consumables, anything else as Materials.
+    /// </summary>
+    private int TabFor(Player player, string itemId)
+    {
+        var item = _items.GetById(itemId);
+        var slot = _equipment.GetById(itemId)?.Slot;
+        var category = slot is not null ? TabCategoryFilter.Equipment : item?.Category switch
+        {
+            ItemCategory.Tool => TabCategoryFilter.Tools,
+            ItemCategory.Cooking or ItemCategory.Alchemy => TabCategoryFilter.Consumables,
+            _ => TabCategoryFilter.Materials,
+        };
+        var tab = player.Inventory.TabFilters.FindIndex(f => f is not null && f.Category == category
+            && (f.EquipmentSlot is null || f.EquipmentSlot == slot) && (f.MinRarity is null || item?.Rarity >= f.MinRarity));
+        return Math.Max(tab, 0);
     }
 
     public bool SetTabFilter(Player player, int tabIndex, TabFilterRule filter)
