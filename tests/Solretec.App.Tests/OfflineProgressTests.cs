@@ -39,6 +39,24 @@ public class OfflineProgressTests
     }
 
     [Fact]
+    public async Task LoadingPlayerAwayWhileThievingShowsTheGoldGainedAmongTheItems()
+    {
+        var paths = new TempPaths();
+        var game = new GameService(paths);
+        var player = game.CreatePlayer("Ann");
+        var then = DateTime.UtcNow - TimeSpan.FromHours(1);
+        game.Thieving.StartThieving(player, "market_stall", then);
+        player.LastSeenAt = then;
+        await game.SaveAsync();
+        GameService.Current = new GameService(paths);
+
+        var page = Assert.IsType<OfflineProgressViewModel>(new MainWindowViewModel().CurrentPage);
+
+        var gold = GameService.Current.Player.Wallet.Gold;
+        Assert.Contains(page.ItemGains, i => i.Name == "Gold" && i.Quantity == gold && gold > 0);
+    }
+
+    [Fact]
     public async Task GapBeyondTheCapIsReportedAsCapped()
     {
         GameService.Current = new GameService(await SaveWoodcutterAway(TimeSpan.FromHours(20)));

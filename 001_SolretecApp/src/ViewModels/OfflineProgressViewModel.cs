@@ -6,7 +6,7 @@ using Solretec.Core.Services;
 namespace Solretec.App.ViewModels;
 
 /// <summary>
-/// The welcome-back page: what the catch-up tick of a loaded character gained (skills, hunting contracts, items)
+/// The welcome-back page: what the catch-up tick of a loaded character gained (skills, hunting contracts, gold among the items)
 /// and the herbs whose harvest a full bag blocked. Continue goes to the game.
 /// </summary>
 public sealed partial class OfflineProgressViewModel : ViewModelBase
@@ -33,10 +33,11 @@ public sealed partial class OfflineProgressViewModel : ViewModelBase
             .Select(g => new OfflineHuntingContractItemViewModel(
                 ContentDatabase.Areas.FirstOrDefault(a => a.Id == g.Key)?.DisplayName ?? g.Key, g.Count()))
             .ToList();
-        ItemGains = caughtUp.Collector.Gains
+        var items = caughtUp.Collector.Gains
             .GroupBy(g => g.ItemId)
-            .Select(g => new OfflineGainItemViewModel(game.ItemDefinitions.GetById(g.Key)?.DisplayName ?? g.Key, g.Sum(x => (long)x.Amount)))
-            .ToList();
+            .Select(g => new OfflineGainItemViewModel(game.ItemDefinitions.GetById(g.Key)?.DisplayName ?? g.Key, g.Sum(x => (long)x.Amount)));
+        var gold = caughtUp.Collector.TotalGold;
+        ItemGains = (gold > 0 ? items.Prepend(new OfflineGainItemViewModel("Gold", gold)) : items).ToList();
         var herbs = new FarmingDefinitionRepository();
         TimerBlocks = caughtUp.Collector.BlockedHerbIds.Select(id => herbs.GetById(id)?.DisplayName ?? id).ToList();
     }
