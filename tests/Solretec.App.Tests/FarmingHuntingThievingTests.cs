@@ -84,6 +84,22 @@ public class FarmingHuntingThievingTests
     }
 
     [Fact]
+    public void ThievingTreeButtonShowsAndOpensTheThievingTree()
+    {
+        GameService.Current = new GameService(new TempPaths());
+        GameService.Current.CreatePlayer("Ann");
+        var vm = new MainWindowViewModel();
+        vm.SelectedGatheringItem = vm.GatheringItems.Single(i => i.Label == "Thieving");
+        var page = Assert.IsType<ThievingViewModel>(vm.CurrentPage);
+        Assert.True(page.IsGlobalBoostActive);
+
+        page.ActivateGlobalBoostCommand.Execute(null);
+
+        var tree = Assert.IsType<SkillTreeViewModel>(vm.CurrentPage);
+        Assert.Contains(tree.SignatureNodes, n => n.Def.Id == "thieving_silent_step");
+    }
+
+    [Fact]
     public void PickpocketingGivesGoldAndXpAndCatchShowsBanner()
     {
         var game = new GameService(new TempPaths());

@@ -59,7 +59,7 @@ public abstract partial class SkillPageViewModel : ViewModelBase
     [ObservableProperty] [NotifyPropertyChangedFor(nameof(HasStopReason))]
     private string? _stopReason;
 
-    public bool HasSkillTree => ProficiencyService.IsMigratedToSkillTree(SkillId);
+    public bool HasSkillTree => Game.SkillTree.GetNodes(SkillId).Count > 0;
     public bool HasUnspentTreePoints => UnspentTreePoints > 0;
     public string UnspentTreePointsText => UnspentTreePoints.ToString();
     public bool HasStopReason => StopReason is not null;
