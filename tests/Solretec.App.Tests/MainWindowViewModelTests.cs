@@ -47,6 +47,22 @@ public class MainWindowViewModelTests
     }
 
     [Fact]
+    public void FromTheTreeClickingTheSkillsSidebarEntryOpensItsPageAgain()
+    {
+        GameService.Current = new GameService(new TempPaths());
+        GameService.Current.CreatePlayer("Ann");
+        var vm = new MainWindowViewModel();
+        var woodcutting = vm.GatheringItems.Single(i => i.Label == "Woodcutting");
+        vm.SelectedGatheringItem = woodcutting;
+        Assert.IsType<WoodcuttingViewModel>(vm.CurrentPage).OpenSkillTreeCommand.Execute(null);
+        Assert.IsType<SkillTreeViewModel>(vm.CurrentPage);
+
+        vm.SelectedGatheringItem = woodcutting;
+
+        Assert.IsType<WoodcuttingViewModel>(vm.CurrentPage);
+    }
+
+    [Fact]
     public void UpdateBannerShowsOnlyForNewerVersion()
     {
         GameService.Current = new GameService(new TempPaths());

@@ -181,10 +181,14 @@ public sealed partial class MainWindowViewModel : ObservableObject
     [RelayCommand]
     private void DismissDeath() => IsDeathOverlayVisible = false;
 
-    /// <summary>A skill page's tree button: the Skill tree page for <paramref name="skillId"/>; its Back returns to the page open now.</summary>
+    /// <summary>
+    /// A skill page's tree button: the Skill tree page for <paramref name="skillId"/>; its Back returns to the page open now.
+    /// The sidebar selection is cleared, so clicking the page's entry opens it again.
+    /// </summary>
     internal void OpenSkillTree(string skillId)
     {
         var previous = CurrentPage;
+        ClearSelection(null);
         CurrentPage = new SkillTreeViewModel(_game, skillId, () => CurrentPage = previous);
     }
 
