@@ -44,7 +44,7 @@ public class FarmingHuntingThievingTests
     }
 
     [Fact]
-    public void StartingContractTakesBaitAndKillShowsProgress()
+    public void StartingContractTakesBaitAndKillShowsProgressAndHuntingXp()
     {
         var game = new GameService(new TempPaths());
         var p = game.CreatePlayer("Ann");
@@ -62,6 +62,9 @@ public class FarmingHuntingThievingTests
         game.Tick(now.AddSeconds(3));
         Assert.Equal("1 / 50 kills", hills.ProgressText);
         Assert.Equal(1.0 / 50, hills.ProgressFraction);
+        // The kill gives Hunting the Ember Wolf's XP reward, as the style skill gets it.
+        Assert.Equal(240, p.Skills.All["hunting"].Experience);
+        Assert.Equal(3, vm.Level);
     }
 
     [Fact]

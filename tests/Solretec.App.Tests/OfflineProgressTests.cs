@@ -48,4 +48,23 @@ public class OfflineProgressTests
         Assert.True(page.WasCapped);
         Assert.Equal("20h 0m", page.AwayDuration);
     }
+
+    [Fact]
+    public async Task AnIdleCharacterClaimsItsCappedAbsenceOnceAndNotOnEachTick()
+    {
+        var paths = new TempPaths();
+        var saving = new GameService(paths);
+        var idle = saving.CreatePlayer("Ann");
+        idle.LastSeenAt = idle.State.LastTickAt = DateTime.UtcNow.AddHours(-20);
+        await saving.SaveAsync();
+        GameService.Current = new GameService(paths);
+
+        var page = Assert.IsType<OfflineProgressViewModel>(new MainWindowViewModel().CurrentPage);
+        var now = DateTime.UtcNow;
+        for (var s = 1; s <= 5; s++)
+            GameService.Current.Tick(now.AddSeconds(s));
+
+        Assert.True(page.WasCapped);
+        Assert.Equal(TimeSpan.FromHours(12), GameService.Current.Player.Statistics.General.TotalOfflineTimeClaimed);
+    }
 }

@@ -43,4 +43,20 @@ public class ActivitySystemTests
         Assert.Equal(50, player.Skills.All["crafting"].Experience);
         Assert.Null(player.State.CurrentActivityId);
     }
+
+    [Fact]
+    public void ATwoInputRecipeTakesNoInputWhenTheSecondRunsOut()
+    {
+        // A Devotion Draught takes one Sunleaf and two Bones: the bones last for two.
+        var player = RunForAMinute("devotion_draught", p =>
+        {
+            p.Skills.All["alchemy"] = new SkillProgress { Level = 10 };
+            p.Inventory.Items.Add(new ItemStack { ItemId = "sunleaf_herb", Amount = 5 });
+            p.Inventory.Items.Add(new ItemStack { ItemId = "bones", Amount = 4 });
+        });
+
+        Assert.Equal(2, player.Inventory.Items.Single(i => i.ItemId == "devotion_draught").Amount);
+        Assert.Equal(3, player.Inventory.Items.Single(i => i.ItemId == "sunleaf_herb").Amount);
+        Assert.Null(player.State.CurrentActivityId);
+    }
 }

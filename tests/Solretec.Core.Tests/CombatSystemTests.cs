@@ -57,16 +57,24 @@ public class CombatSystemTests
     }
 
     [Fact]
-    public void FarTooStrongAnEnemyKillsThePlayerAndEndsTheFight()
+    public void FarTooStrongAnEnemyKillsThePlayerAndEndsTheFightAndTheLootHeldForIt()
     {
         var died = new List<PlayerDiedEvent>();
         _engine.Register(new DelegateEventHandler<PlayerDiedEvent>((_, e) => died.Add(e)));
 
-        var player = Fight("abyss_lurker", PlayerCombatStyle.OffensiveMelee, p => p.Skills.All["slayer"] = new SkillProgress { Level = 60 });
+        var player = Fight("abyss_lurker", PlayerCombatStyle.OffensiveMelee, p =>
+        {
+            p.Skills.All["slayer"] = new SkillProgress { Level = 60 };
+            DungeonLootHold.Begin(p);
+            p.Combat.PendingLoot.Add(new() { ItemId = "wyrm_bones", Amount = 2 });
+        });
 
         Assert.Equal("abyss_lurker", Assert.Single(died).EnemyId);
         Assert.False(player.Combat.IsInCombat);
         Assert.Equal(1, player.Statistics.Combat.PlayerDeaths);
+        // A run that ends in death discards its held loot, and the hold ends with it.
+        Assert.False(player.Combat.IsHoldingLoot);
+        Assert.Empty(player.Combat.PendingLoot);
     }
 
     [Theory]

@@ -68,7 +68,9 @@ public sealed partial class CombatEnemyCardViewModel : ObservableObject
     private void Fight()
     {
         var player = _game.Player;
-        _game.Combat.StartCombat(player, _enemy.Id, player.Combat.SelectedStyle, DateTime.UtcNow, _area.Id);
+        // Loot still held from a cleared dungeon run reaches the bag, and so does this fight's.
+        if (_game.Combat.StartCombat(player, _enemy.Id, player.Combat.SelectedStyle, DateTime.UtcNow, _area.Id))
+            _game.Combat.ClaimHeldLoot(player);
     }
 
     /// <summary>The enemy's attack style: its name and, as the tooltip, what counters it.</summary>

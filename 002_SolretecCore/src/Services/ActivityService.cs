@@ -48,7 +48,7 @@ public sealed class ActivityService
     public void StopActivity(Player player)
     {
         ArgumentNullException.ThrowIfNull(player);
-        // Only the activity id is cleared; LastTickAt keeps its old value until the next start.
+        // Only the activity id is cleared; LastTickAt keeps its old value until the next tick or start.
         player.State.CurrentActivityId = null;
     }
 }

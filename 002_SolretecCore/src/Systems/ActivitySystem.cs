@@ -176,8 +176,8 @@ public sealed class ActivitySystem : IGameSystem
     }
 
     /// <summary>
-    /// Returns early when there is no activity or its definition is unknown, leaving LastTickAt
-    /// untouched.
+    /// Returns early when there is no activity or its definition is unknown. With no activity,
+    /// LastTickAt follows now, so the offline cap measures the absence; otherwise it is untouched.
     /// </summary>
     public void Tick(Player player, DateTime now)
     {
@@ -187,6 +187,7 @@ public sealed class ActivitySystem : IGameSystem
 
         if (activityId is null)
         {
+            player.State.LastTickAt = now;
             return;
         }
 
@@ -257,7 +258,7 @@ public sealed class ActivitySystem : IGameSystem
 
     /// <summary>
     /// Performs one repetition. Returns false after stopping the activity when the fire is out,
-    /// materials are missing or output does not fit; inputs already removed are not returned.
+    /// materials are missing or output does not fit; inputs are taken only when all of them are there.
     /// </summary>
     private bool TryPerformAction(Player player, IActivityDefinition def, DateTime now)
     {
@@ -289,13 +290,16 @@ public sealed class ActivitySystem : IGameSystem
 
         if (!skipInputs)
         {
-            foreach (var input in ResolveEffectiveInputs(def, player))
+            var inputs = ResolveEffectiveInputs(def, player);
+            // Each input needs a plain stack or a unique catch that covers it; one short takes none.
+            var allThere = inputs.All(input => player.Inventory.Items.Any(x => x.ItemId == input.ItemId && x.UniqueInstanceId == null && x.Amount >= input.Amount));
+            foreach (var input in inputs)
             {
-                if (!_inventory.RemoveItem(player, input.ItemId, input.Amount))
+                if (!allThere || !_inventory.RemoveItem(player, input.ItemId, input.Amount))
                 {
                     // When the regular stack is short, a unique catch of the same item can cover
                     // the input and marks this action for the unique-catch experience bonus.
-                    if (_inventory.RemoveUniqueCatch(player, input.ItemId, input.Amount))
+                    if (allThere && _inventory.RemoveUniqueCatch(player, input.ItemId, input.Amount))
                     {
                         isUnique = true;
                         continue;

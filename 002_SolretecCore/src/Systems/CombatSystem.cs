@@ -117,6 +117,8 @@ public sealed class CombatSystem : IGameSystem
             {
                 player.Events.Add(new PlayerDiedEvent(player.Id, enemy.Id));
                 _combat.StopCombat(player);
+                // A run that ends in death loses its held loot.
+                _combat.DiscardHeldLoot(player);
             }
         }
     }
@@ -276,8 +278,13 @@ public sealed class CombatSystem : IGameSystem
                 Deliver(player, drop.ItemId, RollQty(drop), "combat");
         }
 
-        if (player.Hunting.TargetEnemyId == enemy.Id && ++player.Hunting.KillsInContract >= HuntingContractKills)
-            CompleteHuntingContract(player);
+        // A contract-target kill counts toward the contract and trains Hunting by the style skill's XP.
+        if (player.Hunting.TargetEnemyId == enemy.Id)
+        {
+            _skills.AddExperience(player, "hunting", enemy.EffectiveXpReward, at);
+            if (++player.Hunting.KillsInContract >= HuntingContractKills)
+                CompleteHuntingContract(player);
+        }
 
         // The next enemy comes from the area's spawn table (the same one without an area) and
         // fights once the killed one's respawn time has passed.
