@@ -73,12 +73,9 @@ public class CombatPagesTests
     [Fact]
     public void FightOnTheCombatPageDeliversTheLootOfARunLeftUnclaimedAndItsOwn()
     {
-        var game = new GameService(new TempPaths());
-        var player = game.CreatePlayer("Ann");
+        var (game, player, page) = StrongFighter();
         player.Skills.All["slayer"] = new SkillProgress { Level = 60 };
         player.Skills.All["hitpoints"] = new SkillProgress { Level = 99 };
-        player.CombatStats.Base.AttackPower = 100_000;
-        player.CombatStats.Base.Defense = 100_000;
         ViewModelBase? shown = null;
         var now = DateTime.UtcNow;
         new DungeonsViewModel(game, page => shown = page).Dungeons.Single().Boss.EnterCommand.Execute(null);
@@ -87,7 +84,7 @@ public class CombatPagesTests
         Assert.IsType<DungeonCompleteViewModel>(shown);
 
         // The player leaves the complete page without Claim and fights on the Combat page.
-        new CombatViewModel(game).EnemyCards.First(c => c.Name == "Field Rat").FightCommand.Execute(null);
+        page.EnemyCards.First(c => c.Name == "Field Rat").FightCommand.Execute(null);
         for (var s = 61; s <= 180 && player.Statistics.Combat.TotalMonstersKilled < 2; s++)
             game.Tick(now.AddSeconds(s));
 
