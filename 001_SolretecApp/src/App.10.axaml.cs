@@ -85,9 +85,21 @@ public partial class App : Avalonia.Application
                 DataContext = vm
             };
 
-            // The handler returns without awaiting, so the flush runs in the background and
-            // shutdown is not delayed until it finishes.
-            desktop.ShutdownRequested += (_, _) => _ = OnShutdownRequestedAsync();
+            // The first request is cancelled so the flush can finish; shutdown then resumes once
+            // it completes.
+            var pendingSavesFlushed = false;
+            desktop.ShutdownRequested += async (_, e) =>
+            {
+                if (pendingSavesFlushed)
+                {
+                    return;
+                }
+
+                e.Cancel = true;
+                await OnShutdownRequestedAsync();
+                pendingSavesFlushed = true;
+                desktop.Shutdown();
+            };
         }
 
         base.OnFrameworkInitializationCompleted();
