@@ -31,7 +31,7 @@ namespace Solretec.App {
                 var card = new Button();
                 card.Theme = (ControlTheme?)Resource(serviceProvider, "CardButtonTheme");
                 card.Bind(Button.CommandProperty, new Binding("NavigateToGatheringCommand"));
-                card.Bind(Visual.OpacityProperty, new Binding("NavigateToGatheringIsEnabled"));
+                card.Bind(Button.IsEnabledProperty, new Binding("NavigateToGatheringIsEnabled"));
                 // The fixed width is what lets the star title column shrink and the title text
                 // trim with an ellipsis.
                 card.Width = 280.0;
