@@ -196,7 +196,7 @@ public partial class App : Avalonia.Application
                                         mainWindow = mainWindowFallback;
                                         desktop.MainWindow = mainWindowFallback;
                                         mainWindowFallback.Show();
-                                        loginWindow?.Hide();
+                                        fallbackLogin.Hide();
                                     },
                                     playerRepository,
                                     migrationPreferencesStore,
