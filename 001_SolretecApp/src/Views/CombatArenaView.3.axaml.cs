@@ -24,9 +24,8 @@ public partial class CombatArenaView : UserControl
     {
         base.OnSizeChanged(e);
 
-        // The new size is pushed only while the view model's current canvas width is strictly
-        // between 1 and 4000.
-        if (DataContext is CombatArenaViewModel { CanvasSize.Width: > 1 and < 4000 } vm)
+        // The new size is pushed only while its width is strictly between 1 and 4000.
+        if (DataContext is CombatArenaViewModel vm && e.NewSize.Width is > 1 and < 4000)
             vm.CanvasSize = e.NewSize;
     }
 
