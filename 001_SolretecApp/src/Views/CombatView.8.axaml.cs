@@ -129,7 +129,7 @@ public partial class CombatView : UserControl
             if (r == activeRect)
             {
                 r.Opacity = 1;
-                Canvas.SetTop(r, selectedControl.Opacity * itemHeight + padding);
+                Canvas.SetTop(r, _selectedLoadoutPanel * itemHeight + padding);
                 r.IsVisible = true;
             }
             else
@@ -144,7 +144,7 @@ public partial class CombatView : UserControl
             if (i == _selectedLoadoutPanel)
             {
                 allRects[i].Opacity = 1;
-                Canvas.SetTop(allRects[i], selectedControl.Opacity * itemHeight + padding);
+                Canvas.SetTop(allRects[i], i * itemHeight + padding);
                 allRects[i].IsVisible = true;
             }
             else
