@@ -7,7 +7,7 @@ using Avalonia.Media.Imaging;
 
 namespace Solretec.App.Views;
 
-public class CombatView : UserControl
+public partial class CombatView : UserControl
 {
     // Loadout row: round icon (image, or a fallback glyph), name, then the auto-eat and auto-potion stars.
     private static Control BuildLoadoutRow()
