@@ -24,7 +24,7 @@ public sealed partial class WikiViewModel : ViewModelBase
     [
         nameof(ShowGallery), nameof(IsGalleryIridiaContent), nameof(ShowDetail), nameof(ShowEnemyDetail), nameof(ShowSpellDetail),
         nameof(ShowCombatAreaDetail), nameof(ShowThievingTargetDetail), nameof(CanGoBack), nameof(CanGoBackContent),
-        nameof(IsBrowsingChilds), nameof(ThievingTargetDetailContent), nameof(IsAreaDetailsContent), nameof(AreaDetailContent),
+        nameof(IsThievingTargetDetailsContent), nameof(ThievingTargetDetailContent), nameof(IsAreaDetailsContent), nameof(AreaDetailContent),
         nameof(IsSlayerDetailsContent), nameof(SlayerDetailContent), nameof(IsCombatMechanicsDetailsContent), nameof(CombatMechanicsDetailContent),
         nameof(IsAutoEatDetailsContent), nameof(AutoEatDetailContent), nameof(IsXpCurveDetailsContent), nameof(XpCurveDetailContent),
         nameof(IsCompanionsDetailsContent), nameof(CompanionsDetailContent), nameof(IsHuntingDetailsContent), nameof(HuntingDetailContent),
@@ -122,7 +122,7 @@ public sealed partial class WikiViewModel : ViewModelBase
     public bool ShowCombatAreaDetail => _pane == WikiPane.Area;
     public bool ShowThievingTargetDetail => _pane == WikiPane.ThievingTarget;
 
-    public bool IsBrowsingChilds => _pane == WikiPane.ThievingTarget;
+    public bool IsThievingTargetDetailsContent => _pane == WikiPane.ThievingTarget;
     public WikiThievingTargetDetailViewModel? ThievingTargetDetailContent => Content<WikiThievingTargetDetailViewModel>(WikiPane.ThievingTarget);
     public bool IsAreaDetailsContent => _pane == WikiPane.Area;
     public WikiAreaDetailViewModel? AreaDetailContent => Content<WikiAreaDetailViewModel>(WikiPane.Area);

@@ -188,7 +188,7 @@ public partial class WikiView : UserControl
         contentGrid.Children.Add(galleryScrollViewer);
 
         // Detail views
-        AddDetailView(contentGrid, nameScope, null, "IsBrowsingChilds", "ThievingTargetDetailContent",
+        AddDetailView(contentGrid, nameScope, "ThievingTargetDetailScrollViewer", "IsThievingTargetDetailsContent", "ThievingTargetDetailContent",
             new FuncDataTemplate<WikiThievingTargetDetailViewModel>((_, _) => BuildThievingTargetDetail()));
         AddDetailView(contentGrid, nameScope, "AreaDetailScrollViewer", "IsAreaDetailsContent", "AreaDetailContent",
             new FuncDataTemplate<WikiAreaDetailViewModel>((_, _) => BuildAreaDetail()));
