@@ -11,6 +11,7 @@ using Avalonia.Markup.Xaml;
 using Avalonia.Media;
 using Avalonia.Media.Imaging;
 using Avalonia.Threading;
+using Avalonia.VisualTree;
 
 namespace Solretec.App.Views;
 
@@ -26,7 +27,7 @@ public partial class WikiView : UserControl
         // Tunnel routing lets the view see pointer events before child controls such as entry
         // buttons handle them, so chrome still reacts over interactive content.
         AddHandler(InputElement.PointerMovedEvent, ReaderChrome_PointerMoved, RoutingStrategies.Tunnel);
-        AddHandler(InputElement.PointerExitedEvent, ReaderChrome_PointerExited, RoutingStrategies.Tunnel);
+        AddHandler(InputElement.PointerExitedEvent, ReaderChrome_PointerExited, RoutingStrategies.Direct);
         AddHandler(InputElement.PointerPressedEvent, ReaderChrome_PointerPressed, RoutingStrategies.Tunnel);
     }
 
@@ -38,7 +39,7 @@ public partial class WikiView : UserControl
         var src = e.Source as Visual;
         // Scroll bars, scroll viewers and sliders count as chrome interaction, so dragging or
         // scrolling never toggles chapter navigation.
-        if (src is ScrollBar)
+        if (src.FindAncestorOfType<ScrollBar>(true) != null)
         {
             w.InteractWithReaderChrome();
             return;
@@ -50,7 +51,7 @@ public partial class WikiView : UserControl
         }
         // The chrome toggle's own events are ignored here so its action is not doubled by a body
         // interaction.
-        if (src == ReaderToggleChrome)
+        if (src != null && (src == ReaderToggleChrome || ReaderToggleChrome.IsVisualAncestorOf(src)))
             return;
         w.InteractWithReaderBody();
     }
@@ -66,7 +67,7 @@ public partial class WikiView : UserControl
         if (DataContext is not ViewModels.WikiViewModel w)
             return;
         var src = e.Source as Visual;
-        if (src is ScrollBar)
+        if (src.FindAncestorOfType<ScrollBar>(true) != null)
         {
             w.InteractWithReaderChrome();
             return;
@@ -76,7 +77,7 @@ public partial class WikiView : UserControl
             w.InteractWithReaderChrome();
             return;
         }
-        if (src == ReaderToggleChrome)
+        if (src != null && (src == ReaderToggleChrome || ReaderToggleChrome.IsVisualAncestorOf(src)))
             return;
         w.InteractWithReaderBody();
         if (!w.ReaderPanelOpen)
