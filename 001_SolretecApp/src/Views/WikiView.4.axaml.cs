@@ -1,3 +1,4 @@
+using System;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Data;
@@ -25,7 +26,10 @@ public partial class WikiView : UserControl {
         // The row's DataContext is the file item, so the command comes from the element named
         // WikiRoot, whose DataContext holds OpenFileCommand.
         fileRow.Bind(Button.CommandProperty,
-                     new Binding("DataContext.OpenFileCommand") { ElementName = "WikiRoot" });
+                     new Binding("DataContext.OpenFileCommand") {
+                         ElementName = "WikiRoot",
+                         NameScope = new WeakReference<INameScope?>(NameScope.GetNameScope(this))
+                     });
         // The open command receives the file's Path, not the item itself.
         fileRow.Bind(Button.CommandParameterProperty, new Binding("Path"));
 
