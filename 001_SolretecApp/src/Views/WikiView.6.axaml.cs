@@ -57,6 +57,7 @@ public partial class WikiView : UserControl
             // The finally block clears the flag even when enrichment throws, so a single failure
             // does not block every later enrichment.
             try { await vm.EnrichDropTablesAsync(); }
+            catch (Exception ex) { Console.Error.WriteLine($"[beltaren-app] EnrichDropTablesAsync failed: {ex.Message}"); }
             finally { _enriching = false; }
         }
         // The filter refresh runs after enrichment completes, so a search can match drop data that
