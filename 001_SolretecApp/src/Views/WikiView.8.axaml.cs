@@ -14,6 +14,7 @@ public partial class WikiView : UserControl
         // Load first so the buttons exist before they are labelled.
         AvaloniaXamlLoader.Load(this);
         ApplyLocalization();
+        Loaded += (_, _) => ApplyLocalization();
         LocalizationManager.LanguageChanged += OnLanguageChanged;
     }
 
