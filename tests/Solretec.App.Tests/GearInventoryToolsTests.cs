@@ -32,6 +32,28 @@ public class GearInventoryToolsTests
     }
 
     [Fact]
+    public void TakingOffOneOfTwoSameRingsKeepsTheOtherRingsBonus()
+    {
+        var game = new GameService(new TempPaths());
+        var player = game.CreatePlayer("Ann");
+        game.Inventory.AddItem(player, "copper_ring", 2);
+        var page = new GearViewModel(game);
+        string TotalAttack() => page.StatLines.Single(l => l.Name == "Attack").Total;
+
+        foreach (var slot in new[] { EquipmentSlot.Ring1, EquipmentSlot.Ring2 })
+        {
+            page.Slots.Single(s => s.Slot == slot).Command.Execute(null);
+            page.PickerItems.Single().Command.Execute(null);
+        }
+        Assert.Equal("7", TotalAttack());
+
+        page.Slots.Single(s => s.Slot == EquipmentSlot.Ring1).Command.Execute(null);
+
+        Assert.Equal("copper_ring", player.Equipment.Slots[EquipmentSlot.Ring2]);
+        Assert.Equal("6", TotalAttack());
+    }
+
+    [Fact]
     public void SellingStackAfterConfirmingAddsCorePriceInGold()
     {
         var game = new GameService(new TempPaths());

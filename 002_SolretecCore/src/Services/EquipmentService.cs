@@ -102,9 +102,10 @@ public sealed class EquipmentService
         if (_pouches.GetByItemId(itemId) is not null)
         {
             // Pouch charge is discarded rather than returned; no pouch item goes back to the bag
-            // and its stat modifiers are left in place.
+            // and its stat modifiers are removed.
             player.Equipment.Slots[slot] = null;
             player.Equipment.PouchCharge = 0;
+            player.CombatStats.Modifiers.RemoveAll(m => m.SourceType == StatModifierSource.Equipment && m.SourceId == itemId);
             return true;
         }
 
@@ -128,9 +129,15 @@ public sealed class EquipmentService
             player.Equipment.AmmoQuantity = 0;
         }
 
-        // Removes every modifier sourced from this item id, so two slots holding the same id (both
-        // rings) lose each other's bonuses too.
+        // Removes every modifier sourced from this item id, then re-applies the base bonuses for
+        // each other slot still holding the same id (both rings).
         player.CombatStats.Modifiers.RemoveAll(m => m.SourceType == StatModifierSource.Equipment && m.SourceId == itemId);
+        var stillWorn = player.Equipment.Slots.Count(s => s.Value == itemId);
+        var wornDef = stillWorn > 0 ? _definitions.GetById(itemId) : null;
+        for (var i = 0; i < stillWorn && wornDef is not null; i++)
+        {
+            ApplyStatModifiers(player, itemId, wornDef.StatBonuses);
+        }
         if (uniqueInstanceToReturn is { } uid)
         {
             // The unique's rolled bonuses are layered in as their own unique-instance-keyed modifiers
@@ -180,8 +187,7 @@ public sealed class EquipmentService
             player.Inventory.Items.Remove(stack);
         }
 
-        // Undoes the decrement and re-adds the same stack object if it was dropped; any item
-        // already unequipped stays unequipped.
+        // Undoes the decrement and re-adds the same stack object if it was dropped.
         void RestoreInventory()
         {
             stack.Amount++;
@@ -192,16 +198,18 @@ public sealed class EquipmentService
         }
 
         var target = ResolveTargetSlot(player, def.Slot);
+        var previousItemId = player.Equipment.Slots.GetValueOrDefault(target);
+        var previousUniqueId = player.Equipment.UniqueSlots.GetValueOrDefault(target);
         if (!Unequip(player, target))
         {
             RestoreInventory();
             return false;
         }
 
-        // Runs after the target slot is cleared, so a failed second unequip leaves the first one
-        // done.
+        // Runs after the target slot is cleared; a failed second unequip puts the first item back.
         if (!ClearTwoHandedConflict(player, def))
         {
+            ReequipDisplaced(player, previousItemId, previousUniqueId);
             RestoreInventory();
             return false;
         }
@@ -213,6 +221,19 @@ public sealed class EquipmentService
         ApplyStatModifiers(player, instance.BaseItemId, def.StatBonuses);
         ApplyStatModifiers(player, instance.Id.ToString(), instance.Bonuses);
         return true;
+    }
+
+    // Puts the item that Unequip took off a slot back in it, so its bag space is free again.
+    private void ReequipDisplaced(Player player, string? itemId, Guid? uniqueInstanceId)
+    {
+        if (uniqueInstanceId is { } uid)
+        {
+            EquipUnique(player, uid);
+        }
+        else if (itemId is not null)
+        {
+            Equip(player, itemId);
+        }
     }
 
     private static void ApplyStatModifiers(Player player, string sourceId, IEnumerable<EquipmentStatBonus> bonuses)
@@ -320,6 +341,8 @@ public sealed class EquipmentService
         }
 
         var slot = ResolveTargetSlot(player, def.Slot);
+        var previousItemId = player.Equipment.Slots.GetValueOrDefault(slot);
+        var previousUniqueId = player.Equipment.UniqueSlots.GetValueOrDefault(slot);
         if (!Unequip(player, slot))
         {
             _inventory.AddItem(player, itemId, 1);
@@ -328,6 +351,7 @@ public sealed class EquipmentService
 
         if (!ClearTwoHandedConflict(player, def))
         {
+            ReequipDisplaced(player, previousItemId, previousUniqueId);
             _inventory.AddItem(player, itemId, 1);
             return false;
         }
