@@ -362,16 +362,15 @@ public sealed class InventoryService
     public bool HasAtLeast(Player player, string itemId, int amount)
     {
         ArgumentNullException.ThrowIfNull(player);
-        // Looks only at the first stack with this id, which may be a catch or unique stack rather
-        // than the plain one.
-        var stack = player.Inventory.Items.FirstOrDefault(x => x.ItemId == itemId);
+        // Looks only at the plain stack with this id, the same one RemoveItem takes from.
+        var stack = player.Inventory.Items.FirstOrDefault(x => x.ItemId == itemId && x.UniqueInstanceId == null && !x.IsUniqueCatch);
         return stack != null && stack.Amount >= amount;
     }
 
     public int GetQuantity(Player player, string itemId)
     {
         ArgumentNullException.ThrowIfNull(player);
-        return player.Inventory.Items.FirstOrDefault(x => x.ItemId == itemId)?.Amount ?? 0;
+        return player.Inventory.Items.FirstOrDefault(x => x.ItemId == itemId && x.UniqueInstanceId == null && !x.IsUniqueCatch)?.Amount ?? 0;
     }
 
     /// <summary>
