@@ -111,19 +111,19 @@ public sealed class FarmingSystem : IGameSystem
                 }
 
                 // Compost input: only consume offal when the player has compost armed on this patch.
-                bool useCompost = patch.UseCompost && _inventory.HasAtLeast(player, "fish_offal", 1);
+                bool useCompost = patch.UseCompost && _inventory.HasAtLeast(player, FarmingService.CompostItemId, 1);
                 // A skip roll keeps the offal yet still grants the compost output bonus, since
                 // useCompost stays true.
                 bool inputSkipped = useCompost && proficiency.InputSkipChance > 0 && _rng.NextDouble() < proficiency.InputSkipChance;
                 if (useCompost && !inputSkipped)
-                    _inventory.RemoveItem(player, "fish_offal", 1);
+                    _inventory.RemoveItem(player, FarmingService.CompostItemId, 1);
 
                 // Loot rolls
                 foreach (DropEntry drop in herb.LootTable)
                 {
                     double bonus =
                         (cape?.OutputChanceBonus ?? 0.0)
-                        + (useCompost ? 0.10 : 0.0)
+                        + (useCompost ? FarmingService.CompostOutputChanceBonus : 0.0)
                         + proficiency.OutputChanceBonus
                         + treeBonus.OutputChanceBonus;
                     // Bonuses add to the base chance and cap at 1; for example 0.6 + 0.10 compost
