@@ -34,7 +34,7 @@ public sealed class AccountUpgradeService
         // Amount 25 gives 2 purchases. Other kinds always count as 0, so their price never grows.
         return upgrade.Kind switch
         {
-            AccountUpgradeKind.InventorySlots => Math.Max(0, (player.Inventory.Capacity - 100) / upgrade.Amount),
+            AccountUpgradeKind.InventorySlots => Math.Max(0, (player.Inventory.Capacity - Inventory.BaseCapacity) / upgrade.Amount),
             AccountUpgradeKind.InventoryTab => Math.Max(0, player.Inventory.TabNames.Count - 1),
             _ => 0
         };
