@@ -67,7 +67,7 @@ public sealed class ThievingCaughtHandler : IGameEventHandler<ThievingCaughtEven
         if (cape is null || cape.StunSkipChance <= 0d || _rng.NextDouble() >= cape.StunSkipChance)
         {
             // For example, a 10 s stun with a 0.25 reduction lasts 7.5 s.
-            var stunDurationSeconds = (double)target.StunSeconds * (1d - (cape?.StunDurationReduction ?? 0d));
+            var stunDurationSeconds = target.StunSeconds * (1d - (cape?.StunDurationReduction ?? 0d));
             player.State.StunUntil = DateTime.UtcNow + TimeSpan.FromSeconds(stunDurationSeconds);
         }
 

@@ -345,7 +345,7 @@ public sealed class ActivitySystem : IGameSystem
 
             var rolledBonuses = genuineUniqueChance > 0 && _rng.NextDouble() < genuineUniqueChance
                 ? _proficiency.RollUniqueBonuses(output.ItemId, proficiencyLevel, _rng)
-                : (IReadOnlyList<EquipmentStatBonus>)[];
+                : [];
 
             var fishUniqueChance = Math.Min(1d, ProficiencyService.GetUniqueCatchChance(proficiencyLevel) + areaBonus.UniqueChanceBonus);
             // Unique catches only occur for the first output of an area activity, with amount 1
