@@ -139,12 +139,12 @@ public sealed class FarmingSystem : IGameSystem
                     }
                     if (_inventory.AddItem(player, drop.ItemId, qty))
                     {
-                        player.Events.Add(new ItemGainedEvent(player.Id, drop.ItemId, qty, $"gathering"));
+                        player.Events.Add(new ItemGainedEvent(player.Id, drop.ItemId, qty, "gathering"));
                     }
                     else if (cape?.GatheringOverflow == true)
                     {
                         _inventory.AddToOverflow(player, drop.ItemId, qty);
-                        player.Events.Add(new ItemOverflowedEvent(player.Id, drop.ItemId, qty, $"gathering"));
+                        player.Events.Add(new ItemOverflowedEvent(player.Id, drop.ItemId, qty, "gathering"));
                     }
                 }
 
