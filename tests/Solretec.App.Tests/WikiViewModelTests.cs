@@ -40,7 +40,7 @@ public class WikiViewModelTests
         wiki.OpenPageCommand.Execute(wiki.GroupedItems.Single(e => e.DisplayTitle == "Ember Wolf"));
 
         Assert.True(wiki.IsEnemyDetailsContent);
-        Assert.False(wiki.IsGalleryIridiaContent);
+        Assert.False(wiki.ShowGallery);
         Assert.Equal("Ember Wolf", wiki.EnemyDetailContent!.DetailName);
         Assert.Equal("Magic", wiki.EnemyDetailContent.DetailCounteredBy);
         Assert.True(wiki.EnemyDetailContent.DetailHasBurns);

@@ -22,7 +22,7 @@ public sealed partial class WikiViewModel : ViewModelBase
 {
     private static readonly string[] PaneProperties =
     [
-        nameof(ShowGallery), nameof(IsGalleryIridiaContent), nameof(ShowDetail), nameof(ShowEnemyDetail), nameof(ShowSpellDetail),
+        nameof(ShowGallery), nameof(ShowDetail), nameof(ShowEnemyDetail), nameof(ShowSpellDetail),
         nameof(ShowCombatAreaDetail), nameof(ShowThievingTargetDetail), nameof(CanGoBack), nameof(CanGoBackContent),
         nameof(IsThievingTargetDetailsContent), nameof(ThievingTargetDetailContent), nameof(IsAreaDetailsContent), nameof(AreaDetailContent),
         nameof(IsSlayerDetailsContent), nameof(SlayerDetailContent), nameof(IsCombatMechanicsDetailsContent), nameof(CombatMechanicsDetailContent),
@@ -114,7 +114,6 @@ public sealed partial class WikiViewModel : ViewModelBase
     // ---- Panes -----------------------------------------------------------------------------------------------
 
     public bool ShowGallery => _pane == WikiPane.Gallery;
-    public bool IsGalleryIridiaContent => ShowGallery;
     public bool ShowDetail => _pane is WikiPane.Item or WikiPane.Slayer or WikiPane.CombatMechanics or WikiPane.AutoEat or WikiPane.XpCurve
         or WikiPane.Companions or WikiPane.Hunting or WikiPane.Magic or WikiPane.BurnSkill;
     public bool ShowEnemyDetail => _pane == WikiPane.Enemy;

@@ -184,7 +184,7 @@ public partial class WikiView : UserControl
             Content = galleryPanel,
         };
         nameScope.Register("GalleryScrollViewer", galleryScrollViewer);
-        galleryScrollViewer.Bind(Visual.IsVisibleProperty, new Binding("IsGalleryIridiaContent"));
+        galleryScrollViewer.Bind(Visual.IsVisibleProperty, new Binding("ShowGallery"));
         contentGrid.Children.Add(galleryScrollViewer);
 
         // Detail views
