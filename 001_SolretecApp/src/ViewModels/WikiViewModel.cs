@@ -96,14 +96,12 @@ public sealed partial class WikiViewModel : ViewModelBase
     public bool HasReturnNavigation => false;
 
     public string BackLabel => "← Back";
-    public string SendLabel => BackLabel;
     public string GoBackContentLabel => BackLabel;
     public string BreadcrumbText => $"{SelectedGroup?.Name} › {SelectedSubcategory?.Name}";
     public bool CanGoBack => _history.Count > 0;
     public bool CanGoBackContent => CanGoBack;
 
     public IRelayCommand BackCommand => GoBackCommand;
-    public IRelayCommand Send => GoBackCommand;
     public IRelayCommand GoBackContentCommand => GoBackCommand;
     public IRelayCommand BreadcrumbCommand => ExitDetailToGalleryCommand;
     public IRelayCommand BackToGalleryCommand => ExitDetailToGalleryCommand;

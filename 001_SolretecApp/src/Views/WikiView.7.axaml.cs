@@ -38,9 +38,9 @@ public partial class WikiView : UserControl
                 FontSize = 13,
                 Foreground = (IBrush)Application.Current!.Resources["SolretecLabelBrush"]!,
                 [!TextBlock.TextProperty] =
-                    new Binding("DataContext.SendLabel") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } },
+                    new Binding("DataContext.BackLabel") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } },
             },
-            [!Button.CommandProperty] = new Binding("DataContext.Send") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } },
+            [!Button.CommandProperty] = new Binding("DataContext.BackCommand") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } },
             Background = new ImmutableSolidColorBrush(Colors.Transparent),
             BorderThickness = new Thickness(0),
             Padding = new Thickness(0),
