@@ -39,11 +39,11 @@ public class MainWindowViewModelTests
 
         game.Wallet.AddGold(game.Player, 500);
         game.Tick(DateTime.UtcNow);
-        Assert.Equal("0", shop.ZotainBalanceText);
+        Assert.Equal("0", shop.GoldBalanceText);
 
         Assert.IsType<SkillTreeViewModel>(vm.CurrentPage).BackCommand.Execute(null);
         Assert.Same(shop, vm.CurrentPage);
-        Assert.Equal("500", shop.ZotainBalanceText);
+        Assert.Equal("500", shop.GoldBalanceText);
     }
 
     [Fact]

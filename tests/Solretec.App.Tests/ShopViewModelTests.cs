@@ -21,7 +21,7 @@ public class ShopViewModelTests
         var price = EconomyService.BuyPrice(game.ItemDefinitions.GetById("rune_essence")!);
         Assert.Equal(10_000 - 100 * price, player.Wallet.Gold);
         Assert.Equal(100, game.Inventory.GetQuantity(player, "rune_essence"));
-        Assert.Equal(player.Wallet.Gold.ToString("N0"), shop.ZotainBalanceText);
+        Assert.Equal(player.Wallet.Gold.ToString("N0"), shop.GoldBalanceText);
     }
 
     [Fact]

@@ -24,11 +24,11 @@ public sealed partial class ShopViewModel : ViewModelBase
     [ObservableProperty] private ShopTabViewModel? _selectedTab;
 
     /// <summary>The player's gold.</summary>
-    [ObservableProperty] private string _zotainBalanceText = "";
+    [ObservableProperty] private string _goldBalanceText = "";
 
     private void Refresh()
     {
-        ZotainBalanceText = _game.Player.Wallet.Gold.ToString("N0");
+        GoldBalanceText = _game.Player.Wallet.Gold.ToString("N0");
         foreach (var card in Tabs.SelectMany(t => t.Items))
             card.Refresh();
     }
