@@ -1,4 +1,3 @@
-using System.Windows.Input;
 using Solretec.Core.Content;
 
 namespace Solretec.App.ViewModels;
@@ -12,8 +11,6 @@ public sealed class WoodcuttingViewModel : SkillPageViewModel
         Cards.AddRange(ActivityNodes);
         Alias(nameof(XpFraction), nameof(XpProgress));
         Alias(nameof(XpText), nameof(XpStateLabel));
-        Alias(nameof(HasUnspentTreePoints), nameof(HasHiddenTop));
-        Alias(nameof(UnspentTreePoints), nameof(HiddenTopCount));
         Alias(nameof(PotionLine), nameof(PotionBoost));
         Alias(nameof(ToolLine), nameof(ToolBoost));
         Alias(nameof(CapeLine), nameof(CapeBoost));
@@ -24,10 +21,6 @@ public sealed class WoodcuttingViewModel : SkillPageViewModel
 
     public double XpProgress => XpFraction;
     public string XpStateLabel => XpText;
-    public ICommand ExpandAllCommand => OpenSkillTreeCommand;
-    public bool HasAnyCollapsed => HasSkillTree;
-    public bool HasHiddenTop => HasUnspentTreePoints;
-    public int HiddenTopCount => UnspentTreePoints;
     public StatusLineViewModel PotionBoost => PotionLine;
     public StatusLineViewModel ToolBoost => ToolLine;
     public StatusLineViewModel CapeBoost => CapeLine;
