@@ -13,23 +13,12 @@ public sealed partial class FiremakingViewModel : SkillPageViewModel
     {
         Logs = ContentDatabase.FiremakingLogs.Select(l => new FiremakingLogCardViewModel(game, l, Toggle)).ToList();
         Cards.AddRange(Logs);
-        Alias(nameof(XpFraction), nameof(LevelProgressPercent));
-        Alias(nameof(XpText), nameof(GatheringLevelTooltip));
-        Alias(nameof(HasUnspentTreePoints), nameof(HasAutoChopBadge));
-        Alias(nameof(UnspentTreePointsText), nameof(AutoChopBadgeText));
         Refresh(Now);
     }
 
     public IReadOnlyList<FiremakingLogCardViewModel> Logs { get; }
     [ObservableProperty] private FireViewModel _fire = null!;
     [ObservableProperty] private StatusLineViewModel _fireStatus = StatusLineViewModel.None;
-
-    public double LevelProgressPercent => XpFraction;
-    public string GatheringLevelTooltip => XpText;
-    public bool CanAutoChop => HasSkillTree;
-    public ICommand AutoChopCommand => OpenSkillTreeCommand;
-    public bool HasAutoChopBadge => HasUnspentTreePoints;
-    public string AutoChopBadgeText => UnspentTreePointsText;
 
     protected override void OnRefresh(DateTime now)
     {
