@@ -34,7 +34,6 @@ public sealed partial class FiremakingLogCardViewModel(GameService game, Firemak
 {
     public ICommand BurnCommand => SelectCommand;
     public Avalonia.Media.IBrush TierBrush => AccentBrush;
-    public FiremakingLogCardViewModel ItemType => this;
     public string Name => DisplayName;
     public string XpText => ExperienceDisplay;
     public string BonusDropText => string.Join(", ", log.LootTable.Select(d => $"{ItemName(d.ItemId)} ({d.Chance:P0})"));
