@@ -6,8 +6,7 @@ namespace Solretec.App.ViewModels;
 
 /// <summary>
 /// One auto-eat preset (Auto-Eat tier 3 and up): <see cref="Command"/> makes it the one auto-eat and auto-potion use;
-/// the active one's editor renames it or deletes it while another remains. The preset builders
-/// (CombatView.BuildPresetButton, BuildPresetEditor) read the active flag as WeaponInfo.Active.
+/// the active one's editor renames it or deletes it while another remains.
 /// </summary>
 public sealed partial class AutoEatPresetOptionViewModel(
     AutoEatPreset preset, bool active, bool canDelete, Action<AutoEatPreset> select, Action<AutoEatPreset> delete) : ObservableObject
@@ -19,7 +18,6 @@ public sealed partial class AutoEatPresetOptionViewModel(
     }
 
     public bool Active { get; } = active;
-    public AutoEatPresetOptionViewModel WeaponInfo => this;
     public bool CanDelete { get; } = canDelete;
     public IRelayCommand Command { get; } = new RelayCommand(() => select(preset));
 

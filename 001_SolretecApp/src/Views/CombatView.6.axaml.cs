@@ -15,9 +15,9 @@ public partial class CombatView : UserControl
         var presetButton = new Button();
         presetButton.Bind(ContentControl.ContentProperty, new Binding("Name"));
         presetButton.Bind(Button.CommandProperty, new Binding("Command"));
-        // The "active" class is toggled from WeaponInfo.Active so the chip theme can highlight the
+        // The "active" class is toggled from Active so the chip theme can highlight the
         // active preset.
-        presetButton.BindClass("active", new Binding("WeaponInfo.Active"), null);
+        presetButton.BindClass("active", new Binding("Active"), null);
         presetButton.Theme = FindTheme("StyleChipButtonTheme");
         return presetButton;
     }
@@ -30,7 +30,7 @@ public partial class CombatView : UserControl
         };
         // Only the active preset shows its editor row, so the name box and remove button appear
         // once.
-        presetsListGrid.Bind(Visual.IsVisibleProperty, new Binding("WeaponInfo.Active"));
+        presetsListGrid.Bind(Visual.IsVisibleProperty, new Binding("Active"));
 
         var presetsListNameBox = new TextBox();
         presetsListGrid.Children.Add(presetsListNameBox);
