@@ -5,12 +5,11 @@ namespace Solretec.App.ViewModels;
 
 /// <summary>
 /// One bone on the Prayer page: burying it is the bone's activity (a click starts or stops it, as on the skill
-/// pages). <see cref="Prayer"/> is the card itself, for the bone card's <c>Prayer.Name</c> / <c>Prayer.Xp</c>.
+/// pages).
 /// </summary>
 public sealed class PrayerBoneCardViewModel(GameService game, PrayerBoneDef bone, Action<ActivityCardViewModel> toggle)
     : ActivityCardViewModel(game, bone, toggle)
 {
-    public PrayerBoneCardViewModel Prayer => this;
     public string Name => DisplayName;
     public long Xp => Definition.XpPerAction;
     public string Description { get; } = game.ItemDefinitions.GetById(bone.Id)?.Tooltip ?? "";

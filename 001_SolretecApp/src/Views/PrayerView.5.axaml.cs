@@ -25,7 +25,7 @@ public partial class PrayerView : UserControl
     {
         var card = new Button();
         BindResource(card, StyledElement.ThemeProperty, "CardButtonTheme");
-        // All paths bind against the card's DataContext, which must expose SelectCommand, Prayer,
+        // All paths bind against the card's DataContext, which must expose SelectCommand,
         // AccentBrush and the other names used below.
         card.Bind(Button.CommandProperty, new Binding("SelectCommand"));
         card.Width = 280;
@@ -54,7 +54,7 @@ public partial class PrayerView : UserControl
             FontSize = 15,
             FontWeight = FontWeight.SemiBold
         };
-        title.Bind(TextBlock.TextProperty, new Binding("Prayer.Name"));
+        title.Bind(TextBlock.TextProperty, new Binding("Name"));
         BindResource(title, TextBlock.ForegroundProperty, "SolretecTextBrush");
         header.Children.Add(title);
 
@@ -103,7 +103,7 @@ public partial class PrayerView : UserControl
         xpLabel.HorizontalAlignment = HorizontalAlignment.Right;
         xpPanel.Children.Add(xpLabel);
 
-        var xp = CreateValue("Prayer.Xp");
+        var xp = CreateValue("Xp");
         BindResource(xp, TextBlock.ForegroundProperty, "SolretecAccentBrush");
         xp.HorizontalAlignment = HorizontalAlignment.Right;
         xpPanel.Children.Add(xp);
