@@ -1,4 +1,3 @@
-using System.Windows.Input;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Solretec.Core.Content;
 using Solretec.Core.Content.Models;
@@ -16,7 +15,6 @@ public sealed partial class CraftingViewModel : SkillPageViewModel
         Alias(nameof(Level), nameof(CurrentLevel));
         Alias(nameof(XpFraction), nameof(CurrentLevelProgress));
         Alias(nameof(XpText), nameof(XpRemainingText));
-        Alias(nameof(UnspentTreePoints), nameof(RegrowCount));
         Alias(nameof(PotionLine), nameof(ActiveBoost));
         Refresh(Now);
     }
@@ -30,9 +28,6 @@ public sealed partial class CraftingViewModel : SkillPageViewModel
     public int CurrentLevel => Level;
     public double CurrentLevelProgress => XpFraction;
     public string XpRemainingText => XpText;
-    public bool CanRegrowSoil => HasSkillTree;
-    public ICommand ToggleRegrowCommand => OpenSkillTreeCommand;
-    public int RegrowCount => UnspentTreePoints;
     public StatusLineViewModel ActiveBoost => PotionLine;
 
     protected override void OnRefresh(DateTime now) => FocusedItem = ActivityLine();
