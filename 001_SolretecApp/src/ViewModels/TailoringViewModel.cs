@@ -1,4 +1,3 @@
-using System.Windows.Input;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Solretec.Core.Content;
 
@@ -14,8 +13,6 @@ public sealed partial class TailoringViewModel : SkillPageViewModel
         _selectedTab = Tabs.FirstOrDefault();
         Alias(nameof(XpFraction), nameof(Progress));
         Alias(nameof(XpText), nameof(XpLabel));
-        Alias(nameof(HasUnspentTreePoints), nameof(HasCamelliaClaimable));
-        Alias(nameof(UnspentTreePoints), nameof(CamelliaClaimableCount));
         Alias(nameof(CapeLine), nameof(PrimaryBonus));
         Alias(nameof(PotionLine), nameof(SecondaryBonus));
         Refresh(Now);
@@ -29,10 +26,6 @@ public sealed partial class TailoringViewModel : SkillPageViewModel
 
     public double Progress => XpFraction;
     public string XpLabel => XpText;
-    public bool IsCamelliaVisible => HasSkillTree;
-    public ICommand ToggleCamelliaCommand => OpenSkillTreeCommand;
-    public bool HasCamelliaClaimable => HasUnspentTreePoints;
-    public int CamelliaClaimableCount => UnspentTreePoints;
     public StatusLineViewModel PrimaryBonus => CapeLine;
     public StatusLineViewModel SecondaryBonus => PotionLine;
 
