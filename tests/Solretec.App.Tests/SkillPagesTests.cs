@@ -136,7 +136,7 @@ public class SkillPagesTests
         TickAfter(4);
 
         Assert.Null(_game.Player.State.CurrentActivityId);
-        Assert.Equal("Stopped: out of materials.", page.CosmeticBonus.Line);
+        Assert.Equal("Stopped: out of materials.", page.Activity.Line);
     }
 
     [Fact]

@@ -22,12 +22,12 @@ public sealed partial class TailoringViewModel : SkillPageViewModel
     [ObservableProperty] private CraftingTabViewModel? _selectedTab;
 
     /// <summary>The craft running, or why the last one stopped.</summary>
-    [ObservableProperty] private StatusLineViewModel _cosmeticBonus = StatusLineViewModel.None;
+    [ObservableProperty] private StatusLineViewModel _activity = StatusLineViewModel.None;
 
     public double Progress => XpFraction;
     public string XpLabel => XpText;
     public StatusLineViewModel PrimaryBonus => CapeLine;
     public StatusLineViewModel SecondaryBonus => PotionLine;
 
-    protected override void OnRefresh(DateTime now) => CosmeticBonus = ActivityLine();
+    protected override void OnRefresh(DateTime now) => Activity = ActivityLine();
 }
