@@ -94,9 +94,9 @@ public class FarmingHuntingThievingTests
         var vm = new MainWindowViewModel();
         vm.SelectedGatheringItem = vm.GatheringItems.Single(i => i.Label == "Thieving");
         var page = Assert.IsType<ThievingViewModel>(vm.CurrentPage);
-        Assert.True(page.IsGlobalBoostActive);
+        Assert.True(page.HasSkillTree);
 
-        page.ActivateGlobalBoostCommand.Execute(null);
+        page.OpenSkillTreeCommand.Execute(null);
 
         var tree = Assert.IsType<SkillTreeViewModel>(vm.CurrentPage);
         Assert.Contains(tree.SignatureNodes, n => n.Def.Id == "thieving_silent_step");

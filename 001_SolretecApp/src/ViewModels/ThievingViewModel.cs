@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using System.Windows.Input;
 using Avalonia.Media;
 using CommunityToolkit.Mvvm.Input;
 using Solretec.Core.Content;
@@ -54,9 +53,6 @@ public sealed partial class ThievingViewModel : SkillPageViewModel
     public double XpFill => XpFraction;
     public string XpBarText => XpText;
 
-    /// <summary>The tree button.</summary>
-    public bool IsGlobalBoostActive => HasSkillTree;
-    public ICommand ActivateGlobalBoostCommand => OpenSkillTreeCommand;
     public bool HasActiveGlobalBoost { get; private set; }
     public string GlobalBoostCountdown { get; private set; } = "";
     public Banner GlobalBoost { get; private set; } = new("", false);
