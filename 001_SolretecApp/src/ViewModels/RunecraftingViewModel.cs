@@ -1,4 +1,3 @@
-using System.Windows.Input;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Solretec.Core.Content;
 
@@ -30,8 +29,6 @@ public sealed partial class RunecraftingViewModel : SkillPageViewModel
 
     public double ProgressFraction => XpFraction;
     public string XpProgressSummary => XpText;
-    public bool CanStart => HasSkillTree;
-    public ICommand StartActionCommand => OpenSkillTreeCommand;
     public bool HasTreeBadge => HasUnspentTreePoints;
     public string TreeBadgeText => UnspentTreePointsText;
 
