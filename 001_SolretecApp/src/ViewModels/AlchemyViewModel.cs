@@ -1,4 +1,3 @@
-using System.Windows.Input;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Solretec.Core.Content;
 
@@ -32,8 +31,6 @@ public sealed partial class AlchemyViewModel : SkillPageViewModel
 
     public double LevelProgressFraction => XpFraction;
     public string LevelProgressDetail => XpText;
-    public bool ShowInfo => HasSkillTree;
-    public ICommand ShowInfoCommand => OpenSkillTreeCommand;
 
     protected override void OnRefresh(DateTime now) => Activity = ActivityLine();
 }
