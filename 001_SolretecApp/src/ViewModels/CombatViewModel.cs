@@ -199,8 +199,8 @@ public sealed partial class CombatViewModel : ViewModelBase
         foreach (var spell in Spells)
         {
             spell.IsActive = combat.SelectedSpellId == spell.Definition.Id;
-            spell.LoadoutOnCooldown = Level("magic") < spell.Definition.RequiredLevel;
-            spell.CanCast = !spell.LoadoutOnCooldown && spell.Definition.RuneCost.All(c => _game.Inventory.HasAtLeast(Player, c.ItemId, c.Quantity));
+            spell.IsLocked = Level("magic") < spell.Definition.RequiredLevel;
+            spell.CanCast = !spell.IsLocked && spell.Definition.RuneCost.All(c => _game.Inventory.HasAtLeast(Player, c.ItemId, c.Quantity));
         }
 
         var autoEat = Player.AutoEat;

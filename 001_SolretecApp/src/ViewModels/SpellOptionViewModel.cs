@@ -19,10 +19,10 @@ public sealed partial class SpellOptionViewModel(SpellDef spell, string runeText
     [ObservableProperty] private bool _isActive;
     [ObservableProperty] private bool _canCast;
     [ObservableProperty] [NotifyCanExecuteChangedFor(nameof(CastCommand))]
-    private bool _loadoutOnCooldown;
+    private bool _isLocked;
 
     [RelayCommand(CanExecute = nameof(IsUnlocked))]
     private void Cast() => cast(Definition);
 
-    private bool IsUnlocked() => !LoadoutOnCooldown;
+    private bool IsUnlocked() => !IsLocked;
 }

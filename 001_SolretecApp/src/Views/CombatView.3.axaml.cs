@@ -30,7 +30,7 @@ public partial class CombatView : UserControl
         row.Child = btn;
 
         btn.BindClass("active", new Binding("IsActive"), null);
-        btn.BindClass("locked", new Binding("LoadoutOnCooldown"), null);
+        btn.BindClass("locked", new Binding("IsLocked"), null);
         // The class applies when CanCast is false.
         btn.BindClass("unaffordable", new Binding("!CanCast"), null);
 
