@@ -14,7 +14,7 @@ public sealed partial class SpellOptionViewModel(SpellDef spell, string runeText
     public SpellDef Definition { get; } = spell;
     public string DisplayName => Definition.DisplayName ?? Definition.Id;
     public string Tooltip { get; } = $"Magic {spell.RequiredLevel} · {runeText} a cast";
-    public IImage? IconUri => null;
+    public IImage? Icon => null;
 
     [ObservableProperty] private bool _isActive;
     [ObservableProperty] private bool _canCast;

@@ -43,11 +43,11 @@ public partial class CombatView : UserControl
             Width = 20, Height = 20,
             Margin = new Thickness(0, 0, 6, 0),
             [Grid.ColumnProperty] = 0,
-            [!Image.IsVisibleProperty] = new Binding("IconUri")
+            [!Image.IsVisibleProperty] = new Binding("Icon")
             {
                 Converter = Avalonia.Data.Converters.ObjectConverters.IsNotNull
             },
-            [!Image.SourceProperty] = new Binding("IconUri"),
+            [!Image.SourceProperty] = new Binding("Icon"),
         };
         // Smooths the bitmap when it is scaled to 20 by 20.
         RenderOptions.SetBitmapInterpolationMode(icon, BitmapInterpolationMode.HighQuality);
