@@ -62,7 +62,7 @@ public class GearInventoryToolsTests
         var page = new InventoryViewModel(game);
 
         page.Slots.Single().SelectCommand.Execute(null);
-        page.SellCommand.Execute(page.SelectedSlot!.SellActions.Single().Drop);
+        page.SellCommand.Execute(page.SelectedSlot!.SellActions.Single().Amount);
 
         Assert.True(page.IsSellConfirmOpen);
         Assert.Equal(3, game.Inventory.GetQuantity(player, "iron_ore"));

@@ -63,8 +63,8 @@ public partial class InventoryView : UserControl
         // The button's DataContext is the row, so the command is read through the element named
         // InventoryRoot, whose DataContext supplies the page's SellCommand.
         button.Bind(Button.CommandProperty, new Binding("DataContext.SellCommand") { Source = this });
-        // The row's Drop is what SellCommand receives as its parameter.
-        button.Bind(Button.CommandParameterProperty, new Binding("Drop"));
+        // The row's Amount is what SellCommand receives as its parameter.
+        button.Bind(Button.CommandParameterProperty, new Binding("Amount"));
         return button;
     }
 }
