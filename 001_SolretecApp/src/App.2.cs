@@ -15,7 +15,7 @@ namespace Solretec.App;
 
 public partial class App : Application
 {
-    private partial class XamlClosure_1
+    private partial class SidebarItemTemplate
     {
         public static object BuildSidebarItemTemplate(IServiceProvider? serviceProvider)
         {

@@ -30,7 +30,7 @@ public partial class App
     // No font file ships: a plain family name falls back to the default font.
     private static object? BuildCinzelDecorative(IServiceProvider? sp) => new FontFamily("Cinzel Decorative");
 
-    private static object? BuildSidebarItemTemplate(IServiceProvider? sp) => XamlClosure_1.BuildSidebarItemTemplate(sp);
+    private static object? BuildSidebarItemTemplate(IServiceProvider? sp) => SidebarItemTemplate.BuildSidebarItemTemplate(sp);
 
     // The three card templates are in App.Cards.cs.
 
