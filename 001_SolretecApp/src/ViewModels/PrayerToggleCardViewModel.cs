@@ -17,7 +17,7 @@ public sealed partial class PrayerToggleCardViewModel(PrayerDef prayer, Action<P
     public bool HasIcon => Icon is not null;
 
     [ObservableProperty] private bool _isActive;
-    [ObservableProperty] [NotifyPropertyChangedFor(nameof(IsBusy), nameof(WarningText), nameof(HasWarning))]
+    [ObservableProperty] [NotifyPropertyChangedFor(nameof(WarningText), nameof(HasWarning))]
     private bool _isLocked;
 
     // The Combat page's loadout rows (CombatView.BuildPrayerSlot) read the prayer under these names; there a click
@@ -27,7 +27,6 @@ public sealed partial class PrayerToggleCardViewModel(PrayerDef prayer, Action<P
     public Bitmap? SlotIcon => Icon;
     public string LoadoutHint => $"{Description} {DrainText}.";
     public IRelayCommand CommandLoadout => ToggleCommand;
-    public bool IsBusy => IsLocked;
     public string? WarningText => IsLocked ? RequirementText : null;
     public bool HasWarning => IsLocked;
 

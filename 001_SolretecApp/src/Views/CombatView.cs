@@ -25,8 +25,8 @@ namespace Solretec.App.Views
             root.Child = button;
             button.Bind(Button.CommandProperty, new Binding("CommandLoadout"));
             // The "!" prefix negates the bound value, so the row is disabled while the bound
-            // IsBusy is true.
-            button.Bind(Button.IsEnabledProperty, new Binding("!IsBusy"));
+            // IsLocked is true.
+            button.Bind(Button.IsEnabledProperty, new Binding("!IsLocked"));
             button.Classes.Add("loadout-prayerrow");
             // The passing bool toggles the "active" style class. Styles for "loadout-prayerrow"
             // can key on it and on "desired" together.
