@@ -210,7 +210,7 @@ public partial class App
         theme.Setters.Add(new Setter(TemplatedControl.PaddingProperty, new Thickness(0)));
         theme.Setters.Add(new Setter(Layoutable.MarginProperty, new Thickness(8)));
         theme.Setters.Add(new Setter(InputElement.CursorProperty, new Cursor(StandardCursorType.Hand)));
-        // Same colour as PanelBrush, but hard-coded, so changing one does not change the other.
+        // Same colour as SolretecCardBrush, but hard-coded, so changing one does not change the other.
         theme.Setters.Add(new Setter(TemplatedControl.BackgroundProperty, new ImmutableSolidColorBrush(0xFF1C171F)));
         // Fully transparent, yet the 1-pixel border thickness still takes up layout space.
         theme.Setters.Add(new Setter(TemplatedControl.BorderBrushProperty, new ImmutableSolidColorBrush(0x00FFFFFF)));

@@ -11,7 +11,7 @@ using Solretec.Core.Systems;
 namespace Solretec.App.ViewModels;
 
 /// <summary>
-/// One activity of a skill page as a card, for all three card templates (App.Resources.cs: BuildRecipeCard):
+/// One activity of a skill page as a card, for all three card templates (App.Cards.cs: BuildRecipeCard):
 /// name, level needed, inputs with owned counts, output, XP, progress and time left. A click starts it, or stops it
 /// when it runs (<see cref="SkillPageViewModel.Toggle"/>). <see cref="Recipe"/> is the card itself, for the
 /// template's <c>Recipe.DisplayName</c> / <c>Recipe.ExperienceDisplay</c>.
