@@ -30,7 +30,7 @@ public partial class App
     // No font file ships: a plain family name falls back to the default font.
     private static object? BuildCinzelDecorative(IServiceProvider? sp) => new FontFamily("Cinzel Decorative");
 
-    private static object? BuildSidebarItemTemplate(IServiceProvider? sp) => XamlClosure_1.BuildSidebarItemTemplate(sp);
+    private static object? BuildSidebarItemTemplate(IServiceProvider? sp) => SidebarItemTemplate.BuildSidebarItemTemplate(sp);
 
     // The three card templates are in App.Cards.cs.
 
@@ -210,7 +210,7 @@ public partial class App
         theme.Setters.Add(new Setter(TemplatedControl.PaddingProperty, new Thickness(0)));
         theme.Setters.Add(new Setter(Layoutable.MarginProperty, new Thickness(8)));
         theme.Setters.Add(new Setter(InputElement.CursorProperty, new Cursor(StandardCursorType.Hand)));
-        // Same colour as PanelBrush, but hard-coded, so changing one does not change the other.
+        // Same colour as SolretecCardBrush, but hard-coded, so changing one does not change the other.
         theme.Setters.Add(new Setter(TemplatedControl.BackgroundProperty, new ImmutableSolidColorBrush(0xFF1C171F)));
         // Fully transparent, yet the 1-pixel border thickness still takes up layout space.
         theme.Setters.Add(new Setter(TemplatedControl.BorderBrushProperty, new ImmutableSolidColorBrush(0x00FFFFFF)));

@@ -13,23 +13,12 @@ public sealed partial class FiremakingViewModel : SkillPageViewModel
     {
         Logs = ContentDatabase.FiremakingLogs.Select(l => new FiremakingLogCardViewModel(game, l, Toggle)).ToList();
         Cards.AddRange(Logs);
-        Alias(nameof(XpFraction), nameof(LevelProgressPercent));
-        Alias(nameof(XpText), nameof(GatheringLevelTooltip));
-        Alias(nameof(HasUnspentTreePoints), nameof(HasAutoChopBadge));
-        Alias(nameof(UnspentTreePointsText), nameof(AutoChopBadgeText));
         Refresh(Now);
     }
 
     public IReadOnlyList<FiremakingLogCardViewModel> Logs { get; }
     [ObservableProperty] private FireViewModel _fire = null!;
     [ObservableProperty] private StatusLineViewModel _fireStatus = StatusLineViewModel.None;
-
-    public double LevelProgressPercent => XpFraction;
-    public string GatheringLevelTooltip => XpText;
-    public bool CanAutoChop => HasSkillTree;
-    public ICommand AutoChopCommand => OpenSkillTreeCommand;
-    public bool HasAutoChopBadge => HasUnspentTreePoints;
-    public string AutoChopBadgeText => UnspentTreePointsText;
 
     protected override void OnRefresh(DateTime now)
     {
@@ -45,7 +34,6 @@ public sealed partial class FiremakingLogCardViewModel(GameService game, Firemak
 {
     public ICommand BurnCommand => SelectCommand;
     public Avalonia.Media.IBrush TierBrush => AccentBrush;
-    public FiremakingLogCardViewModel ItemType => this;
     public string Name => DisplayName;
     public string XpText => ExperienceDisplay;
     public string BonusDropText => string.Join(", ", log.LootTable.Select(d => $"{ItemName(d.ItemId)} ({d.Chance:P0})"));
