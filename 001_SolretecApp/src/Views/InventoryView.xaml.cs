@@ -14,7 +14,7 @@ public partial class InventoryView : UserControl
     /// </summary>
     private static class TabTemplates
     {
-        public static object BuildTabHeader(IServiceProvider e)
+        public static object BuildTabHeader(IServiceProvider serviceProvider)
         {
             // A Panel stacks both bars in the same cell; only one shows at a time because their
             // visibility binds to opposite values of IsRenaming.
@@ -84,22 +84,22 @@ public partial class InventoryView : UserControl
         /// The four panel builders are identical; each returns a new WrapPanel so every items host
         /// gets its own instance.
         /// </summary>
-        public static object BuildItemsPanelA(IServiceProvider e)
+        public static object BuildItemsPanelA(IServiceProvider serviceProvider)
         {
             return new WrapPanel();
         }
 
-        public static object BuildItemsPanelB(IServiceProvider e)
+        public static object BuildItemsPanelB(IServiceProvider serviceProvider)
         {
             return new WrapPanel();
         }
 
-        public static object BuildItemsPanelC(IServiceProvider e)
+        public static object BuildItemsPanelC(IServiceProvider serviceProvider)
         {
             return new WrapPanel();
         }
 
-        public static object BuildItemsPanelD(IServiceProvider e)
+        public static object BuildItemsPanelD(IServiceProvider serviceProvider)
         {
             return new WrapPanel();
         }

@@ -17,7 +17,7 @@ namespace Solretec.App.Views
             /// <summary>
             /// Builds the horizontal items panel that holds the entries.
             /// </summary>
-            public static object Build_35(IServiceProvider P_0)
+            public static object Build_35(IServiceProvider serviceProvider)
             {
                 var panel = new StackPanel();
                 // Template priority lets a value set directly on the panel override these
@@ -30,7 +30,7 @@ namespace Solretec.App.Views
             /// <summary>
             /// Builds one entry; its bindings read from the item it is bound to.
             /// </summary>
-            public static object Build_36(IServiceProvider P_0)
+            public static object Build_36(IServiceProvider serviceProvider)
             {
                 var root = new StackPanel
                 {
