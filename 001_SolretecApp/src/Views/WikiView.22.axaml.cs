@@ -22,24 +22,24 @@ public partial class WikiView : UserControl
                     ? value as IBrush
                     : null;
 
-            var obj = new Button();
-            obj.Background = new ImmutableSolidColorBrush(16777215U);
-            obj.BorderThickness = new Thickness(0D, 0D, 0D, 0D);
-            obj.Padding = new Thickness(0D, 3D, 0D, 3D);
-            obj.HorizontalAlignment = HorizontalAlignment.Left;
-            obj.Cursor = new Cursor(StandardCursorType.Hand);
+            var button = new Button();
+            button.Background = new ImmutableSolidColorBrush(16777215U);
+            button.BorderThickness = new Thickness(0D, 0D, 0D, 0D);
+            button.Padding = new Thickness(0D, 3D, 0D, 3D);
+            button.HorizontalAlignment = HorizontalAlignment.Left;
+            button.Cursor = new Cursor(StandardCursorType.Hand);
             // The button's own DataContext is the page item, so the command is looked up on the
             // element named WikiRoot, and the item itself is passed as the parameter.
-            obj.Bind(Button.CommandProperty, new Binding("DataContext.NavigateCommand") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } });
-            obj.Bind(Button.CommandParameterProperty, new Binding());
+            button.Bind(Button.CommandProperty, new Binding("DataContext.NavigateCommand") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } });
+            button.Bind(Button.CommandParameterProperty, new Binding());
 
-            var obj1 = new StackPanel();
-            obj.Content = obj1;
-            obj1.Orientation = Orientation.Horizontal;
-            obj1.Spacing = 10D;
+            var content = new StackPanel();
+            button.Content = content;
+            content.Orientation = Orientation.Horizontal;
+            content.Spacing = 10D;
 
             var icon = new Image();
-            obj1.Children.Add(icon);
+            content.Children.Add(icon);
             icon.Bind(Image.SourceProperty, new Binding("Icon"));
             icon.Width = 22D;
             icon.Height = 22D;
@@ -50,14 +50,14 @@ public partial class WikiView : UserControl
             RenderOptions.SetBitmapInterpolationMode(icon, BitmapInterpolationMode.HighQuality);
 
             var title = new TextBlock();
-            obj1.Children.Add(title);
+            content.Children.Add(title);
             title.Bind(TextBlock.TextProperty, new Binding("Title"));
             title.FontSize = 14D;
             title.Foreground = FindBrush("SolretecAccentBrush");
             title.VerticalAlignment = VerticalAlignment.Center;
 
             var label = new TextBlock();
-            obj1.Children.Add(label);
+            content.Children.Add(label);
             label.FontSize = 13D;
             label.VerticalAlignment = VerticalAlignment.Center;
             label.Foreground = FindBrush("SolretecLabelBrush");
@@ -77,7 +77,7 @@ public partial class WikiView : UserControl
             inlines.Add(" ");
             inlines.Add(new Run { Text = ")" });
 
-            return obj;
+            return button;
         }
     }
 }
