@@ -40,10 +40,9 @@ public partial class WikiView : UserControl
     private void OnNavPointerPressed(object? sender, PointerPressedEventArgs e)
     {
         var props = e.GetCurrentPoint(null).Properties;
-        var u = props.PointerUpdateKind;
         // Mouse Back and Forward presses are left to OnPointerPressed, so clicking the lists with
         // those buttons never closes the detail page here.
-        if (u is PointerUpdateKind.XButton1Pressed or PointerUpdateKind.XButton2Pressed)
+        if (props.PointerUpdateKind is PointerUpdateKind.XButton1Pressed or PointerUpdateKind.XButton2Pressed)
             return;
 
         if (DataContext is WikiViewModel vm && vm.ShowDetail)
