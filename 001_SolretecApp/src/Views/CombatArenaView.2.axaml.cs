@@ -80,7 +80,7 @@ public partial class CombatArenaView : UserControl
 
     Button ComputerButton(string text)
     {
-        Button b = new()
+        return new Button
         {
             Width = 20,
             Height = 20,
@@ -108,8 +108,6 @@ public partial class CombatArenaView : UserControl
                 return border;
             })
         };
-
-        return b;
     }
 
     /// <summary>
