@@ -247,7 +247,7 @@ public partial class WikiView : UserControl
             {
                 FontSize = 13,
                 FontWeight = FontWeight.SemiBold,
-                Foreground = new ImmutableSolidColorBrush(0xFFD8A657)
+                Foreground = BonusValueBrush
             };
             areaBonus.Bind(TextBlock.TextProperty, new Binding("FishingAreaBonus"));
             fishingRow.Children.Add(areaBonus);

@@ -23,7 +23,7 @@ public partial class WikiView : UserControl
                             Foreground = Application.Current?.FindResource("SolretecLabelBrush") as IBrush },
             new TextBlock { [!TextBlock.TextProperty] = valueBinding, FontSize = 13,
                             FontWeight = Avalonia.Media.FontWeight.SemiBold,
-                            Foreground = new Avalonia.Media.Immutable.ImmutableSolidColorBrush(0xFFD8A657) }
+                            Foreground = BonusValueBrush }
         }
     };
 
