@@ -318,7 +318,7 @@ public partial class PrayerView : UserControl
         {
             FontSize = 11,
             FontWeight = FontWeight.SemiBold,
-            Foreground = new ImmutableSolidColorBrush(0xFFFF8A80),
+            Foreground = WarningBrush,
             HorizontalAlignment = HorizontalAlignment.Right,
             TextWrapping = TextWrapping.Wrap,
             MaxWidth = 220,
