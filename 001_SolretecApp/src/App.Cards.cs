@@ -12,8 +12,8 @@ using Solretec.App.ViewModels;
 namespace Solretec.App;
 
 /// <summary>
-/// The activity cards of the skill pages. BuildRecipeCard and FindBrush are moved from App.7.axaml.cs (left out of
-/// the build); the ingredient and boost pieces it calls are written from the layouts of App.6.axaml.cs (Build_28,
+/// The activity cards of the skill pages. BuildRecipeCard and FindBrush are moved from App.XamlStartup.cs (left out of
+/// the build); the ingredient and boost pieces it calls are written from the layouts of App.CompiledIngredientChips.cs (Build_28,
 /// Build_29), whose decompiled closures don't compile against the public Avalonia API.
 /// </summary>
 public partial class App
@@ -360,10 +360,10 @@ public partial class App
         return card;
     }
 
-    // The layout of App.6.axaml.cs Build_28: ingredients side by side.
+    // The layout of App.CompiledIngredientChips.cs Build_28: ingredients side by side.
     private static Panel CreateIngredientsPanel() => new StackPanel { Orientation = Orientation.Horizontal, Spacing = 4 };
 
-    // The layout of App.6.axaml.cs Build_29: a rounded chip with the item's icon and its name and counts.
+    // The layout of App.CompiledIngredientChips.cs Build_29: a rounded chip with the item's icon and its name and counts.
     private Control CreateIngredientItem()
     {
         var icon = new Image

@@ -12,7 +12,7 @@ using Avalonia.Styling;
 
 namespace Solretec.App;
 
-/// <summary>The bodies of the resources that Initialize registers (App.2.axaml.cs).</summary>
+/// <summary>The bodies of the resources that Initialize registers (App.Startup.cs).</summary>
 public partial class App
 {
     private static object? BuildSolretecBgBrush(IServiceProvider? sp) => new ImmutableSolidColorBrush(0xFF100E12);
@@ -203,7 +203,7 @@ public partial class App
         [!ContentPresenter.ContentTemplateProperty] = new TemplateBinding(ContentControl.ContentTemplateProperty),
     }.RegisterInNameScope(scope);
 
-    // Moved from App.3.axaml.cs (left out of the build), with the Padding binding added: the body of CardButtonTheme.
+    // Moved from App.HttpLoginStartup.cs (left out of the build), with the Padding binding added: the body of CardButtonTheme.
     private static ControlTheme CreateFlatButtonTheme()
     {
         var theme = new ControlTheme(typeof(Button));

@@ -2,7 +2,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 
 namespace Solretec.App.ViewModels;
 
-/// <summary>One sidebar entry (App.2.cs draws it).</summary>
+/// <summary>One sidebar entry (App.SidebarItemTemplate.cs draws it).</summary>
 public sealed partial class SidebarItemViewModel(string icon, string label, Func<ViewModelBase>? createPage = null) : ObservableObject
 {
     public string Icon { get; } = icon;
