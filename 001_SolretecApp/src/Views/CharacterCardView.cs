@@ -12,7 +12,7 @@ namespace Solretec.App.Views;
 
 /// <summary>
 /// An enemy card of the Combat page, its DataContext a <see cref="CombatEnemyCardViewModel"/>. Built in code:
-/// the body is BuildEnemyCard, moved here from CombatView.12 (which stays out of the build), with its drops
+/// the body is BuildEnemyCard, moved here from CombatView.ConstructorRepeat.cs (which stays out of the build), with its drops
 /// panel and entry.
 /// </summary>
 public sealed class CharacterCardView : UserControl

@@ -5,7 +5,7 @@ namespace Solretec.App.Views;
 
 public partial class CombatView : UserControl
 {
-    // CombatView.2.axaml declares the lists; their panels and item templates are the builders of the other pieces.
+    // CombatView.Layout.axaml declares the lists; their panels and item templates are the builders of the other pieces.
     protected override void OnInitialized()
     {
         base.OnInitialized();
