@@ -14,7 +14,7 @@ namespace Solretec.App.Views;
 // that the built set already has): the article and spell builders.
 public partial class WikiView : UserControl
 {
-    // From WikiView.12.axaml.cs.
+    // From WikiView.ConstructorAndFindBrush.cs.
     /// <summary>
     /// Builds the whole page in code: back link, title, mechanics list, divider, heading and XP
     /// sections, top to bottom in that order.
@@ -142,7 +142,7 @@ public partial class WikiView : UserControl
         return panel;
     }
 
-    // From WikiView.16.axaml.cs.
+    // From WikiView.ParagraphAndFindBrush.cs.
     /// <summary>
     /// Spacing is zero because every child sets its own bottom margin to space the sections.
     /// </summary>
@@ -202,7 +202,7 @@ public partial class WikiView : UserControl
         return panel;
     }
 
-    // From WikiView.18.axaml.cs.
+    // From WikiView.ConstructorAndParagraph.cs.
     private static Control BuildArticle()
     {
         // Spacing stays zero so the vertical gaps come only from each child's bottom margin.
@@ -264,7 +264,7 @@ public partial class WikiView : UserControl
         return panel;
     }
 
-    // From WikiView.20.axaml.cs.
+    // From WikiView.ConstructorAndTryFindBrush.cs.
     /// <summary>
     /// Builds the detail tree in code; every binding except the back button's is relative, so the
     /// tree shows whichever entry becomes its DataContext.

@@ -265,7 +265,7 @@ public partial class WikiView : UserControl
         return root;
     }
 
-    /// <summary>The combat-area page, laid out as the first commit's XamlClosure_46.Build_7 (WikiView.5).</summary>
+    /// <summary>The combat-area page, laid out as the first commit's XamlClosure_46.Build_7 (WikiView.CompiledAreaPage.cs).</summary>
     private Control BuildAreaDetail()
     {
         var root = new StackPanel { Margin = new Thickness(40, 36, 40, 60) };
