@@ -7,7 +7,7 @@ using Solretec.App.ViewModels;
 
 namespace Solretec.App.Views;
 
-/// <summary>The Prayer page's card panels and cards (the bone card is PrayerView.5's BuildPrayerCard).</summary>
+/// <summary>The Prayer page's card panels and cards (the bone card is PrayerView.BoneCard.cs's BuildPrayerCard).</summary>
 public partial class PrayerView
 {
     private static Panel CreatePrayerCardsPanel() => new WrapPanel { Margin = new Thickness(12, 0, 12, 0) };
