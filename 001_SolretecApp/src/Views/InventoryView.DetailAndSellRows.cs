@@ -60,8 +60,8 @@ public partial class InventoryView : UserControl
         button.Bind(ContentControl.ContentProperty, new Binding("SellLabel"));
         // Hides the button whenever the row's CanSell is false.
         button.Bind(Visual.IsVisibleProperty, new Binding("CanSell"));
-        // The button's DataContext is the row, so the command is read through the element named
-        // InventoryRoot, whose DataContext supplies the page's SellCommand.
+        // The button's DataContext is the row, so the command is read from this view, whose
+        // DataContext supplies the page's SellCommand.
         button.Bind(Button.CommandProperty, new Binding("DataContext.SellCommand") { Source = this });
         // The row's Amount is what SellCommand receives as its parameter.
         button.Bind(Button.CommandParameterProperty, new Binding("Amount"));

@@ -32,9 +32,8 @@ public partial class WikiView : UserControl
             FontSize = 13,
             Foreground = FindBrush("SolretecLabelBrush")
         };
-        // The ElementName binding reaches past this control's own DataContext to the element named
-        // WikiRoot, so the back label and command come from that root's view model rather than the
-        // page item.
+        // The binding reaches past this control's own DataContext to the enclosing WikiView, so the
+        // back label and command come from that view's view model rather than the page item.
         backText.Bind(TextBlock.TextProperty, new Binding("DataContext.BackLabel") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } });
 
         var backButton = new Button
@@ -284,7 +283,7 @@ public partial class WikiView : UserControl
             Foreground = FindBrush("SolretecLabelBrush"),
         };
         // The label's own DataContext is the spell entry, so the back text is read from the
-        // element named WikiRoot, whose DataContext is the page's view model; a plain "BackLabel"
+        // enclosing WikiView, whose DataContext is the page's view model; a plain "BackLabel"
         // path would resolve against the entry instead.
         backLabel.Bind(TextBlock.TextProperty, new Binding("DataContext.BackLabel") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } });
 

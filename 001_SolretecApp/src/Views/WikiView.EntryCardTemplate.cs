@@ -23,9 +23,8 @@ public partial class WikiView : UserControl {
                 HorizontalContentAlignment = HorizontalAlignment.Stretch,
                 Cursor = new Cursor(StandardCursorType.Hand)
             };
-            // The command lives on the view model of the element named "WikiRoot", not on the
-            // card's own data context (which is the entry), so the binding climbs to that element;
-            // renaming it silently leaves the card with no command.
+            // The command lives on the view model of the enclosing WikiView, not on the card's own
+            // data context (which is the entry), so the binding climbs to that view.
             button.Bind(Button.CommandProperty, new Binding("DataContext.OpenEntryCommand") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } });
             // An empty binding passes the card's own data context, the entry itself, as the
             // command parameter.

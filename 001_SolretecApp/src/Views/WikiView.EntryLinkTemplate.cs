@@ -27,8 +27,8 @@ public partial class WikiView : UserControl
             Cursor = new Cursor(StandardCursorType.Hand)
         };
         button.Bind(ToolTip.TipProperty, new Binding("Description"));
-        // The template's DataContext is the entry, so the command is reached through the element
-        // named WikiRoot. Renaming that element breaks clicking without any error.
+        // The template's DataContext is the entry, so the command is reached through the enclosing
+        // WikiView.
         button.Bind(Button.CommandProperty, new Binding("DataContext.OpenEntryCommand") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } });
         button.Bind(Button.CommandParameterProperty, new Binding("EntryId"));
         root.Children.Add(button);

@@ -54,7 +54,7 @@ public partial class WikiView : UserControl
     private Control BuildHuntingDetail() => BuildArticlePanel();
     private static Control BuildMagicDetail() => BuildArticle();
     private Control BuildSpellDetail() => BuildEntryDetail();
-    private static Control BuildItemDetail() => (Control)XamlClosure_46.Build_46(null!);
+    private static Control BuildItemDetail() => (Control)PageBuilders.BuildItemDetailPage(null!);
 
     private static Control BuildHuntingAreaRow() => BuildMonsterCard();
     private static Control BuildSpellItem() => EntryCardTemplate.Build();
@@ -63,20 +63,6 @@ public partial class WikiView : UserControl
     private static Control BuildUniqueRollRow() => BuildStatBonusRow();
     private static Control BuildPossibleBonusRow() => BuildStatBonusRow();
     private static Control BuildStatBonusItem() => BuildStatBonusRow();
-
-    private partial class XamlClosure_46
-    {
-        public static object Build_47(IServiceProvider sp) => BuildStatBonusRow();
-        public static object Build_48(IServiceProvider sp) => BuildStatBonusRow();
-        public static object Build_49(IServiceProvider sp) => BuildStatBonusRow();
-        public static object Build_50(IServiceProvider sp) => BuildStatBonusRow();
-        public static object Build_51(IServiceProvider sp) => BuildProficiencyPanel();
-        public static object Build_55(IServiceProvider sp) => BuildStatBonusRow();
-        public static object Build_56(IServiceProvider sp) => BuildItemsPanel();
-        public static object Build_57(IServiceProvider sp) => BuildEntryLinkTemplate();
-        public static object Build_58(IServiceProvider sp) => Build_38(sp);
-        public static object Build_59(IServiceProvider sp) => Build_38(sp);
-    }
 
     // ---- Templates no piece holds --------------------------------------------------------------------------------
 
@@ -124,7 +110,7 @@ public partial class WikiView : UserControl
         return row;
     }
 
-    /// <summary>A gallery tile, laid out as the first commit's XamlClosure_46.Build_4.</summary>
+    /// <summary>A gallery tile, laid out as XamlClosure_46.Build_4 in WikiView.axaml.g.cs.</summary>
     private Control BuildGalleryItem()
     {
         var image = new Image
@@ -265,7 +251,7 @@ public partial class WikiView : UserControl
         return root;
     }
 
-    /// <summary>The combat-area page, laid out as the first commit's XamlClosure_46.Build_7 (WikiView.CompiledAreaPage.cs).</summary>
+    /// <summary>The combat-area page, laid out as XamlClosure_46.Build_7 in WikiView.CompiledAreaPage.cs.</summary>
     private Control BuildAreaDetail()
     {
         var root = new StackPanel { Margin = new Thickness(40, 36, 40, 60) };

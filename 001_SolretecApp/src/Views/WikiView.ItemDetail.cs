@@ -14,10 +14,10 @@ namespace Solretec.App.Views;
 
 public partial class WikiView : UserControl
 {
-    private partial class XamlClosure_46
+    private partial class PageBuilders
     {
         // Detail page of a single wiki entry.
-        public static object Build_46(IServiceProvider serviceProvider)
+        public static object BuildItemDetailPage(IServiceProvider serviceProvider)
         {
             // Builds the whole item page once. The direct bindings below resolve against the
             // DataContext this control inherits, which is the selected item; only the navigation
@@ -33,9 +33,8 @@ public partial class WikiView : UserControl
 
             var breadcrumbButton = CreateLinkButton(HorizontalAlignment.Left);
             Grid.SetColumn(breadcrumbButton, 0);
-            // The breadcrumb and back commands live on the view model of the element named
-            // "WikiRoot", not on the item, so these bindings go through ElementName. The path only
-            // resolves if an element with that name is in the same name scope.
+            // The breadcrumb and back commands live on the view model of the enclosing WikiView,
+            // not on the item, so these bindings climb to that view.
             breadcrumbButton.Bind(Button.CommandProperty, new Binding("DataContext.BreadcrumbCommand") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } });
             var breadcrumbText = new TextBlock { FontSize = 13 };
             breadcrumbText.Bind(TextBlock.TextProperty, new Binding("DataContext.BreadcrumbText") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } });
@@ -190,14 +189,14 @@ public partial class WikiView : UserControl
             var statSection = CreateSection("HasStatBonuses", 20);
             statSection.Children.Add(CreateSectionHeader("STAT BONUSES"));
             statSection.Children.Add(CreateList("StatBonuses",
-                new FuncDataTemplate<WikiStatBonusViewModel>((_, _) => (Control)Build_47(serviceProvider))));
+                new FuncDataTemplate<WikiStatBonusViewModel>((_, _) => BuildStatBonusRow())));
             root.Children.Add(statSection);
 
             // Potion effect.
             var potionSection = CreateSection("HasPotionEffect", 20);
             potionSection.Children.Add(CreateSectionHeader("POTION EFFECT"));
             potionSection.Children.Add(CreateList("PotionEffects",
-                new FuncDataTemplate<WikiStatBonusViewModel>((_, _) => (Control)Build_48(serviceProvider))));
+                new FuncDataTemplate<WikiStatBonusViewModel>((_, _) => BuildStatBonusRow())));
             // The duration row sits inside the potion section, so it shows and hides with
             // HasPotionEffect and has no flag of its own.
             var durationRow = new StackPanel { Orientation = Orientation.Horizontal, Spacing = 8 };
@@ -215,7 +214,7 @@ public partial class WikiView : UserControl
             var pouchSection = CreateSection("HasPouchEffect", 20);
             pouchSection.Children.Add(CreateSectionHeader("POUCH EFFECT"));
             pouchSection.Children.Add(CreateList("PouchEffects",
-                new FuncDataTemplate<WikiStatBonusViewModel>((_, _) => (Control)Build_49(serviceProvider))));
+                new FuncDataTemplate<WikiStatBonusViewModel>((_, _) => BuildStatBonusRow())));
             pouchSection.Children.Add(CreateNote("Consumed on equip — destroyed once its charges run out."));
             root.Children.Add(pouchSection);
 
@@ -223,13 +222,13 @@ public partial class WikiView : UserControl
             var coatingSection = CreateSection("HasCoatingEffect", 20);
             coatingSection.Children.Add(CreateSectionHeader("WEAPON COATING EFFECT"));
             coatingSection.Children.Add(CreateList("CoatingEffects",
-                new FuncDataTemplate<WikiStatBonusViewModel>((_, _) => (Control)Build_50(serviceProvider))));
+                new FuncDataTemplate<WikiStatBonusViewModel>((_, _) => BuildStatBonusRow())));
             coatingSection.Children.Add(CreateNote("Applied to your weapon — spends one charge per landed hit that (re)applies the effect on the enemy."));
             root.Children.Add(coatingSection);
 
             // Proficiency blocks.
             var proficiencyList = CreateList("ProficiencyBlocks",
-                new FuncDataTemplate<WikiProficiencyBlockViewModel>((_, _) => (Control)Build_51(serviceProvider)));
+                new FuncDataTemplate<WikiProficiencyBlockViewModel>((_, _) => BuildProficiencyPanel()));
             // Proficiency blocks get no section panel or header here; the list itself is toggled,
             // so each block's own template has to supply any heading.
             proficiencyList.Bind(Visual.IsVisibleProperty, new Binding("HasProficiencyBlocks"));
@@ -266,7 +265,7 @@ public partial class WikiView : UserControl
             // level the game uses.
             uniqueCatchSection.Children.Add(CreateSectionHeader("UNIQUE CATCH (unlocked at Lv 25)"));
             uniqueCatchSection.Children.Add(CreateList("UniqueCatchBonuses",
-                new FuncDataTemplate<WikiStatBonusViewModel>((_, _) => (Control)Build_55(serviceProvider))));
+                new FuncDataTemplate<WikiStatBonusViewModel>((_, _) => BuildStatBonusRow())));
             var uniqueCatchNote = new TextBlock
             {
                 FontSize = 11,
@@ -292,10 +291,10 @@ public partial class WikiView : UserControl
             var craftedSection = CreateSection("HasIngredients", 20);
             craftedSection.Children.Add(CreateSectionHeader("CRAFTED FROM"));
             var ingredients = CreateList("Ingredients",
-                new FuncDataTemplate<IngredientViewModel>((_, _) => (Control)Build_57(serviceProvider)));
-            // Ingredients replace the default vertical items panel with the one from Build_56, set
+                new FuncDataTemplate<IngredientViewModel>((_, _) => BuildEntryLinkTemplate()));
+            // Ingredients replace the default vertical items panel with the one from BuildItemsPanel, set
             // after the list is made and before it is added to the page.
-            ingredients.ItemsPanel = new FuncTemplate<Panel>(() => (Panel)Build_56(serviceProvider));
+            ingredients.ItemsPanel = new FuncTemplate<Panel>(() => BuildItemsPanel());
             craftedSection.Children.Add(ingredients);
             root.Children.Add(craftedSection);
 
@@ -303,14 +302,14 @@ public partial class WikiView : UserControl
             var obtainedSection = CreateSection("HasObtainedFrom", 20);
             obtainedSection.Children.Add(CreateSectionHeader("OBTAINED FROM"));
             obtainedSection.Children.Add(CreateList("ObtainedFrom",
-                new FuncDataTemplate<WikiLinkViewModel>((_, _) => (Control)Build_58(serviceProvider))));
+                new FuncDataTemplate<WikiLinkViewModel>((_, _) => (Control)BuildPageLink(serviceProvider))));
             root.Children.Add(obtainedSection);
 
             // Uses.
             var usedInSection = CreateSection("HasUsedIn", 0);
             usedInSection.Children.Add(CreateSectionHeader("USED IN"));
             usedInSection.Children.Add(CreateList("UsedIn",
-                new FuncDataTemplate<WikiLinkViewModel>((_, _) => (Control)Build_59(serviceProvider))));
+                new FuncDataTemplate<WikiLinkViewModel>((_, _) => (Control)BuildPageLink(serviceProvider))));
             root.Children.Add(usedInSection);
 
             return root;

@@ -34,8 +34,8 @@ public partial class WikiView : UserControl
             Cursor = new Cursor(StandardCursorType.Hand),
             Margin = new Thickness(0, 0, 0, 20)
         };
-        // Bound through the element named WikiRoot rather than the inherited DataContext, so the
-        // back command comes from that root's view model even when this panel's DataContext is the
+        // Bound through the enclosing WikiView rather than the inherited DataContext, so the
+        // back command comes from that view's view model even when this panel's DataContext is the
         // selected monster's detail data.
         backButton.Bind(Button.CommandProperty, new Binding("DataContext.BackCommand") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } });
         var backLabel = new TextBlock

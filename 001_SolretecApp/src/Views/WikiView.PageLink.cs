@@ -11,9 +11,9 @@ using Avalonia.Media.Immutable;
 namespace Solretec.App.Views;
 public partial class WikiView : UserControl
 {
-    private partial class XamlClosure_46
+    private partial class PageBuilders
     {
-        public static object Build_38(global::System.IServiceProvider parent)
+        public static object BuildPageLink(global::System.IServiceProvider parent)
         {
             // Gives null when there is no application, the key is missing or the resource is not a
             // brush. It is read once, so a later theme switch does not restyle this entry.
@@ -29,7 +29,7 @@ public partial class WikiView : UserControl
             button.HorizontalAlignment = HorizontalAlignment.Left;
             button.Cursor = new Cursor(StandardCursorType.Hand);
             // The button's own DataContext is the page item, so the command is looked up on the
-            // element named WikiRoot, and the item itself is passed as the parameter.
+            // enclosing WikiView, and the item itself is passed as the parameter.
             button.Bind(Button.CommandProperty, new Binding("DataContext.NavigateCommand") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } });
             button.Bind(Button.CommandParameterProperty, new Binding());
 

@@ -16,7 +16,7 @@ public partial class WikiView : UserControl
     /// Builds the page tree in code, so this needs Application.Current and runs the resource
     /// lookups each time it is called. The brushes are assigned as fixed values, not resource
     /// bindings, so a later change to those resource entries will not reach controls that were
-    /// already built. The send button binds through the element named WikiRoot, while the title and
+    /// already built. The back button binds through the enclosing WikiView, while the title and
     /// both lists bind to the inherited DataContext.
     /// </summary>
     private Control BuildContent()
@@ -30,7 +30,7 @@ public partial class WikiView : UserControl
             Margin = new Thickness(40, 36, 40, 60),
         };
 
-        // Send button
+        // Back button
         panel.Children.Add(new Button
         {
             Content = new TextBlock

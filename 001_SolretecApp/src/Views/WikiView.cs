@@ -12,12 +12,12 @@ namespace Solretec.App.Views
 {
     public partial class WikiView : UserControl
     {
-        private partial class XamlClosure_46
+        private partial class PageBuilders
         {
             /// <summary>
             /// Builds the horizontal items panel that holds the entries.
             /// </summary>
-            public static object Build_35(IServiceProvider serviceProvider)
+            public static object BuildEntriesPanel(IServiceProvider serviceProvider)
             {
                 var panel = new StackPanel();
                 // Template priority lets a value set directly on the panel override these
@@ -30,7 +30,7 @@ namespace Solretec.App.Views
             /// <summary>
             /// Builds one entry; its bindings read from the item it is bound to.
             /// </summary>
-            public static object Build_36(IServiceProvider serviceProvider)
+            public static object BuildEntry(IServiceProvider serviceProvider)
             {
                 var root = new StackPanel
                 {
@@ -48,8 +48,8 @@ namespace Solretec.App.Views
                 };
                 root.Children.Add(button);
                 button.Bind(ToolTip.TipProperty, new Binding("Tip"));
-                // The item itself has no command, so this borrows NavigateCommand from the element
-                // named WikiRoot. Without that element in scope, clicks do nothing.
+                // The item itself has no command, so this borrows NavigateCommand from the enclosing
+                // WikiView.
                 button.Bind(Button.CommandProperty, new Binding("DataContext.NavigateCommand") { RelativeSource = new(RelativeSourceMode.FindAncestor) { AncestorType = typeof(WikiView) } });
                 // The item's Path is passed to NavigateCommand as the target page.
                 button.Bind(Button.CommandParameterProperty, new Binding("Path"));
