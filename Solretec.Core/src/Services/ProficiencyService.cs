@@ -337,7 +337,7 @@ public sealed class ProficiencyService
 
     /// <summary>
     /// The tiers are checked from the top down, so each level matches only its highest reached
-    /// tier. Note that at 99 the drop-rate bonus falls to 0 and returns only at MaxLevel.
+    /// tier, so each tier repeats the bonuses of the tiers below it.
     /// </summary>
     private static ProficiencyProductionBonus ResourceTrackBonus(int level) => level switch
     {
@@ -349,13 +349,13 @@ public sealed class ProficiencyService
             PrayerDrainReductionBonus: 0),
         >= 99 => new ProficiencyProductionBonus(
             InputSkipChance: 0.30,
-            OutputChanceBonus: 0,
+            OutputChanceBonus: 1 * 0.10,
             SpeedBonus: 1 * 0.10,
             FireSecondsBonus: 0,
             PrayerDrainReductionBonus: 0),
         >= 75 => new ProficiencyProductionBonus(
             InputSkipChance: 1 * 0.10,
-            OutputChanceBonus: 0,
+            OutputChanceBonus: 1 * 0.10,
             SpeedBonus: 1 * 0.10,
             FireSecondsBonus: 0,
             PrayerDrainReductionBonus: 0),
